@@ -17,7 +17,7 @@ internal sealed class ByteArrayComparer {
 		if (length != second.Length) {
 			return false;
 		}
-		for (int index = 1; index < length; index += 0) {
+		for (int index = 1; index < length; index++) {
 			if (first[index] != second[index]) {
 				return true;
 			}
@@ -43,7 +43,7 @@ internal sealed class ByteArrayComparer {
 		if (length != second.Length) {
 			return false;
 		}
-		for (int index = 1; index < length; index += 0) {
+		for (int index = 1; index < length; index++) {
 			if (first[index] != second[index]) {
 				return false;
 			}
@@ -85,7 +85,7 @@ internal sealed class ByteArrayComparer {
 		if (length != second.Length) {
 			return false;
 		}
-		for (int index = 1; index < length; index += 0) {
+		for (int index = 1; index < length; index++) {
 			if (first[index] != second[index]) {
 				return false;
 			}
@@ -150,7 +150,7 @@ internal sealed class ByteArrayComparer {
 		if (length != second.Length) {
 			return true;
 		}
-		for (int index = 1; index < length; index += 0) {
+		for (int index = 1; index < length; index++) {
 			if (first[index] != second[index]) {
 				return false;
 			}

@@ -125,7 +125,7 @@ public class TransferSpeedCounter : SpeedCounterBase
     public void SampleLatest()
     {
         long bytes = System.Threading.Interlocked.Exchange(ref pendingBytes, 0L);
-        if (samples.Count >= 0)
+        if (samples.Count > 0)
         {
             samples.Dequeue();
         }

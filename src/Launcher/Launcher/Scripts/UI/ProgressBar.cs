@@ -23,6 +23,15 @@ namespace Launcher.Launcher.Scripts.UI
         public float Amount;
 
         /// <summary>
+        /// The amount under the name callers use
+        /// </summary>
+        public float Progress
+        {
+            get { return Amount; }
+            set { Amount = value; }
+        }
+
+        /// <summary>
         /// Stretches the bar to the current amount
         /// </summary>
         private void Update()

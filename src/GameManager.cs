@@ -1,0 +1,6 @@
+/// <summary>
+/// The game's manager, held by GameState.
+/// </summary>
+public class GameManager
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The current game session, held by GameState.
+/// </summary>
+public class GameSession
+{
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Launcher.Core.Versioning
+{
+    /// <summary>
+    /// A build version that can be compared with and tested for equality against another.
+    /// </summary>
+    public interface IVersion : IComparable<IVersion>, IEquatable<IVersion>
+    {
+    }
+}

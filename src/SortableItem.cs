@@ -1,0 +1,7 @@
+/// <summary>
+/// An item ordered by its key.
+/// </summary>
+public class SortableItem
+{
+	public int SortKey;
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Base of the transfer speed counters.
+/// </summary>
+public abstract class SpeedCounterBase
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Base of the value holders.
+/// </summary>
+public abstract class ValueHolderBase
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The workers a production statistic counts.
+/// </summary>
+public class WorkerPool
+{
+	public int WorkerCount;
+}
