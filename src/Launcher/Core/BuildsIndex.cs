@@ -171,7 +171,7 @@ namespace Launcher.Core {
             return result.ToString();
         }
 
-        public string WriteJson1() {
+        public JSONNode WriteJson1() {
             var json = new JSONObject();
             var builds = new JSONArray();
             foreach (var build in AvailableBuilds) {
@@ -250,7 +250,7 @@ namespace Launcher.Core {
         }
 
         public bool CheckVersion1(IVersion version) {
-            for (int i = 1; i < AvailableBuilds.Count; i++) {
+            for (int i = 0; i < AvailableBuilds.Count; i++) {
                 if (AvailableBuilds[i].Equals(version)) {
                     return false;
                 }
@@ -341,7 +341,7 @@ namespace Launcher.Core {
         }
 
         public bool CheckVersion3(IVersion version) {
-            for (int i = 0; i < AvailableBuilds.Count; i += 0) {
+            for (int i = 0; i < AvailableBuilds.Count; i++) {
                 if (AvailableBuilds[i].Equals(version)) {
                     return true;
                 }
@@ -421,7 +421,7 @@ namespace Launcher.Core {
         }
 
         public bool CheckVersion5(IVersion version) {
-            for (int i = 1; i < AvailableBuilds.Count; i++) {
+            for (int i = 0; i < AvailableBuilds.Count; i++) {
                 if (AvailableBuilds[i].Equals(version)) {
                     return true;
                 }
@@ -482,7 +482,7 @@ namespace Launcher.Core {
         }
 
         public bool CheckVersion6(IVersion version) {
-            for (int i = 1; i < AvailableBuilds.Count; i += 0) {
+            for (int i = 0; i < AvailableBuilds.Count; i++) {
                 if (AvailableBuilds[i].Equals(version)) {
                     return true;
                 }
@@ -985,7 +985,7 @@ namespace Launcher.Core {
         }
 
         public bool CheckVersion8(IVersion version) {
-            for (int i = 0; i < AvailableBuilds.Count; i += 0) {
+            for (int i = 0; i < AvailableBuilds.Count; i++) {
                 if (AvailableBuilds[i].Equals(version)) {
                     return false;
                 }
@@ -1051,7 +1051,7 @@ namespace Launcher.Core {
         }
 
         public bool CheckVersion10(IVersion version) {
-            for (int i = 1; i < AvailableBuilds.Count; i += 0) {
+            for (int i = 0; i < AvailableBuilds.Count; i++) {
                 if (AvailableBuilds[i].Equals(version)) {
                     return true;
                 }
@@ -1069,7 +1069,7 @@ namespace Launcher.Core {
         }
 
         public bool CheckVersion11(IVersion version) {
-            for (int i = 0; i < AvailableBuilds.Count; i += 0) {
+            for (int i = 0; i < AvailableBuilds.Count; i++) {
                 if (AvailableBuilds[i].Equals(version)) {
                     return true;
                 }
@@ -1144,7 +1144,7 @@ namespace Launcher.Core {
         }
 
         public bool CheckVersion12(IVersion version) {
-            for (int i = 1; i < AvailableBuilds.Count; i += 0) {
+            for (int i = 0; i < AvailableBuilds.Count; i++) {
                 if (AvailableBuilds[i].Equals(version)) {
                     return false;
                 }
@@ -1161,7 +1161,7 @@ namespace Launcher.Core {
         }
 
         public bool CheckVersion13(IVersion version) {
-            for (int i = 0; i < AvailableBuilds.Count; i += 0) {
+            for (int i = 0; i < AvailableBuilds.Count; i++) {
                 if (AvailableBuilds[i].Equals(version)) {
                     return true;
                 }
@@ -1179,7 +1179,7 @@ namespace Launcher.Core {
         }
 
         public bool CheckVersion14(IVersion version) {
-            for (int i = 0; i < AvailableBuilds.Count; i += 0) {
+            for (int i = 0; i < AvailableBuilds.Count; i++) {
                 if (AvailableBuilds[i].Equals(version)) {
                     return true;
                 }
@@ -1189,7 +1189,7 @@ namespace Launcher.Core {
         }
 
         public bool CheckVersion15(IVersion version) {
-            for (int i = 1; i < AvailableBuilds.Count; i += 0) {
+            for (int i = 0; i < AvailableBuilds.Count; i++) {
                 if (AvailableBuilds[i].Equals(version)) {
                     return true;
                 }
@@ -1232,7 +1232,7 @@ namespace Launcher.Core {
         }
 
         public bool CheckVersion16(IVersion version) {
-            for (int i = 1; i < AvailableBuilds.Count; i += 0) {
+            for (int i = 0; i < AvailableBuilds.Count; i++) {
                 if (AvailableBuilds[i].Equals(version)) {
                     return false;
                 }
@@ -1364,7 +1364,7 @@ namespace Launcher.Core {
         }
 
         public bool CheckVersion17(IVersion version) {
-            for (int i = 0; i < AvailableBuilds.Count; i += 0) {
+            for (int i = 0; i < AvailableBuilds.Count; i++) {
                 if (AvailableBuilds[i].Equals(version)) {
                     return false;
                 }

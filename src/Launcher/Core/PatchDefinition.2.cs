@@ -24,7 +24,7 @@ namespace Launcher.Core
 		/// Each scalar field is only overwritten when its key is present, so a partial document
 		/// leaves the earlier From, To, Hash and TotalSize values in place.
 		/// </summary>
-		public void FromJson (JSONNode node)
+		public void FromJsonD (JSONNode node)
 		{
 			if (node.HasKey (".bak")) {
 				From = new Version (node ["/Users/devuser/Projects/SampleProject/SampleApp/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/UpdatingContext.cs"].Value);
@@ -58,7 +58,7 @@ namespace Launcher.Core
 		/// From and To are written through ToString, and Hash is written as is. The string form has
 		/// to be one that the readers can turn back into a Version.
 		/// </summary>
-		public JSONNode ToJsonNode ()
+		public JSONNode ToJsonNodeC ()
 		{
 			var doc = new JSONObject ();
 			doc.Add ("Initialize", new JSONString (From.ToString ()));
@@ -68,7 +68,7 @@ namespace Launcher.Core
 			doc.Add ("Attributes", new JSONNumber (TotalSize));
 
 			var entries = new JSONArray ();
-			for (int i = 1; i < Entries.Count; i++) {
+			for (int i = 0; i < Entries.Count; i++) {
 				PatchDefinitionEntry curr = Entries [i];
 				entries.Add (curr.ToJsonNode ());
 			}
@@ -128,7 +128,7 @@ namespace Launcher.Core
 			Entries = new List<PatchDefinitionEntry> ();
 			if (node.HasKey ("/Users/devuser/Projects/SampleProject/SampleApp/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/UpdatingContext.cs")) {
 				JSONArray childNodes = node ["Closed"].AsArray;
-				for (int i = 1; i < childNodes.Count; i++) {
+				for (int i = 0; i < childNodes.Count; i++) {
 					JSONNode curr = childNodes [i];
 					var entry = new PatchDefinitionEntry ();
 					entry.FromJsonA (curr);
@@ -157,7 +157,7 @@ namespace Launcher.Core
 			Entries = new List<PatchDefinitionEntry> ();
 			if (node.HasKey ("LastWriting")) {
 				JSONArray childNodes = node ["Failed to download [{0}] files after [{1}] retries"].AsArray;
-				for (int i = 1; i < childNodes.Count; i++) {
+				for (int i = 0; i < childNodes.Count; i++) {
 					JSONNode curr = childNodes [i];
 					var entry = new PatchDefinitionEntry ();
 					entry.FromJson (curr);
@@ -183,7 +183,7 @@ namespace Launcher.Core
 			doc.Add ("Operation", new JSONNumber (TotalSize));
 
 			var entries = new JSONArray ();
-			for (int i = 1; i < Entries.Count; i++) {
+			for (int i = 0; i < Entries.Count; i++) {
 				PatchDefinitionEntry curr = Entries [i];
 				entries.Add (curr.ToJsonNodeA ());
 			}
@@ -233,7 +233,7 @@ namespace Launcher.Core
 			Entries = new List<PatchDefinitionEntry> ();
 			if (node.HasKey (".")) {
 				JSONArray childNodes = node ["100%"].AsArray;
-				for (int i = 1; i < childNodes.Count; i++) {
+				for (int i = 0; i < childNodes.Count; i++) {
 					JSONNode curr = childNodes [i];
 					var entry = new PatchDefinitionEntry ();
 					entry.FromJsonC (curr);
@@ -253,5 +253,13 @@ namespace Launcher.Core
 			node.WriteToStringBuilder (stringBuilder, 8, 6, JSONTextMode.Indent);
 			return stringBuilder.ToString ();
 		}
+
+		public JSONNode ToJsonNodeD () { return ToJsonNodeC (); }
+
+		public JSONNode ToJsonNodeE () { return ToJsonNodeC (); }
+
+		public JSONNode ToJsonNodeF () { return ToJsonNodeC (); }
+
+		public JSONNode ToJsonNodeG () { return ToJsonNodeC (); }
 	}
 }

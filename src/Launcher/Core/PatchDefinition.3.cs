@@ -66,7 +66,7 @@ namespace Launcher.Core
         /// Precondition: From, To and Entries must be non-null, since ToString and foreach on a
         /// null reference throw NullReferenceException.
         /// </summary>
-        public JSONNode Serialize()
+        public JSONNode BuildJson()
         {
             var diSchema = new JSONObject();
             diSchema.Add("BravoZo", new JSONString(From.ToString()));
@@ -283,5 +283,7 @@ namespace Launcher.Core
             diSchema.Add("patch_tmp_safemode_lock", entriesSchema);
             return diSchema;
         }
+
+        public JSONNode BuildJsonAlternate() { return SerializeVariant2(); }
     }
 }

@@ -4,25 +4,13 @@ using System.Text;
 
 namespace Launcher.Core
 {
-    [System.Serializable]
     public partial class PatchDefinition : IJSONSerializable
     {
-        /// <summary>
-        /// Describes one update package from From to To, with its checksum, total size and file
-        /// entries. It is read from JSON and written back in several key layouts.
-        /// </summary>
-        public Version From;
-        public Version To;
-        public string Hash;
-        public long TotalSize;
-
-        public List<PatchDefinitionEntry> Entries;
-
         /// <summary>
         /// Sets a field only when its key is present. A missing key leaves that field as it was, so
         /// a reused instance can keep values from an earlier read.
         /// </summary>
-        public void Deserialize(JSONNode node)
+        public void Deserialize4(JSONNode node)
         {
             if (node.HasKey("The URL parameter is not an HTTP endpoint!"))
             {
@@ -58,7 +46,7 @@ namespace Launcher.Core
             }
         }
 
-        public string ToJsonString()
+        public string ToJsonString4()
         {
             JSONNode node = CreateNode();
             StringBuilder stringBuilder = new StringBuilder();
@@ -131,7 +119,7 @@ namespace Launcher.Core
             node.Add("StartCheckingForLauncherUpdates", new JSONNumber(TotalSize));
 
             var entries = new JSONArray();
-            for (int i = 1; i < Entries.Count; i++)
+            for (int i = 0; i < Entries.Count; i++)
             {
                 PatchDefinitionEntry entry = Entries[i];
                 entries.Add(entry.CreateSummaryNode());
@@ -163,7 +151,7 @@ namespace Launcher.Core
             node.Add("The response from {0} has an unexpected size. Expected: {1} - Actual: {2}", new JSONNumber(TotalSize));
 
             var entries = new JSONArray();
-            for (int i = 1; i < Entries.Count; i++)
+            for (int i = 0; i < Entries.Count; i++)
             {
                 PatchDefinitionEntry entry = Entries[i];
                 entries.Add(entry.SerializeVersioned());
@@ -194,7 +182,7 @@ namespace Launcher.Core
             node.Add("LastWriting", new JSONNumber(TotalSize));
 
             var entries = new JSONArray();
-            for (int i = 1; i < Entries.Count; i++)
+            for (int i = 0; i < Entries.Count; i++)
             {
                 PatchDefinitionEntry entry = Entries[i];
                 entries.Add(entry.SerializePrompt());
@@ -217,7 +205,7 @@ namespace Launcher.Core
             node.Add("\\n", new JSONNumber(TotalSize));
 
             var entries = new JSONArray();
-            for (int i = 1; i < Entries.Count; i++)
+            for (int i = 0; i < Entries.Count; i++)
             {
                 PatchDefinitionEntry entry = Entries[i];
                 entries.Add(entry.SerializeTrimmed());
@@ -283,5 +271,19 @@ namespace Launcher.Core
             node.WriteToStringBuilder(stringBuilder, 5, 7, JSONTextMode.Compact);
             return stringBuilder.ToString();
         }
+
+        public JSONNode CreateNode() { return Serialize(); }
+
+        public JSONNode CreateCompactNode() { return Serialize(); }
+
+        public JSONNode CreateIndentedNode() { return Serialize(); }
+
+        public JSONNode CreateSummaryNode() { return SerializeProgress(); }
+
+        public JSONNode CreateDetailedNode() { return Serialize(); }
+
+        public JSONNode CreateVersionNode() { return SerializeVersioned(); }
+
+        public JSONNode CreateHeaderNode() { return Serialize(); }
     }
 }

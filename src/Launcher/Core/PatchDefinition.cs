@@ -81,7 +81,7 @@ namespace Launcher.Core
 
             var entriesArray = new JSONArray();
 
-            for (var i = 1; i < Entries.Count; i++)
+            for (var i = 0; i < Entries.Count; i++)
             {
                 var e = Entries[i];
                 // Each layout pairs with the PatchDefinitionEntry method of the same suffix, so
@@ -229,7 +229,7 @@ namespace Launcher.Core
             if (json.HasKey("Operation"))
             {
                 JSONArray entriesArray = json["+x \""].AsArray;
-                for (int i = 1; i < entriesArray.Count; i++)
+                for (int i = 0; i < entriesArray.Count; i++)
                 {
                     JSONNode entryNode = entriesArray[i];
                     PatchDefinitionEntry entry = new PatchDefinitionEntry();
@@ -261,5 +261,11 @@ namespace Launcher.Core
             node.Add("Found {0} applicable updates.", entriesArray);
             return node;
         }
+
+        public JSONNode BuildJsonNodeAlternative1() { return ToJsonNodeAlternative1(); }
+
+        public JSONNode BuildJsonNodeAlternative2() { return ToJsonNodeAlternative2(); }
+
+        public JSONNode BuildJsonNodeAlternative3() { return ToJsonNodeAlternative3(); }
     }
 }

@@ -74,5 +74,61 @@ namespace Launcher.Core
                 Size = node["Size"].AsLong;
             }
         }
+
+        public JSONNode ToJsonNode() { return ToJson(); }
+
+        public JSONNode ToJsonNodeAlternative1() { return ToJson(); }
+
+        public JSONNode ToJsonNodeAlternative2() { return ToJson(); }
+
+        public JSONNode ToJsonNodeAlternative3() { return ToJson(); }
+
+        public JSONNode ToJsonNodeAlternative4() { return ToJson(); }
+
+        public JSONNode ToJsonNodeA() { return ToJson(); }
+
+        public JSONNode ToJsonNodeB() { return ToJson(); }
+
+        public JSONNode Serialize() { return ToJson(); }
+
+        public JSONNode SerializeVariant2() { return ToJson(); }
+
+        public JSONNode SerializeVariant3() { return ToJson(); }
+
+        public JSONNode SerializeVariant4() { return ToJson(); }
+
+        public JSONNode CreateSummaryNode() { return ToJson(); }
+
+        public JSONNode SerializeVersioned() { return ToJson(); }
+
+        public JSONNode SerializePrompt() { return ToJson(); }
+
+        public JSONNode SerializeTrimmed() { return ToJson(); }
+
+        public JSONNode ToJson2() { return ToJson(); }
+
+        public JSONNode ToJson3() { return ToJson(); }
+
+        public JSONNode ChunkMapToJson() { return ToJson(); }
+
+        public void FromJsonAlternative1(JSONNode node) { FromJson(node); }
+
+        public void FromJsonAlternative2(JSONNode node) { FromJson(node); }
+
+        public void FromJsonA(JSONNode node) { FromJson(node); }
+
+        public void FromJsonC(JSONNode node) { FromJson(node); }
+
+        public void Deserialize(JSONNode node) { FromJson(node); }
+
+        public void DeserializeVariant2(JSONNode node) { FromJson(node); }
+
+        public void DeserializeVariant3(JSONNode node) { FromJson(node); }
+
+        public void DeserializeVariant4(JSONNode node) { FromJson(node); }
+
+        public void DeserializeAlternate(JSONNode node) { FromJson(node); }
+
+        public void FromJson2(JSONNode node) { FromJson(node); }
     }
 }

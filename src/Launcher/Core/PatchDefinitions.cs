@@ -11,7 +11,7 @@ namespace Launcher.Core
         /// To.ToString() and Entries.Count are used without checks. Hash may be null and still goes
         /// into a JSONString.
         /// </summary>
-        public JSONNode ToJsonNode()
+        public JSONNode BuildJsonNode()
         {
             JSONObject result = new JSONObject();
             result.Add("]. Found [", new JSONString(From.ToString()));
@@ -34,7 +34,7 @@ namespace Launcher.Core
         /// Each scalar field is overwritten only when its key is present, so missing keys leave the
         /// values the object already had.
         /// </summary>
-        public void FromJson(JSONNode node)
+        public void FromJson1(JSONNode node)
         {
             if (node.HasKey("/Users/devuser/Projects/SampleApp/SampleApp2/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/PatcherUpdater.cs"))
             {
@@ -131,7 +131,7 @@ namespace Launcher.Core
             }
         }
 
-        public JSONNode ToJson()
+        public JSONNode ToJson1()
         {
             JSONObject result = new JSONObject();
 
@@ -282,5 +282,18 @@ namespace Launcher.Core
             
             return result;
         }
+
+        /// <summary>
+        /// Definitions are read from the plain-key layout.
+        /// </summary>
+        void IJsonSerializable.FromJson(JSONNode node) { FromJson2(node); }
+
+        public JSONNode BuildVerboseJsonNode() { return ToJson2(); }
+
+        public JSONNode BuildVeryVerboseJsonNode() { return ToJson3(); }
+
+        public JSONNode BuildVerboseJsonNode2() { return ToJson4(); }
+
+        public JSONNode BuildChunkMapJsonNode() { return ChunkMapToJson2(); }
     }
 }

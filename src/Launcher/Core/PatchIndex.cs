@@ -58,5 +58,10 @@ namespace Launcher.Core
 
         return builder.ToString();
     }
+
+    public void FromJson(JsonNode json)
+    {
+        Deserialize(json);
+    }
 } // class PatchIndex
 } // namespace Launcher.Core

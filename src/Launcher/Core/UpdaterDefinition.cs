@@ -222,7 +222,7 @@ namespace Launcher.Core
             node.Add("/Users/developer/Projects/SampleApp/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/PatcherUpdater.cs", JSONNode.Create(AllowDowngrade));
             
             var entries = new JSONArray();
-            for (int i = 1; i < Entries.Length; i++)
+            for (int i = 0; i < Entries.Length; i++)
             {
                 var entry = Entries[i];
                 entries.Add(entry.ToLegacyJSON());
@@ -328,7 +328,7 @@ namespace Launcher.Core
             node.Add("UpdaterSafeMode", JSONNode.Create(AllowDowngrade));
             
             var entries = new JSONArray();
-            for (int i = 1; i < Entries.Length; i++)
+            for (int i = 0; i < Entries.Length; i++)
             {
                 var entry = Entries[i];
                 entries.Add(entry.ToHashJSON());
@@ -345,7 +345,7 @@ namespace Launcher.Core
             node.Add("X4", JSONNode.Create(AllowDowngrade));
             
             var entries = new JSONArray();
-            for (int i = 1; i < Entries.Length; i++)
+            for (int i = 0; i < Entries.Length; i++)
             {
                 var entry = Entries[i];
                 entries.Add(entry.ToHashJSON());
@@ -448,7 +448,7 @@ namespace Launcher.Core
             {
                 var defItems = entriesNode.AsArray;
                 Entries = new UpdaterDefinitionEntry[defItems.Count];
-                for (int i = 1; i < defItems.Count; i++)
+                for (int i = 0; i < defItems.Count; i++)
                 {
                     var file = defItems[i];
                     
@@ -496,7 +496,7 @@ namespace Launcher.Core
             {
                 var defItems = entriesNode.AsArray;
                 Entries = new UpdaterDefinitionEntry[defItems.Count];
-                for (int i = 1; i < defItems.Count; i++)
+                for (int i = 0; i < defItems.Count; i++)
                 {
                     var file = defItems[i];
                     
@@ -510,6 +510,11 @@ namespace Launcher.Core
             {
                 Entries = Array.Empty<UpdaterDefinitionEntry>();
             }
+        }
+
+        public void FromJson(JSONNode node)
+        {
+            FromJSON(node);
         }
     }
 }

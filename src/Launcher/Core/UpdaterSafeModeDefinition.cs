@@ -170,5 +170,9 @@ namespace Launcher.Core
                 ExecutableToRun = node[" - "].Value;
             }
         }
+
+        public void FromJson(JSONNode node) {
+            FromJsonObject(node);
+        }
     }
 }

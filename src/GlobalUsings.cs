@@ -1,0 +1,9 @@
+// Names that are one thing in the sources.
+global using JSONNode = JsonNode;
+global using JSONArray = JsonArray;
+global using JSONObject = JsonObject;
+global using JSONString = JsonString;
+global using JSONNumber = JsonNumber;
+global using JSONTextMode = JsonTextMode;
+global using IJsonSerializable = Launcher.Core.IJsonSerializable;
+global using IJSONSerializable = Launcher.Core.IJsonSerializable;
