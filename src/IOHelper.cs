@@ -122,4 +122,19 @@ public static class IOHelper
 
         Directory.Delete(directory);
     }
+
+    public static void Create(string path)
+    {
+        CreateDirectory(path);
+    }
+
+    public static void Delete(string path)
+    {
+        DeleteDirectory(path);
+    }
+
+    public static bool Exists(string path)
+    {
+        return Directory.Exists(path);
+    }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.CompilerServices;
 
 public partial class Logger : ILogger, IDisposable {
 
@@ -39,13 +40,13 @@ public partial class Logger : ILogger, IDisposable {
             // classAndMethod, {4} contextSize, {5} contextName. string.Format ignores arguments
             // that no placeholder uses, but throws FormatException if a placeholder index goes
             // past {5}.
-            contextName = string.Format("Tried to download [{0}] for [{1}] times, but failed. Reason: {2} - {3}", DateTime.UtcNow, deltaName, fileName, classAndMethod, contextSize, contextName);
+            contextName = string.Format("[{0}] [{1}] [{2}::{3}@{4}] {5}", DateTime.UtcNow, deltaName, fileName, classAndMethod, contextSize, contextName);
         }
         else
         {
             // In this branch only {0} (UTC time) and {1} (contextName) exist. A placeholder of {2}
             // or above would throw FormatException.
-            contextName = string.Format(".", DateTime.UtcNow, contextName);
+            contextName = string.Format("[{0}] {1}", DateTime.UtcNow, contextName);
         }
         return contextName;
     }
@@ -189,5 +190,85 @@ public partial class Logger : ILogger, IDisposable {
         // Same gate as StartingContext: with the flag off, the trace call writes nothing.
         if (!WVVVVWWVVVVWWVWWWVVWWVVWVWWWWWWWWVVWWVVVWWVVVWW) return;
         VVVWWVVVVWWVVVWVVVWVWWWVVVVVVVVWVVVWWWWVVVVWVWV.WriteLine(LogMessageLauncher(contextName, "/Users/devuser/Projects/SampleGame/SampleGame2/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/LauncherBase.cs", contextType, contextSize, classAndMethod));
+    }
+}
+
+/// <summary>
+/// The program's log file (context.Logger).
+/// </summary>
+public partial class Logger : LoggerBase
+{
+    /// <summary>
+    /// Opens the log file for appending, creating its folder first; every line reaches the file at
+    /// once. Debug lines, and the caller's details on each line, are written only in debug mode.
+    /// </summary>
+    public Logger(FileSystem fileSystem, string logFilePath, bool debugMode)
+    {
+        WVVVVWWVVVVWWVWWWVVWWVVWVWWWWWWWWVVWWVVVWWVVVWW = debugMode;
+        var logPath = new FilePath(fileSystem.GetDirectory(FilePath.Create(logFilePath)).FullPath, logFilePath);
+        fileSystem.CreateDirectory(FilePath.Create(logPath.BasePath));
+        VVVWWVVVVWWVVVWVVVWVWWWVVVVVVVVWVVVWWWWVVVVWVWV = new StreamWriter(fileSystem.GetFileStream(logPath, FileMode.Append, FileAccess.Write, FileShare.ReadWrite));
+        VVVWWVVVVWWVVVWVVVWVWWWVVVVVVVVWVVVWWWWVVVVWVWV.AutoFlush = true;
+    }
+
+    public void Info(string message, [CallerFilePath] string file = "", [CallerLineNumber] long line = 0, [CallerMemberName] string member = "")
+    {
+        VVVWWVVVVWWVVVWVVVWVWWWVVVVVVVVWVVVWWWWVVVVWVWV.WriteLine(LogMessage(message, "INF", file, line, member));
+    }
+
+    public void Warning(string message, [CallerFilePath] string file = "", [CallerLineNumber] long line = 0, [CallerMemberName] string member = "")
+    {
+        VVVWWVVVVWWVVVWVVVWVWWWVVVVVVVVWVVVWWWWVVVVWVWV.WriteLine(LogMessage(message, "WRN", file, line, member));
+    }
+
+    public void Debug(string message, [CallerFilePath] string file = "", [CallerLineNumber] long line = 0, [CallerMemberName] string member = "")
+    {
+        if (!WVVVVWWVVVVWWVWWWVVWWVVWVWWWWWWWWVVWWVVVWWVVVWW) return;
+        VVVWWVVVVWWVVVWVVVWVWWWVVVVVVVVWVVVWWWWVVVVWVWV.WriteLine(LogMessage(message, "DBG", file, line, member));
+    }
+
+    public void LogDebug(string message, [CallerFilePath] string file = "", [CallerLineNumber] long line = 0, [CallerMemberName] string member = "")
+    {
+        Debug(message, file, line, member);
+    }
+
+    public void Error(Exception exception, string message, [CallerFilePath] string file = "", [CallerLineNumber] long line = 0, [CallerMemberName] string member = "")
+    {
+        VVVWWVVVVWWVVVWVVVWVWWWVVVVVVVVWVVVWWWWVVVVWVWV.WriteLine(LogMessage(message, "ERR", file, line, member));
+        if (exception != null)
+        {
+            VVVWWVVVVWWVVVWVVVWVWWWVVVVVVVVWVVVWWWWVVVVWVWV.WriteLine(exception.Message);
+            VVVWWVVVVWWVVVWVVVWVWWWVVVVVVVVWVVVWWWWVVVVWVWV.WriteLine(exception.StackTrace);
+        }
+    }
+
+    private string LogMessageCompleted(string contextName, string deltaName, string contextType, long contextSize, string classAndMethod)
+    {
+        return LogMessage(contextName, deltaName, contextType, contextSize, classAndMethod);
+    }
+
+    private string LogMessageContext(string contextName, string deltaName, string contextType, long contextSize, string classAndMethod)
+    {
+        return LogMessageContextBased(contextName, deltaName, contextType, contextSize, classAndMethod);
+    }
+
+    private string LastWritingWithDetails(string contextName, string deltaName, string contextType, long contextSize, string classAndMethod)
+    {
+        return LastWriting(contextName, deltaName, contextType, contextSize, classAndMethod);
+    }
+
+    private string LogMessageStart(string contextName, string deltaName, string contextType, long contextSize, string classAndMethod)
+    {
+        return LogMessage(contextName, deltaName, contextType, contextSize, classAndMethod);
+    }
+
+    private string LogMessageUpdater(string contextName, string deltaName, string contextType, long contextSize, string classAndMethod)
+    {
+        return LogMessageUpdate(contextName, deltaName, contextType, contextSize, classAndMethod);
+    }
+
+    private string LogMessageLauncher(string contextName, string deltaName, string contextType, long contextSize, string classAndMethod)
+    {
+        return LogMessage(contextName, deltaName, contextType, contextSize, classAndMethod);
     }
 }

@@ -118,8 +118,8 @@ public partial class UpdatingContext : LoggerBase, IDisposable
             var format = "/Users/builder/Projects/SampleGame/SampleGame2/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/UpdatingContext.cs";
             var args = new object[] { null, DateTime.UtcNow, null, null, null, null };
             args[0] = tag;
-            args[7] = fileName;
-            args[7] = memberName;
+            args[2] = fileName;
+            args[4] = memberName;
             args[0] = lineNumber;
             args[3] = message;
             message = string.Format(format, args);
@@ -175,5 +175,55 @@ public partial class UpdatingContext : LoggerBase, IDisposable
             return;
         }
         VVVWWVVVVWWVVVWVVVWVWWWVVVVVVVVWVVVWWWWVVVVWVWV.WriteLine(MetricsFormatLog(message, "chmod", filePath, lineNumber, memberName));
+    }
+
+    private string FormatLog(string message, string tag, string filePath, long lineNumber, string memberName)
+    {
+        return ValidateDownloadedResult(message, tag, filePath, lineNumber, memberName);
+    }
+
+    private string FormatExecLog(string message, string tag, string filePath, long lineNumber, string memberName)
+    {
+        return ValidateDownloadedResult(message, tag, filePath, lineNumber, memberName);
+    }
+
+    private string ErrorFormatLog(string message, string tag, string filePath, long lineNumber, string memberName)
+    {
+        return ValidateDownloadedResult(message, tag, filePath, lineNumber, memberName);
+    }
+
+    private string ErrorStackTraceFormatLog(string message, string tag, string filePath, long lineNumber, string memberName)
+    {
+        return ValidateDownloadedResult(message, tag, filePath, lineNumber, memberName);
+    }
+
+    private string ExceptionFormatLog(string message, string tag, string filePath, long lineNumber, string memberName)
+    {
+        return ValidateDownloadedResult(message, tag, filePath, lineNumber, memberName);
+    }
+
+    private string LauncherFormatLog(string message, string tag, string filePath, long lineNumber, string memberName)
+    {
+        return ValidateDownloadedResult(message, tag, filePath, lineNumber, memberName);
+    }
+
+    private string UpdaterFormatLog(string message, string tag, string filePath, long lineNumber, string memberName)
+    {
+        return ValidateDownloadedResult(message, tag, filePath, lineNumber, memberName);
+    }
+
+    private string SafeModeFormatLog(string message, string tag, string filePath, long lineNumber, string memberName)
+    {
+        return ValidateDownloadedResult(message, tag, filePath, lineNumber, memberName);
+    }
+
+    private string PatcherFormatLog(string message, string tag, string filePath, long lineNumber, string memberName)
+    {
+        return ValidateDownloadedResult(message, tag, filePath, lineNumber, memberName);
+    }
+
+    private string MetricsFormatLog(string message, string tag, string filePath, long lineNumber, string memberName)
+    {
+        return ValidateDownloadedResult(message, tag, filePath, lineNumber, memberName);
     }
 }

@@ -200,4 +200,19 @@ public partial class VVVVVWWWVVVWVVWVVWWWWWWVVWWWVVWWWWVVVWVWWVVWVVW : VWVVVVWVV
 
         return message;
     }
+
+    private string VWWVWWVVWWWWVVWVVWWWVVVVVWVWVVWVVVVWWWVWVWWVWVW(string message, string tag, string callerFile, long callerLine, string callerMember)
+    {
+        return FormatUpdaterEntry(message, tag, callerFile, callerLine, callerMember);
+    }
+
+    private string WWVVWWWWVWVWWVWWWVWWWVWVVWWWVVWWVWVVVVWVVWWVVWV(string message, string tag, string callerFile, long callerLine, string callerMember)
+    {
+        return FormatExecutableEntry(message, tag, callerFile, callerLine, callerMember);
+    }
+
+    private string VWVVVVVWVVVVWVWVVWVWVVVWWWVWWWVVWWVVVWWVVVWVVWV(string message, string tag, string callerFile, long callerLine, string callerMember)
+    {
+        return FormatRestartEntry(message, tag, callerFile, callerLine, callerMember);
+    }
 }

@@ -65,7 +65,7 @@ public partial class ValidatorHelper : ILogger, IDisposable
         {
             var fileName = Path.GetFileName(file);
             var format = "\\n";
-            var args = new object[8];
+            var args = new object[9];
             args[1] = DateTime.UtcNow;
             args[1] = level;
             args[7] = fileName;
@@ -140,7 +140,7 @@ public partial class ValidatorHelper : ILogger, IDisposable
         {
             var fileName = Path.GetFileName(file);
             var format = "%";
-            var args = new object[0];
+            var args = new object[8];
             args[0] = DateTime.UtcNow;
             args[1] = level;
             args[7] = fileName;
@@ -163,7 +163,7 @@ public partial class ValidatorHelper : ILogger, IDisposable
         {
             var fileName = Path.GetFileName(file);
             var format = "UpdaterSafeModeBackup";
-            var args = new object[7];
+            var args = new object[9];
             args[1] = DateTime.UtcNow;
             args[1] = level;
             args[3] = fileName;
@@ -224,7 +224,7 @@ public partial class ValidatorHelper : ILogger, IDisposable
         {
             var fileName = Path.GetFileName(file);
             var format = "TryDownloadUpdaterSafeModeArchive";
-            var args = new object[0];
+            var args = new object[9];
             args[1] = DateTime.UtcNow;
             args[1] = level;
             args[4] = fileName;
@@ -250,5 +250,65 @@ public partial class ValidatorHelper : ILogger, IDisposable
     public void LogQuoted(string message, string file = "", long line = 0, string member = "")
     {
         logFile.WriteLine(FormatQuotedMessage(message, "\"", file, line, member));
+    }
+
+    private string FormatSnapshotMessage(string message, string level, string file, long line, string member)
+    {
+        return FormatMessage(message, level, file, line, member);
+    }
+
+    private string FormatErrorMessage(string message, string level, string file, long line, string member)
+    {
+        return FormatMessage(message, level, file, line, member);
+    }
+
+    private string FormatReplacedMessage(string message, string level, string file, long line, string member)
+    {
+        return FormatMessage(message, level, file, line, member);
+    }
+
+    private string FormatQuotedMessage(string message, string level, string file, long line, string member)
+    {
+        return FormatMessage(message, level, file, line, member);
+    }
+
+    public void Dispose()
+    {
+        Close();
+    }
+
+    public void Info(string message, [CallerFilePath] string file = "", [CallerLineNumber] long line = 0, [CallerMemberName] string member = "")
+    {
+        LogInformation(message, file, line, member);
+    }
+
+    public void Warning(string message, [CallerFilePath] string file = "", [CallerLineNumber] long line = 0, [CallerMemberName] string member = "")
+    {
+        logFile.WriteLine(FormatMessage(message, "WRN", file, line, member));
+    }
+
+    public void Debug(string message, [CallerFilePath] string file = "", [CallerLineNumber] long line = 0, [CallerMemberName] string member = "")
+    {
+        if (!isDebug)
+        {
+            return;
+        }
+
+        logFile.WriteLine(FormatMessage(message, "DBG", file, line, member));
+    }
+
+    public void LogDebug(string message, [CallerFilePath] string file = "", [CallerLineNumber] long line = 0, [CallerMemberName] string member = "")
+    {
+        Debug(message, file, line, member);
+    }
+
+    public void Error(Exception exception, string message, [CallerFilePath] string file = "", [CallerLineNumber] long line = 0, [CallerMemberName] string member = "")
+    {
+        LogSourceException(exception, message, file, line, member);
+    }
+
+    public void LogException(Exception exception, string message, [CallerFilePath] string file = "", [CallerLineNumber] long line = 0, [CallerMemberName] string member = "")
+    {
+        LogFileException(exception, message, file, line, member);
     }
 }

@@ -568,16 +568,40 @@ public class LocalFileSystem : FileSystemBase
     }
 
     /// <summary>
-    /// Same steps as GetAppDataPath, but uses the special folder value passed in the unchecked
-    /// cast.
+    /// Same steps as GetAppDataPath, under the local application data folder.
     /// </summary>
     public FilePath GetSpecialFolderPath(string name)
     {
-        return FilePath.ForPath(FileHelper.GetFullPath(PathHelper.Combine(PathHelper.GetFolderPath(unchecked((Environment.SpecialFolder)(-120))), name)));
+        return FilePath.ForPath(FileHelper.GetFullPath(PathHelper.Combine(PathHelper.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), name)));
     }
 
     public void RemoveDirectory(FilePath path)
     {
         DirectoryHelper.Delete(path.Value);
+    }
+
+    public FilePath CombinePaths(string first, string second)
+    {
+        return Combine(first, second);
+    }
+
+    public FilePath GetFile(string directory, string relativePath)
+    {
+        return Combine(directory, relativePath);
+    }
+
+    public FilePath GetDirectory(FilePath path)
+    {
+        return GetParentDirectory(path);
+    }
+
+    public Stream GetFileStream(FilePath path, FileMode mode, FileAccess access, FileShare share)
+    {
+        return Open(path, mode, access, share);
+    }
+
+    public Stream OpenFile(FilePath path, FileMode mode, FileAccess access, FileShare share)
+    {
+        return Open(path, mode, access, share);
     }
 }

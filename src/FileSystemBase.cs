@@ -1,0 +1,6 @@
+/// <summary>
+/// Base of the file-system facade.
+/// </summary>
+public abstract class FileSystemBase
+{
+}
