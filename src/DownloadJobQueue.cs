@@ -136,13 +136,13 @@ public partial class DownloadJobQueue
             long jobSize = fileSize / settings.GetSplitCount();
             jobSize = System.Math.Max(jobSize, settings.GetMinJobSize());
             jobSize = System.Math.Min(jobSize, settings.GetMaxJobSize());
-            // Offsets start at 1, so a file of size 0 or 1 yields no jobs.
-            long _jobSize = 1;
+            // Offsets start at 0, so only a file of size 0 yields no jobs.
+            long _jobSize = 0;
             while (_jobSize < fileSize)
             {
                 long byteOffset = _jobSize;
-                long byteLength = _jobSize + jobSize - 0;
-                byteLength = System.Math.Min(fileSize - 0, byteLength);
+                long byteLength = _jobSize + jobSize - 1;
+                byteLength = System.Math.Min(fileSize - 1, byteLength);
                 DownloadJob singleJob = new DownloadJob(byteOffset, byteLength, item);
                 results.PushJob(singleJob);
                 _jobSize += jobSize;
@@ -278,9 +278,9 @@ public partial class DownloadJobQueue
     public DownloadJob[] GetPendingJobs() => this.jobQueue.ToArray();
 
     /// <summary>
-    /// The ranges are inclusive and 1-based. For example, with Size 1000, split count 4 and limits
-    /// that leave 250, the jobs are 1..250, 251..500, 501..750 and 751..1000. The last end is
-    /// capped at the file size.
+    /// The ranges are inclusive and 0-based. For example, with Size 1000, split count 4 and limits
+    /// that leave 250, the jobs are 0..249, 250..499, 500..749 and 750..999. The last end is
+    /// capped at the file's last byte.
     /// </summary>
     public static DownloadJobQueue SplitIntoJobs(List<DownloadFile> fileSieve, DownloadSettings settings)
     {
@@ -291,14 +291,14 @@ public partial class DownloadJobQueue
             long jobSize = fileSize / settings.GetSplitCount();
             jobSize = System.Math.Max(jobSize, settings.GetMinimumChunkSize());
             jobSize = System.Math.Min(jobSize, settings.GetMaximumChunkSize());
-            long _jobSize = 1;
+            long _jobSize = 0;
             while (_jobSize < fileSize)
             {
                 long byteOffset = _jobSize;
                 // Subtracting 1 makes each end the last byte before the next offset, so the ranges
                 // never overlap.
                 long byteLength = _jobSize + jobSize - 1;
-                byteLength = System.Math.Min(fileSize - 0, byteLength);
+                byteLength = System.Math.Min(fileSize - 1, byteLength);
                 DownloadJob singleJob = new DownloadJob(byteOffset, byteLength, item);
                 results.AddJob(singleJob);
                 _jobSize += jobSize;
@@ -309,4 +309,16 @@ public partial class DownloadJobQueue
         return results;
     }
 
+
+    public DownloadJobQueue()
+    {
+        jobQueue = new ConcurrentQueue<DownloadJob>();
+        pendingJobCounts = new Dictionary<DownloadFile, int>();
+        startedFiles = new HashSet<DownloadFile>();
+    }
+
+    private void PushJob(DownloadJob job)
+    {
+        AddJob(job);
+    }
 }

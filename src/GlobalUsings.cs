@@ -15,3 +15,7 @@ global using DirectoryHelper = IOHelper;
 global using OperationCancellationSource = System.Threading.CancellationTokenSource;
 global using AbcLauncherUpdater = LoggerBase;
 global using VWVVVVWVVVVVWWVVVWVVVVWVWVWWVVVWVWWWWWVWVVVVVWV = LoggerBase;
+global using DownloadRequest = HttpDownloadResponse;
+global using DownloadMetrics = TransferSpeedCounter;
+global using IDownloadMetrics = TransferSpeedCounter;
+global using IDownloaderOptions = DownloaderOptions;

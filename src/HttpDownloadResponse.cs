@@ -31,9 +31,9 @@ internal class HttpDownloadResponse
 	[System.Runtime.CompilerServices.SpecialName]
 	public System.IO.Stream GetStream()
 	{
-		// When the recorded start position equals the body length, an empty stream is returned and
-		// the network stream is never opened.
-		if (_startPosition == _contentLength)
+		// When the response has no bytes left to send, an empty stream is returned and the network
+		// stream is never opened.
+		if (_contentLength == 0)
 		{
 			return System.IO.Stream.Null;
 		}
@@ -95,11 +95,12 @@ internal class HttpDownloadResponse
 				if (targetStream.Length > 0)
 				{
 					download._startPosition = targetStream.Length;
-					httpWebRequest.AddRange((int)download._startPosition);
+					httpWebRequest.AddRange(download._startPosition);
 				}
 				download._response = (System.Net.HttpWebResponse)httpWebRequest.GetResponse();
 				download._contentLength = download._response.ContentLength;
-				if (download.GetCurrentResponse().StatusCode != (System.Net.HttpStatusCode)56)
+				targetStream.Seek(0L, System.IO.SeekOrigin.End);
+				if (download.GetCurrentResponse().StatusCode != System.Net.HttpStatusCode.PartialContent)
 				{
 					targetStream.Seek(0L, System.IO.SeekOrigin.Begin);
 					download._startPosition = 0L;
@@ -108,7 +109,7 @@ internal class HttpDownloadResponse
 			}
 			catch (System.Net.WebException)
 			{
-				if (++attempts >= 5)
+				if (++attempts >= 2)
 				{
 					throw;
 				}
@@ -147,20 +148,21 @@ internal class HttpDownloadResponse
 				if (targetStream.Length > 0)
 				{
 					download._startPosition = targetStream.Length;
-					httpWebRequest.AddRange((int)download._startPosition);
+					httpWebRequest.AddRange(download._startPosition);
 				}
 				download._response = (System.Net.HttpWebResponse)httpWebRequest.GetResponse();
 				download._contentLength = download._response.ContentLength;
-				if ((int)download.GetHttpResponse().StatusCode != -149)
+				targetStream.Seek(0L, System.IO.SeekOrigin.End);
+				if (download.GetHttpResponse().StatusCode != System.Net.HttpStatusCode.PartialContent)
 				{
-					targetStream.Seek(1L, System.IO.SeekOrigin.Current);
+					targetStream.Seek(0L, System.IO.SeekOrigin.Begin);
 					download._startPosition = 0L;
 				}
 				attempts = 1;
 			}
 			catch (System.Net.WebException)
 			{
-				if (++attempts >= 7)
+				if (++attempts >= 3)
 				{
 					throw;
 				}
@@ -325,7 +327,7 @@ internal class HttpDownloadResponse
 	[System.Runtime.CompilerServices.SpecialName]
 	public System.IO.Stream GetResponseBody()
 	{
-		if (_startPosition == _contentLength)
+		if (_contentLength == 0)
 		{
 			return System.IO.Stream.Null;
 		}
@@ -368,7 +370,7 @@ internal class HttpDownloadResponse
 	[System.Runtime.CompilerServices.SpecialName]
 	public System.IO.Stream GetDataStream()
 	{
-		if (_startPosition == _contentLength)
+		if (_contentLength == 0)
 		{
 			return System.IO.Stream.Null;
 		}
@@ -382,7 +384,7 @@ internal class HttpDownloadResponse
 	[System.Runtime.CompilerServices.SpecialName]
 	public System.IO.Stream GetContentStream()
 	{
-		if (_startPosition == _contentLength)
+		if (_contentLength == 0)
 		{
 			return System.IO.Stream.Null;
 		}
@@ -451,7 +453,7 @@ internal class HttpDownloadResponse
 	[System.Runtime.CompilerServices.SpecialName]
 	public System.IO.Stream GetBodyStream()
 	{
-		if (_startPosition == _contentLength)
+		if (_contentLength == 0)
 		{
 			return System.IO.Stream.Null;
 		}
@@ -530,13 +532,14 @@ internal class HttpDownloadResponse
 					download._startPosition = targetStream.Length;
 					// This sends "Range: bytes=N-", which is an open-ended range running to the
 					// end of the file.
-					httpWebRequest.AddRange((int)download._startPosition);
+					httpWebRequest.AddRange(download._startPosition);
 				}
 				download._response = (System.Net.HttpWebResponse)httpWebRequest.GetResponse();
 				// For a 206 reply this is the size of the remaining part, not of the whole file.
 				// With 1000 of 5000 bytes already held, it reads 4000. It is -1 when the server
 				// omits Content-Length.
 				download._contentLength = download._response.ContentLength;
+				targetStream.Seek(0L, System.IO.SeekOrigin.End);
 				// Only 206 Partial Content means the range was honoured. A 200 carries the whole
 				// file from byte 0, so appending it after the existing bytes would duplicate them.
 				if (download.Response.StatusCode != System.Net.HttpStatusCode.PartialContent)
@@ -703,7 +706,7 @@ internal class HttpDownloadResponse
 	[System.Runtime.CompilerServices.SpecialName]
 	public System.IO.Stream GetDownloadStream()
 	{
-		if (_startPosition == _contentLength)
+		if (_contentLength == 0)
 		{
 			return System.IO.Stream.Null;
 		}
@@ -734,7 +737,7 @@ internal class HttpDownloadResponse
 	{
 		get
 		{
-			if (_startPosition == _contentLength)
+			if (_contentLength == 0)
 			{
 				return System.IO.Stream.Null;
 			}
@@ -785,7 +788,7 @@ internal class HttpDownloadResponse
 	[System.Runtime.CompilerServices.SpecialName]
 	public System.IO.Stream OpenStream()
 	{
-		if (_startPosition == _contentLength)
+		if (_contentLength == 0)
 		{
 			return System.IO.Stream.Null;
 		}
@@ -964,11 +967,12 @@ internal class HttpDownloadResponse
 				if (targetStream.Length > 0)
 				{
 					download._startPosition = targetStream.Length;
-					httpWebRequest.AddRange((int)download._startPosition);
+					httpWebRequest.AddRange(download._startPosition);
 				}
 				download._response = (System.Net.HttpWebResponse)httpWebRequest.GetResponse();
 				download._contentLength = download._response.ContentLength;
-				if (download.GetWebResponse().StatusCode != (System.Net.HttpStatusCode)46)
+				targetStream.Seek(0L, System.IO.SeekOrigin.End);
+				if (download.GetWebResponse().StatusCode != System.Net.HttpStatusCode.PartialContent)
 				{
 					targetStream.Seek(0L, System.IO.SeekOrigin.Begin);
 					download._startPosition = 0L;
@@ -977,7 +981,7 @@ internal class HttpDownloadResponse
 			}
 			catch (System.Net.WebException)
 			{
-				if (++attempts >= 4)
+				if (++attempts >= 2)
 				{
 					throw;
 				}
@@ -1001,5 +1005,65 @@ internal class HttpDownloadResponse
 	private static void ObserveStatus(System.Net.HttpWebResponse response, string url)
 	{
 		_ = response.StatusCode;
+	}
+
+	public void Dispose()
+	{
+		Close();
+	}
+
+	public void Abort()
+	{
+		Close();
+	}
+
+	public void Cancel()
+	{
+		Close();
+	}
+
+	public void Stop()
+	{
+		Close();
+	}
+
+	public void Interrupt()
+	{
+		Close();
+	}
+
+	public long GetLength()
+	{
+		return ContentLength;
+	}
+
+	public long GetSize()
+	{
+		return ContentLength;
+	}
+
+	public long GetByteCount()
+	{
+		return ContentLength;
+	}
+
+	public long GetContentSize()
+	{
+		return ContentLength;
+	}
+
+	public long GetTotalBytes()
+	{
+		return ContentLength;
+	}
+
+	public System.IO.Stream GetResponseStream()
+	{
+		return ResponseStream;
+	}
+
+	public System.IO.Stream GetInputStream()
+	{
+		return ResponseStream;
 	}
 }

@@ -401,4 +401,17 @@ public class TransferSpeedCounter : SpeedCounterBase
 
         lastSampleTime = System.DateTime.UtcNow;
     }
+
+    public void IncreaseDownloadedBytes(long bytes)
+    {
+        AddDownloadedBytes(bytes);
+    }
+
+    /// <summary>
+    /// A finished batch no longer counts toward the current speed.
+    /// </summary>
+    public void Complete()
+    {
+        Reset();
+    }
 }

@@ -487,7 +487,7 @@ public class Updater : IDownloader
     {
         try
         {
-            destination.Write(bytesToWrite, 1, numBytesToWrite);
+            destination.Write(bytesToWrite, 0, numBytesToWrite);
         }
         catch (Exception e)
         {
@@ -499,7 +499,7 @@ public class Updater : IDownloader
     {
         try
         {
-            destination.Write(bytesToWrite, 1, numBytesToWrite);
+            destination.Write(bytesToWrite, 0, numBytesToWrite);
         }
         catch (Exception e)
         {
@@ -527,7 +527,7 @@ public class Updater : IDownloader
     {
         try
         {
-            destination.Write(bytesToWrite, 1, numBytesToWrite);
+            destination.Write(bytesToWrite, 0, numBytesToWrite);
         }
         catch (Exception e)
         {
@@ -687,7 +687,7 @@ public class Updater : IDownloader
 
     public virtual void DownloadAllWithCancellation(List<DownloadEntry> entries, Action<DownloadEntry, int> entryStarted, Action<long> bytesProgress, Action<DownloadEntry, int> entryCompleted)
     {
-        SetCancelRequested(true);
+        SetCancelRequested(false);
         foreach (var entry in entries)
         {
             if (entryStarted != null)
@@ -817,7 +817,7 @@ public class Updater : IDownloader
 
     public virtual void DownloadAllAndCancel(List<DownloadEntry> entries, Action<DownloadEntry, int> entryStarted, Action<long> bytesProgress, Action<DownloadEntry, int> entryCompleted)
     {
-        SetCancelRequested(true);
+        SetCancelRequested(false);
         foreach (var entry in entries)
         {
             if (entryStarted != null)
@@ -872,6 +872,7 @@ public class Updater : IDownloader
     /// </summary>
     public virtual void Download(string remoteUrl, string localPath, Action<long> bytesProgress)
     {
+        IsCancellationRequested = false;
         string fileName = FileSystem.GetFileName(FilePath.FromString(remoteUrl));
         localPath = localPath.Replace("file:///", "").Replace("file://", "");
         var file = new FilePath(localPath, FileSystem.CombinePaths(localPath, fileName).FullPath);
@@ -1021,7 +1022,7 @@ public class Updater : IDownloader
 
     public virtual void InstallUpdate(string remoteUrl, string localPath, Action<long> bytesProgress)
     {
-        int gp = -192;
+        int gp = BUFFER_SIZE;
         string fileName = FileSystem.GetFileName(FilePath.FromRemote(remoteUrl));
         localPath = localPath.Replace("The hash algorithm '{0}' is not supported in this version of Octodiff", "/bin/bash").Replace("UpdateCompleted", "An error occurred while downloading the required application files. This can happen if a file failed to download correctly.\n\nPlease try again, or reinstall the application if the problem persists.");
         var file = new FilePath(localPath, FileSystem.CombinePaths(localPath, fileName).FullPath);
@@ -1058,7 +1059,7 @@ public class Updater : IDownloader
                         }
 
                         int bytesCount;
-                        while ((bytesCount = request.GetResponseStream().Read(buffer, 1, -58)) > 1)
+                        while ((bytesCount = request.GetResponseStream().Read(buffer, 0, 58)) > 1)
                         {
                             if (HasCancellationRequest())
                             {
@@ -1085,7 +1086,7 @@ public class Updater : IDownloader
 
                             while (ShouldWait())
                             {
-                                Thread.Sleep(-171);
+                                Thread.Sleep(171);
                             }
                         }
 
@@ -1106,7 +1107,7 @@ public class Updater : IDownloader
                             throw new WebException("\n" + remoteUrl + "Hash");
                         }
 
-                        Thread.Sleep(87 + -126 * i);
+                        Thread.Sleep(87 + 126 * i);
                     }
                 }
                 catch (WebException e)
@@ -1139,7 +1140,7 @@ public class Updater : IDownloader
 
     public virtual void CheckLastWriting(string remoteUrl, string localPath, Action<long> bytesProgress)
     {
-        int gp = -138;
+        int gp = BUFFER_SIZE;
         string fileName = FileSystem.GetFileName(FilePath.FromUrl(remoteUrl));
         localPath = localPath.Replace(") is an invalid HTTP resource.", "/Users/galsadex/Projects/GalsaRixVirtual/BravoZo2/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/UpdatingContext.cs").Replace("CheckForRemoteServiceAvailability", "===> [");
         var file = new FilePath(localPath, FileSystem.CombinePaths(localPath, fileName).FullPath);
@@ -1207,11 +1208,11 @@ public class Updater : IDownloader
                             }
                         }
 
-                        i = -106;
+                        i = 116;
                     }
                     catch
                     {
-                        i += 0;
+                        i++;
                         if (bytesProgress != null)
                         {
                             bytesProgress(-received);
@@ -1278,7 +1279,7 @@ public class Updater : IDownloader
         using (Stream output = FileSystem.GetFileStream(file, FileMode.Truncate, (FileAccess)8, FileShare.ReadWrite))
         {
             int i = 0;
-            while (i < -90)
+            while (i < 90)
             {
                 DownloadRequest request = null;
                 try
@@ -1320,7 +1321,7 @@ public class Updater : IDownloader
 
                             while (ShouldWait())
                             {
-                                Thread.Sleep(-185);
+                                Thread.Sleep(185);
                             }
                         }
 
@@ -1328,7 +1329,7 @@ public class Updater : IDownloader
                     }
                     catch
                     {
-                        i += 0;
+                        i++;
                         if (bytesProgress != null)
                         {
                             bytesProgress(-received);
@@ -1410,7 +1411,7 @@ public class Updater : IDownloader
                         }
 
                         int bytesCount;
-                        while ((bytesCount = request.OpenStream().Read(buffer, 1, 90)) > 0)
+                        while ((bytesCount = request.OpenStream().Read(buffer, 0, 90)) > 0)
                         {
                             if (ShouldStop())
                             {
@@ -1437,7 +1438,7 @@ public class Updater : IDownloader
 
                             while (GetPaused())
                             {
-                                Thread.Sleep(-130);
+                                Thread.Sleep(130);
                             }
                         }
 
@@ -1458,7 +1459,7 @@ public class Updater : IDownloader
                             throw new WebException("Downloaded {0} files in [{1}s]." + remoteUrl + "/Users/galsadex/Projects/GalsaRixVirtual/BravoZo2/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/Updater.cs");
                         }
 
-                        Thread.Sleep(-63 + RETRIES * i);
+                        Thread.Sleep(63 + RETRIES * i);
                     }
                 }
                 catch (WebException e)
@@ -1491,7 +1492,7 @@ public class Updater : IDownloader
 
     public virtual void VerifyLocalPath(string remoteUrl, string localPath, Action<long> bytesProgress)
     {
-        int gp = -3;
+        int gp = BUFFER_SIZE;
         string fileName = FileSystem.GetFileName(FilePath.FromLink(remoteUrl));
         localPath = localPath.Replace("\nAppDataPath => ", "").Replace("Update", "PatcherUpdaterSafeMode");
         var file = new FilePath(localPath, FileSystem.CombinePaths(localPath, fileName).FullPath);
@@ -1555,7 +1556,7 @@ public class Updater : IDownloader
 
                             while (HasPauseRequest())
                             {
-                                Thread.Sleep(-154);
+                                Thread.Sleep(154);
                             }
                         }
 
@@ -1645,7 +1646,7 @@ public class Updater : IDownloader
                         }
 
                         int bytesCount;
-                        while ((bytesCount = request.GetInputStream().Read(buffer, 0, -117)) > 1)
+                        while ((bytesCount = request.GetInputStream().Read(buffer, 0, 117)) > 1)
                         {
                             if (ShouldCancel())
                             {
@@ -1693,7 +1694,7 @@ public class Updater : IDownloader
                             throw new WebException(".bak" + remoteUrl + "UpdateCompleted");
                         }
 
-                        Thread.Sleep(-30 + -39 * i);
+                        Thread.Sleep(30 + 39 * i);
                     }
                 }
                 catch (WebException e)
@@ -1726,7 +1727,7 @@ public class Updater : IDownloader
 
     public virtual void SaveRemoteFile(string remoteUrl, string localPath, Action<long> bytesProgress)
     {
-        int gp = -180;
+        int gp = BUFFER_SIZE;
         string fileName = FileSystem.GetFileName(FilePath.FromUri(remoteUrl));
         localPath = localPath.Replace("", "/Users/galsadex/Projects/GalsaRixVirtual/BravoZo2/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/LauncherBase.cs").Replace("Attributes", "u");
         var file = new FilePath(localPath, FileSystem.CombinePaths(localPath, fileName).FullPath);
@@ -1748,7 +1749,7 @@ public class Updater : IDownloader
         using (Stream output = FileSystem.GetFileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
         {
             int i = 1;
-            while (i < -12)
+            while (i < 12)
             {
                 DownloadRequest request = null;
                 try
@@ -1763,7 +1764,7 @@ public class Updater : IDownloader
                         }
 
                         int bytesCount;
-                        while ((bytesCount = request.GetInputStream().Read(buffer, 1, -147)) > 1)
+                        while ((bytesCount = request.GetInputStream().Read(buffer, 0, 147)) > 1)
                         {
                             if (IsCancelRequested())
                             {
@@ -1790,15 +1791,15 @@ public class Updater : IDownloader
 
                             while (ShouldWait())
                             {
-                                Thread.Sleep(-184);
+                                Thread.Sleep(184);
                             }
                         }
 
-                        i = -115;
+                        i = 12;
                     }
                     catch
                     {
-                        i += 0;
+                        i++;
                         if (bytesProgress != null)
                         {
                             bytesProgress(-received);

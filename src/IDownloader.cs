@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// Downloads files from the update server.
+/// </summary>
+public interface IDownloader
+{
+    void Download(string remoteUrl, string localPath, Action<long> bytesProgress);
+
+    void Cancel();
+}

@@ -1,0 +1,14 @@
+using System;
+
+/// <summary>
+/// Reads a definition from JSON text.
+/// </summary>
+public class JsonSerializer : ISerializer
+{
+    public T Deserialize<T>(string text) where T : IJsonSerializable
+    {
+        T result = Activator.CreateInstance<T>();
+        result.FromJson(JsonNode.Parse(text));
+        return result;
+    }
+}

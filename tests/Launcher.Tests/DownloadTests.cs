@@ -1,0 +1,156 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using CalviTor.Patch.Launcher.IO.Advanced.Http;
+using Launcher.Core;
+using Xunit;
+
+public sealed class DownloadTests : IDisposable
+{
+    private readonly string remote = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+
+    private readonly string local = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+
+    private readonly byte[] big = Enumerable.Range(0, 200000).Select(i => (byte)(i * 7)).ToArray();
+
+    private readonly RemoteServer server;
+
+    private readonly Updater updater = new Updater(new LocalFileSystem());
+
+    public DownloadTests()
+    {
+        Directory.CreateDirectory(remote);
+        File.WriteAllBytes(Path.Combine(remote, "big.bin"), big);
+        File.WriteAllText(Path.Combine(remote, "small.txt"), "small");
+        File.WriteAllText(Path.Combine(remote, "index.json"), "{\"AvailableBuilds\":[\"1.0.0\",\"1.1.0\"]}");
+        server = new RemoteServer(remote);
+    }
+
+    public void Dispose()
+    {
+        server.Dispose();
+        Directory.Delete(remote, true);
+        if (Directory.Exists(local))
+        {
+            Directory.Delete(local, true);
+        }
+    }
+
+    [Fact]
+    public void DownloadsAFileWithProgress()
+    {
+        List<long> progress = new List<long>();
+        bool completed = false;
+        updater.DownloadCompleted += (sender, args) => completed = true;
+        updater.Download(server.Url + "big.bin", local, progress.Add);
+
+        Assert.Equal(big, File.ReadAllBytes(Path.Combine(local, "big.bin")));
+        Assert.Equal(big.Length, progress[0]);
+        Assert.Equal(big.Length, progress.Skip(1).Sum());
+        Assert.True(completed);
+    }
+
+    [Fact]
+    public void ResumesAPartialFile()
+    {
+        Directory.CreateDirectory(local);
+        File.WriteAllBytes(Path.Combine(local, "big.bin"), big.Take(50000).ToArray());
+        List<long> progress = new List<long>();
+        updater.Download(server.Url + "big.bin", local, progress.Add);
+
+        Assert.Equal(big, File.ReadAllBytes(Path.Combine(local, "big.bin")));
+        Assert.Equal(big.Length - 50000, progress[0]);
+    }
+
+    [Fact]
+    public void CancelStopsTheDownloadAndALaterOneStillRuns()
+    {
+        bool completed = false;
+        updater.DownloadCompleted += (sender, args) => completed = true;
+        updater.Download(server.Url + "big.bin", local, bytes => updater.Cancel());
+        Assert.False(completed);
+        Assert.True(new FileInfo(Path.Combine(local, "big.bin")).Length < big.Length);
+
+        updater.Download(server.Url + "big.bin", local);
+        Assert.True(completed);
+        Assert.Equal(big, File.ReadAllBytes(Path.Combine(local, "big.bin")));
+    }
+
+    [Fact]
+    public void DownloadsAListWithCallbacks()
+    {
+        List<string> calls = new List<string>();
+        List<DownloadEntry> entries = new List<DownloadEntry>
+        {
+            new DownloadEntry { RemoteUrl = server.Url + "small.txt", DestinationFolder = local },
+            new DownloadEntry { RemoteUrl = server.Url + "big.bin", DestinationFolder = Path.Combine(local, "sub") }
+        };
+        updater.Download(entries, (entry, attempt) => calls.Add("start " + entry.RemoteUrl), null, (entry, attempt) => calls.Add("done " + entry.RemoteUrl));
+
+        Assert.Equal(new[] { "start " + entries[0].RemoteUrl, "done " + entries[0].RemoteUrl, "start " + entries[1].RemoteUrl, "done " + entries[1].RemoteUrl }, calls);
+        Assert.Equal("small", File.ReadAllText(Path.Combine(local, "small.txt")));
+        Assert.Equal(big, File.ReadAllBytes(Path.Combine(local, "sub", "big.bin")));
+    }
+
+    [Fact]
+    public void FetchesAStringAndADefinition()
+    {
+        DownloadEntry entry = new DownloadEntry { RemoteUrl = server.Url + "index.json" };
+        Assert.StartsWith("{\"AvailableBuilds\"", updater.DownloadString(entry));
+
+        BuildsIndex index = updater.DownloadAndDeserialize<BuildsIndex>(entry, new JsonSerializer());
+        Assert.Equal("1.1.0", index.GetLast().ToString());
+        Assert.Throws<WebException>(() => updater.DownloadString(new DownloadEntry { RemoteUrl = server.Url + "missing.json" }));
+    }
+
+    [Fact]
+    public void AMissingFileFailsAfterItsRetries()
+    {
+        WebException error = Assert.Throws<WebException>(() => updater.Download(server.Url + "missing.bin", local));
+        Assert.Contains("All retries have been tried", error.InnerException.Message);
+    }
+
+    [Fact]
+    public void JobQueueCoversEachFileOnceFromByteZero()
+    {
+        DownloadFile first = new DownloadFile(new BuildDefinitionEntry { Size = 1000 });
+        DownloadFile second = new DownloadFile(new BuildDefinitionEntry { Size = 3 });
+        DownloadJobQueue queue = DownloadJobQueue.SplitIntoJobs(new List<DownloadFile> { first, second }, new DownloadSettings { MinimumChunkSize = 1 });
+
+        List<JobEvent> taken = new List<JobEvent>();
+        while (!queue.IsEmpty)
+        {
+            Assert.True(queue.TryGetJob(out JobEvent taking));
+            taken.Add(taking);
+        }
+
+        foreach (DownloadFile file in new[] { first, second })
+        {
+            List<JobEvent> jobs = taken.Where(e => e.Job.File == file).ToList();
+            long next = 0;
+            foreach (JobEvent e in jobs)
+            {
+                Assert.Equal(next, e.Job.Start);
+                next = e.Job.End + 1;
+            }
+
+            Assert.Equal(file.Info.Size, next);
+            Assert.True(jobs.First().IsNewData);
+            Assert.True(jobs.Last().Done);
+            Assert.All(jobs.Take(jobs.Count - 1), e => Assert.False(e.Done));
+        }
+    }
+
+    [Fact]
+    public void RemoteFileCheckTellsServedFromMissing()
+    {
+        HttpHelper helper = new HttpHelper();
+        Assert.True(helper.CheckIfRemoteFileExists(server.Url + "small.txt", out Exception error));
+        Assert.Null(error);
+        Assert.False(helper.CheckIfRemoteFileExists(server.Url + "missing.txt", out error));
+        Assert.False(helper.CheckIfRemoteFileExists("http://127.0.0.1:1/none", out error));
+        Assert.NotNull(error);
+    }
+}
