@@ -34,4 +34,42 @@ public class DownloadSettings
     {
         return GetMaximumChunkSize();
     }
+
+    public int MaxRetries = 3;
+
+    public int RetryDelay = 100;
+
+    public int MaxThreads = 4;
+
+    /// <summary>
+    /// Tries a file gets before its download gives up.
+    /// </summary>
+    public int MaxDownloadRetries()
+    {
+        return MaxRetries;
+    }
+
+    public int MaxDownloadAttempts()
+    {
+        return MaxDownloadRetries();
+    }
+
+    /// <summary>
+    /// The wait after a failed try, in milliseconds, is the base delay plus the step times the
+    /// number of tries.
+    /// </summary>
+    public int RetryBaseDelay()
+    {
+        return RetryDelay;
+    }
+
+    public int RetryDelayStep()
+    {
+        return RetryDelay;
+    }
+
+    public int MaxConcurrentDownloads()
+    {
+        return MaxThreads;
+    }
 }

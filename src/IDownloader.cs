@@ -8,4 +8,8 @@ public interface IDownloader
     void Download(string remoteUrl, string localPath, Action<long> bytesProgress);
 
     void Cancel();
+
+    event EventHandler DownloadComplete;
+
+    DownloadMetrics DownloadSpeedMeter { get; }
 }

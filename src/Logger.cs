@@ -271,4 +271,14 @@ public partial class Logger : LoggerBase
     {
         return LogMessage(contextName, deltaName, contextType, contextSize, classAndMethod);
     }
+
+    public void LogInfo(string message, [CallerFilePath] string file = "", [CallerLineNumber] long line = 0, [CallerMemberName] string member = "")
+    {
+        Info(message, file, line, member);
+    }
+
+    public void LogWarning(string message, [CallerFilePath] string file = "", [CallerLineNumber] long line = 0, [CallerMemberName] string member = "")
+    {
+        Warning(message, file, line, member);
+    }
 }

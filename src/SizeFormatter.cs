@@ -20,4 +20,9 @@ public static class SizeFormatter
 
         return value.ToString("F" + decimals, CultureInfo.InvariantCulture) + " " + Units[unit];
     }
+
+    public static string FormatSize(long bytes, int decimals)
+    {
+        return FormatBytes(bytes, decimals);
+    }
 }

@@ -414,4 +414,29 @@ public class TransferSpeedCounter : SpeedCounterBase
     {
         Reset();
     }
+
+    public void AddBytesReceived(int bytes)
+    {
+        AddReceivedBytes(bytes);
+    }
+
+    public void Tick()
+    {
+        Sample();
+    }
+
+    public void Refresh()
+    {
+        Sample();
+    }
+
+    public long DownloadSpeed
+    {
+        get { return Speed; }
+    }
+
+    public string FormattedDownloadSpeed
+    {
+        get { return SpeedText; }
+    }
 }

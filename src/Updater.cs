@@ -34,6 +34,25 @@ public class Updater : IDownloader
         Options = new DownloaderOptions { MaxConcurrentDownloads = 1 };
     }
 
+    /// <summary>
+    /// A downloader for the context's files; its speed meter is the context's download metrics.
+    /// </summary>
+    public Updater(UpdatingContext context) : this(context.FileSystem)
+    {
+        Metrics = context.DownloadMetrics;
+    }
+
+    public event EventHandler DownloadComplete
+    {
+        add { DownloadCompleted += value; }
+        remove { DownloadCompleted -= value; }
+    }
+
+    public IDownloadMetrics DownloadSpeedMeter
+    {
+        get { return Metrics; }
+    }
+
     public NetworkCredential NetworkCredential
     {
         get { return _networkCredential; }

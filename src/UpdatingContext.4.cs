@@ -1,7 +1,220 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Threading;
+using System.Threading.Tasks;
+using Launcher.Core;
+
 /// <summary>
-/// The context every step of an update shares: settings, log, file system and downloader.
+/// The context every step of an update shares: settings, log, file system, downloader, the steps
+/// to run, the progress they report and whether they replaced launcher files.
 /// </summary>
 public partial class UpdatingContext
 {
     private FileSystem VWWWWVVWWVVVVWWWVVWWVWWWWVWWWWWWVWWVWWWWVWVWVVV;
+
+    private IDownloader dt;
+
+    private IWebProxy ds;
+
+    private DownloadSettings VVWWVWWWVVWWVVWWVVWVVVVVVVWVVVVWVVVWWWWWVWWVVWV = new DownloadSettings();
+
+    private UpdatingContext WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW;
+
+    private bool VWVVWVVVWVWWVVWVWVWVVWWWWVVWVWVWVWVWWWVVWVWVVVV;
+
+    private Task[] WVVWVWVWWWWVVWWWWVWVVWWVWVWWWVWWWWVVVWWWWWWVWWV;
+
+    private readonly List<string> replacedFiles = new List<string>();
+
+    private readonly List<object> dirtyData = new List<object>();
+
+    private long totalBytes;
+
+    private long currentBytes;
+
+    /// <summary>
+    /// Milliseconds a launcher file request may take.
+    /// </summary>
+    private int RequestTimeout = 30000;
+
+    public UpdatingContext(LauncherSettings settings) : this(new LocalFileSystem(), settings.GetUpdaterLogFilePath(), settings.DebugMode)
+    {
+        Settings = settings;
+        Logger = new Logger(FileSystem, settings.GetLogFilePath(), settings.DebugMode);
+        Runner = new UpdateRunner(this);
+        WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW = this;
+        WVVWVWVWWWWVVWWWWVWVVWWVWVWWWVWWWWVVVWWWWWWVWWV = new Task[VVWWVWWWVVWWVVWWVVWVVVVVVVWVVVVWVVVWWWWWVWWVVWV.MaxConcurrentDownloads()];
+        ConfigureServicePointManager();
+        dt = new Updater(this);
+    }
+
+    public LauncherSettings Settings { get; }
+
+    public Logger Logger { get; }
+
+    public FileSystem FileSystem
+    {
+        get { return VWWWWVVWWVVVVWWWVVWWVWWWWVWWWWWWVWWVWWWWVWVWVVV; }
+    }
+
+    public UpdateRunner Runner { get; }
+
+    /// <summary>
+    /// What runs the update: its progress, its download speed and its stop.
+    /// </summary>
+    public UpdatingContext Runtime
+    {
+        get { return this; }
+    }
+
+    public DownloadMetrics DownloadMetrics { get; } = new DownloadMetrics();
+
+    public LocalizedMessages LocalizedMessages { get; } = new LocalizedMessages();
+
+    public event Action<ProgressInfo> ProgressChanged;
+
+    public LocalizedMessages GetLocalizedMessages()
+    {
+        return LocalizedMessages;
+    }
+
+    /// <summary>
+    /// Hands the settings and the override file under the root, when there is one, to the
+    /// callback.
+    /// </summary>
+    public void OverrideSettings<T>(Action<LauncherSettings, T> apply) where T : IJsonSerializable
+    {
+        string path = Settings.GetSettingsOverridePath();
+        if (File.Exists(path))
+        {
+            apply(Settings, new JsonSerializer().Deserialize<T>(File.ReadAllText(path)));
+        }
+    }
+
+    public void RegisterUpdater(IUpdater step)
+    {
+        Runner.Register(step);
+    }
+
+    public void RegisterUpdateStep(IUpdater step)
+    {
+        RegisterUpdater(step);
+    }
+
+    /// <summary>
+    /// Starts a new update: nothing replaced yet and no progress.
+    /// </summary>
+    public void Initialize()
+    {
+        replacedFiles.Clear();
+        dirtyData.Clear();
+        totalBytes = 0;
+        currentBytes = 0;
+    }
+
+    /// <summary>
+    /// True when a step replaced launcher files, so the launcher must restart; the data is what
+    /// the restart needs, such as a safe-mode definition.
+    /// </summary>
+    public bool IsDirty(out List<string> replacedFiles, out List<object> dirtyData)
+    {
+        replacedFiles = new List<string>(this.replacedFiles);
+        dirtyData = new List<object>(this.dirtyData);
+        return replacedFiles.Count > 0;
+    }
+
+    public void AddReplacedFile(string relativePath)
+    {
+        replacedFiles.Add(relativePath);
+    }
+
+    public void AddDirtyData(object data)
+    {
+        dirtyData.Add(data);
+    }
+
+    public void SetTotalBytes(long bytes)
+    {
+        totalBytes = bytes;
+    }
+
+    public void ReportProgress(string message, long bytes)
+    {
+        long current = Interlocked.Add(ref currentBytes, bytes);
+        ProgressChanged?.Invoke(new ProgressInfo { TotalSteps = totalBytes, CurrentSteps = current, StatusMessage = message });
+    }
+
+    public void Stop()
+    {
+        VWVVWVVVWVWWVVWVWVWVVWWWWVVWVWVWVWVWWWVVWVWVVVV = true;
+        dt.Cancel();
+    }
+
+    private IWebProxy GetWebProxy()
+    {
+        return ds;
+    }
+
+    private DownloadMetrics GetProgress()
+    {
+        return DownloadMetrics;
+    }
+
+    private void PrepareEntries(List<UpdatingEntry> entries, UpdateCallbacks callbacks, int attempt)
+    {
+        HandleEmptyEntries(entries, callbacks, attempt);
+    }
+
+    private void DownloadAll(DownloadState downloadState)
+    {
+        StartDispatchers(downloadState);
+    }
+
+    private void RetryUpdate(List<UpdatingEntry> entries, Action<UpdatingEntry, int> onStartUpdate, Action<long> onUpdateProgress, Action<UpdatingEntry, int> onUpdateCompleted, int attempt)
+    {
+        RunUpdate(entries, onStartUpdate, onUpdateProgress, onUpdateCompleted, attempt);
+    }
+
+    private void CreateEmptyFile(UpdatingEntry entry)
+    {
+        FilePath file = FileSystem.CombinePaths(entry.DestinationFolder, entry.File.RelativePath);
+        FileSystem.CreateDirectory(FileSystem.GetDirectory(file));
+        FileSystem.WriteAllBytes(file, new byte[0]);
+    }
+
+    /// <summary>
+    /// A worker: takes files from the queue until it is empty or the download stops, reads each
+    /// into a buffer of its size and saves it under its destination folder.
+    /// </summary>
+    private void DownloadWorker(object state)
+    {
+        DownloadState downloadState = (DownloadState)state;
+        UpdatingEntry entry;
+        while (!VWVVWVVVWVWWVVWVWVWVVWWWWVVWVWVWVWVWWWVVWVWVVVV && downloadState.GetQueue().TryTake(out entry))
+        {
+            downloadState.GetCallbacks().OnStartUpdate?.Invoke(entry, downloadState.GetAttempt());
+            try
+            {
+                byte[] buffer = new byte[entry.Size];
+                long read = DownloadStream(new WorkerContext(downloadState, buffer), entry);
+                if (read < 0)
+                {
+                    downloadState.Failures.Add(entry);
+                    continue;
+                }
+
+                FilePath file = FileSystem.CombinePaths(entry.DestinationFolder, entry.File.RelativePath);
+                FileSystem.CreateDirectory(FileSystem.GetDirectory(file));
+                FileSystem.WriteAllBytes(file, buffer);
+                downloadState.GetCallbacks().OnUpdateCompleted?.Invoke(entry, downloadState.GetAttempt());
+            }
+            catch (Exception e)
+            {
+                Logger.LogException(e, "Download of " + entry.File.RelativePath + " failed.");
+                downloadState.Failures.Add(entry);
+            }
+        }
+    }
 }

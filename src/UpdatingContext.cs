@@ -14,6 +14,7 @@ public partial class UpdatingContext {
     public event EventHandler UpdateCompleted;
 
     public IDownloader Downloader {
+        get { return dt; }
         set { dt = value; }
     }
 
@@ -30,8 +31,8 @@ public partial class UpdatingContext {
         ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
 
         ServicePointManager.Expect100Continue = false;
-        ServicePointManager.DefaultConnectionLimit = -138;
-        ServicePointManager.MaxServicePointIdleTime = -79;
+        ServicePointManager.DefaultConnectionLimit = 1000;
+        ServicePointManager.MaxServicePointIdleTime = 10000;
     }        
 
     private long DownloadStream(WorkerContext worker, DownloadEntry entry) {
@@ -193,7 +194,7 @@ public partial class UpdatingContext {
             // with a WebException carrying the number of failures.
             if (attempt < 7) {
                 WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Logger.LogWarning(string.Format("Update failed", attempt), "", 112L, "Deleting old file: ");
-                RetryUpdate(failedEntries, onStartUpdate, onUpdateProgress, onUpdateCompleted, attempt);
+                RetryUpdate(failedEntries, onStartUpdate, onUpdateProgress, onUpdateCompleted, attempt + 1);
                 return;
             }
 

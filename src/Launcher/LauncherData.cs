@@ -43,6 +43,32 @@ namespace Launcher
 				/// reset elsewhere.
 				/// </summary>
 				private int _elapsedSeconds;
+				public bool DebugMode;
+				public bool LaunchAnywayOnError;
+
+				public string LauncherExecutableName {
+					get { return LauncherName; }
+				}
+
+				public void Log(string message) {
+					Log11(message);
+				}
+
+				public void SetStatus(string message) {
+					Log11(message);
+				}
+
+				public void Schedule(System.Action updateDownloadSpeed) {
+					StartTimer(updateDownloadSpeed);
+				}
+
+				public void DownloadComplete(object sender, System.EventArgs e) {
+					OnEvent1(sender, e);
+				}
+
+				public void ProgressChanged(ProgressInfo progress) {
+					UpdateProgress1(progress);
+				}
 
 				/// <summary>
 				/// The bar and size texts are handed to Dispatcher, but the log call below runs at
@@ -105,7 +131,7 @@ namespace Launcher
 							// follows the same one-per-tick rhythm as the clock.
 							updateDownloadSpeed();
 						});
-					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(1147d));
+					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(1d));
 				}
 
 				public void OnEvent1(object sender, System.EventArgs e) {
@@ -140,7 +166,7 @@ namespace Launcher
 							ElapsedTime.text = string.Format("{0}:{1}", minutes.ToString("00"), seconds.ToString("00"));
 							updateDownloadSpeed();
 						});
-					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(906d));
+					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(1d));
 				}
 
 				public void StopTimer2() {
@@ -202,7 +228,7 @@ namespace Launcher
 							ElapsedTime.text = string.Format("{0}:{1}", minutes.ToString("00"), seconds.ToString("00"));
 							updateDownloadSpeed();
 						});
-					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(121d));
+					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(1d));
 				}
 
 				public void ShowStatus2() {
@@ -246,7 +272,7 @@ namespace Launcher
 							ElapsedTime.text = string.Format("{0}:{1}", minutes.ToString("00"), seconds.ToString("00"));
 							updateDownloadSpeed();
 						});
-					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(1836d));
+					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(1d));
 				}
 
 				public void StopTimer6() {
@@ -299,7 +325,7 @@ namespace Launcher
 							ElapsedTime.text = string.Format("{0}:{1}", minutes.ToString("00"), seconds.ToString("00"));
 							updateDownloadSpeed();
 						});
-					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(1756d));
+					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(1d));
 				}
 
 				public void OnEvent5(object sender, System.EventArgs e) {
@@ -452,7 +478,7 @@ namespace Launcher
 							ElapsedTime.text = string.Format("{0}:{1}", minutes.ToString("00"), seconds.ToString("00"));
 							updateDownloadSpeed();
 						});
-					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(881d));
+					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(1d));
 				}
 
 				public void Log4(string message) {
@@ -478,7 +504,7 @@ namespace Launcher
 							ElapsedTime.text = string.Format("{0}:{1}", minutes.ToString("00"), seconds.ToString("00"));
 							updateDownloadSpeed();
 						});
-					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(292d));
+					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(1d));
 				}
 
 				public void OnEvent10(object sender, System.EventArgs e) {
@@ -493,7 +519,7 @@ namespace Launcher
 							ElapsedTime.text = string.Format("{0}:{1}", minutes.ToString("00"), seconds.ToString("00"));
 							updateDownloadSpeed();
 						});
-					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(821d));
+					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(1d));
 				}
 
 				public void StartTimer9(System.Action updateDownloadSpeed) {
@@ -505,7 +531,7 @@ namespace Launcher
 							ElapsedTime.text = string.Format("{0}:{1}", minutes.ToString("00"), seconds.ToString("00"));
 							updateDownloadSpeed();
 						});
-					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(893d));
+					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(1d));
 				}
 
 				public void StopTimer10() {
@@ -538,7 +564,7 @@ namespace Launcher
 							ElapsedTime.text = string.Format("{0}:{1}", minutes.ToString("00"), seconds.ToString("00"));
 							updateDownloadSpeed();
 						});
-					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(1751d));
+					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(1d));
 				}
 
 				public void OnEvent11(object sender, System.EventArgs e) {
@@ -553,7 +579,7 @@ namespace Launcher
 							ElapsedTime.text = string.Format("{0}:{1}", minutes.ToString("00"), seconds.ToString("00"));
 							updateDownloadSpeed();
 						});
-					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(160d));
+					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(1d));
 				}
 
 				public void StartTimer12(System.Action updateDownloadSpeed) {
@@ -565,7 +591,7 @@ namespace Launcher
 							ElapsedTime.text = string.Format("{0}:{1}", minutes.ToString("00"), seconds.ToString("00"));
 							updateDownloadSpeed();
 						});
-					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(1633d));
+					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(1d));
 				}
 
 				public void StartTimer13(System.Action updateDownloadSpeed) {
@@ -577,7 +603,7 @@ namespace Launcher
 							ElapsedTime.text = string.Format("{0}:{1}", minutes.ToString("00"), seconds.ToString("00"));
 							updateDownloadSpeed();
 						});
-					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(1429d));
+					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(1d));
 				}
 
 				private void Refresh4() {
@@ -593,7 +619,7 @@ namespace Launcher
 							ElapsedTime.text = string.Format("{0}:{1}", minutes.ToString("00"), seconds.ToString("00"));
 							updateDownloadSpeed();
 						});
-					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(98d));
+					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(1d));
 				}
 
 				public void Log5(string message) {
@@ -609,7 +635,7 @@ namespace Launcher
 							ElapsedTime.text = string.Format("{0}:{1}", minutes.ToString("00"), seconds.ToString("00"));
 							updateDownloadSpeed();
 						});
-					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(1415d));
+					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(1d));
 				}
 
 				public void ShowStatus9() {
@@ -683,7 +709,7 @@ namespace Launcher
 							ElapsedTime.text = string.Format("{0}:{1}", minutes.ToString("00"), seconds.ToString("00"));
 							updateDownloadSpeed();
 						});
-					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(377d));
+					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(1d));
 				}
 
 				public void OnEvent13(object sender, System.EventArgs e) {
@@ -722,7 +748,7 @@ namespace Launcher
 							ElapsedTime.text = string.Format("{0}:{1}", minutes.ToString("00"), seconds.ToString("00"));
 							updateDownloadSpeed();
 						});
-					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(703d));
+					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(1d));
 				}
 
 				public void OnEvent15(object sender, System.EventArgs e) {
@@ -737,7 +763,7 @@ namespace Launcher
 							ElapsedTime.text = string.Format("{0}:{1}", minutes.ToString("00"), seconds.ToString("00"));
 							updateDownloadSpeed();
 						});
-					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(1322d));
+					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(1d));
 				}
 
 				public void ShowStatus11() {
@@ -869,7 +895,7 @@ namespace Launcher
 							ElapsedTime.text = string.Format("{0}:{1}", minutes.ToString("00"), seconds.ToString("00"));
 							updateDownloadSpeed();
 						});
-					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(262d));
+					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(1d));
 				}
 
 				public void OnEvent19(object sender, System.EventArgs e) {
@@ -947,7 +973,7 @@ namespace Launcher
 							ElapsedTime.text = string.Format("{0}:{1}", minutes.ToString("00"), seconds.ToString("00"));
 							updateDownloadSpeed();
 						});
-					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(1489d));
+					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(1d));
 				}
 
 				public void OnEvent21(object sender, System.EventArgs e) {
@@ -1012,7 +1038,7 @@ namespace Launcher
 							ElapsedTime.text = string.Format("{0}:{1}", minutes.ToString("00"), seconds.ToString("00"));
 							updateDownloadSpeed();
 						});
-					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(1013d));
+					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(1d));
 				}
 
 				private void Refresh12() {
@@ -1031,7 +1057,7 @@ namespace Launcher
 							ElapsedTime.text = string.Format("{0}:{1}", minutes.ToString("00"), seconds.ToString("00"));
 							updateDownloadSpeed();
 						});
-					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(334d));
+					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(1d));
 				}
 
 				public void StartTimer23(System.Action updateDownloadSpeed) {
@@ -1043,7 +1069,7 @@ namespace Launcher
 							ElapsedTime.text = string.Format("{0}:{1}", minutes.ToString("00"), seconds.ToString("00"));
 							updateDownloadSpeed();
 						});
-					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(702d));
+					}, null, System.TimeSpan.Zero, System.TimeSpan.FromSeconds(1d));
 				}
 			}
 		}

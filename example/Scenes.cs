@@ -1,0 +1,44 @@
+using Launcher.Launcher.Scripts;
+using Launcher.Launcher.Scripts.UI;
+using TMPro;
+using UnityEngine;
+
+/// <summary>
+/// The launcher's two scenes, as the inspector sets them up.
+/// </summary>
+public static class Scenes
+{
+    public static LauncherData AddLauncherData(SceneHost scene, string remoteUrl)
+    {
+        LauncherData data = scene.Add<LauncherData>();
+        data.RemoteUrl = remoteUrl;
+        data.AppName = "Game";
+        data.LauncherName = "Launcher.sh";
+        data.Dispatcher = scene.Add<Dispatcher>();
+        data.ProgressBar = scene.Add<ProgressBar>();
+        data.ProgressBar.Bar = scene.Add<RectTransform>();
+        data.Dialog = scene.Add<Dialog>();
+        data.Dialog.Title = scene.Add<TextMeshProUGUI>();
+        data.Dialog.Message = scene.Add<TextMeshProUGUI>();
+        data.Dialog.gameObject.SetActive(false);
+        data.DownloadSpeed = scene.Add<TextMeshProUGUI>();
+        data.ProgressPercentage = scene.Add<TextMeshProUGUI>();
+        data.Logs = scene.Add<TextMeshProUGUI>();
+        data.ElapsedTime = scene.Add<TextMeshProUGUI>();
+        data.SizeProgress = scene.Add<TextMeshProUGUI>();
+        data.SoftwareVersion = scene.Add<TextMeshProUGUI>();
+        return data;
+    }
+
+    /// <summary>
+    /// Scene 0: the launcher's self-update, then scene 1.
+    /// </summary>
+    public static LauncherData BuildStartScene(SceneHost scene, string remoteUrl)
+    {
+        LauncherData data = AddLauncherData(scene, remoteUrl);
+        LauncherUpdater updater = data.gameObject.AddComponent<LauncherUpdater>();
+        updater.Data = data;
+        updater.SceneToLoad = 1;
+        return data;
+    }
+}

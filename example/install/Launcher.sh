@@ -1,0 +1,2 @@
+#!/bin/sh
+echo "Launcher 1.0 started"

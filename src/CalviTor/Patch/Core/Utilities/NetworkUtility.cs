@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Security;
+using System.Security.Cryptography.X509Certificates;
+
+namespace CalviTor.Patch.Core.Utilities
+{
+    /// <summary>
+    /// HTTP requests for launcher files, and the check of downloaded files against their hashes.
+    /// </summary>
+    public static class NetworkUtility
+    {
+        public static bool ValidateServerCertificate(object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors)
+        {
+            return CertificateValidator.ValidateServerCertificate(sender, certificate, chain, sslPolicyErrors);
+        }
+
+        /// <summary>
+        /// A GET of relativePath under remoteUrl, or under fallbackUrl when there is no remote URL.
+        /// </summary>
+        public static HttpWebRequest CreateRequest(string relativePath, string remoteUrl, string fallbackUrl, int timeout, IWebProxy proxy)
+        {
+            string baseUrl = string.IsNullOrEmpty(remoteUrl) ? fallbackUrl : remoteUrl;
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(baseUrl.TrimEnd('/') + "/" + relativePath.Replace('\\', '/'));
+            request.Timeout = timeout;
+            request.Proxy = proxy;
+            return request;
+        }
+
+        public static HttpWebResponse GetResponse(HttpWebRequest request)
+        {
+            return (HttpWebResponse)request.GetResponse();
+        }
+
+        /// <summary>
+        /// True when every entry's file lies in its destination folder with the expected hash;
+        /// otherwise the others are handed back as failed.
+        /// </summary>
+        public static bool TryGetFailedEntries(List<UpdatingEntry> entries, LauncherSettings settings, Logger logger, out List<UpdatingEntry> failedEntries)
+        {
+            LocalFileSystem fileSystem = new LocalFileSystem();
+            failedEntries = new List<UpdatingEntry>();
+            foreach (UpdatingEntry entry in entries)
+            {
+                string path = Path.Combine(entry.DestinationFolder, entry.File.RelativePath);
+                if (!File.Exists(path) || Hashing.GetFileHash(path, fileSystem) != entry.File.Hash)
+                {
+                    logger.Warning("Downloaded file " + entry.File.RelativePath + " does not match its definition.");
+                    failedEntries.Add(entry);
+                }
+            }
+
+            return failedEntries.Count == 0;
+        }
+    }
+}

@@ -1,0 +1,148 @@
+using System;
+using System.IO;
+using System.Threading;
+using System.Threading.Tasks;
+using Launcher.Launcher.Scripts;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>
+/// The launcher's scenes run as the example host runs them, against the update-server stand-in
+/// serving a copy of example/remote, on a copy of example/install.
+/// </summary>
+public sealed class SceneTests : IDisposable
+{
+    private static readonly string ExampleFolder = FindExampleFolder();
+
+    private readonly string home = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+
+    private readonly string root;
+
+    private readonly string remote;
+
+    private readonly RemoteServer server;
+
+    public SceneTests()
+    {
+        root = Path.Combine(home, "BravoZo");
+        remote = Path.Combine(home, "remote");
+        IOHelper.CopyDirectory(Path.Combine(ExampleFolder, "install"), root);
+        IOHelper.CopyDirectory(Path.Combine(ExampleFolder, "remote"), remote);
+        Environment.SetEnvironmentVariable("HOME", home);
+        Application.dataPath = Path.Combine(root, "Launcher_Data", "Resources", "Data");
+        Application.quitRequested = false;
+        SceneManager.requestedScene = -1;
+        server = new RemoteServer(remote);
+    }
+
+    public void Dispose()
+    {
+        server.Dispose();
+    }
+
+    private static string FindExampleFolder()
+    {
+        string folder = AppContext.BaseDirectory;
+        while (!Directory.Exists(Path.Combine(folder, "example", "remote")))
+        {
+            folder = Path.GetDirectoryName(folder);
+        }
+
+        return Path.Combine(folder, "example");
+    }
+
+    private LauncherData RunStartScene(string remoteUrl, Func<LauncherData, bool> done = null)
+    {
+        SceneHost scene = new SceneHost();
+        LauncherData data = Scenes.BuildStartScene(scene, remoteUrl);
+        Program.Run(scene, data, () => Application.quitRequested || SceneManager.requestedScene >= 0 || (done != null && done(data)), 30f);
+        return data;
+    }
+
+    private static bool WaitFor(Func<bool> condition)
+    {
+        for (int i = 0; i < 100 && !condition(); i++)
+        {
+            Thread.Sleep(50);
+        }
+
+        return condition();
+    }
+
+    [Fact]
+    public void StartSceneReplacesAChangedLauncherFileAndRestarts()
+    {
+        LauncherData data = RunStartScene(server.Url);
+
+        Assert.True(Application.quitRequested);
+        Assert.Equal(-1, SceneManager.requestedScene);
+        Assert.Equal(File.ReadAllText(Path.Combine(remote, "launcher", "files", "Launcher.sh")), File.ReadAllText(Path.Combine(root, "Launcher.sh")));
+        Assert.Equal("The launcher has been updated and restarts now.", data.Logs.text);
+        Assert.Contains("The files Launcher.sh have been replaced.", File.ReadAllText(Path.Combine(root, "Logs", "launcher.log")));
+    }
+
+    [Fact]
+    public void StartSceneWithNothingToUpdateAsksForTheNextScene()
+    {
+        File.Copy(Path.Combine(remote, "launcher", "files", "Launcher.sh"), Path.Combine(root, "Launcher.sh"), true);
+        RunStartScene(server.Url);
+
+        Assert.Equal(1, SceneManager.requestedScene);
+        Assert.False(Application.quitRequested);
+    }
+
+    [Fact]
+    public void UnreachableServerEndsInUpdateFailed()
+    {
+        LauncherData data = RunStartScene("http://127.0.0.1:1/", shown => shown.Logs.text == "Update failed.");
+
+        Assert.Equal("Update failed.", data.Logs.text);
+        Assert.Equal(-1, SceneManager.requestedScene);
+        Assert.Contains("process FAILED!", File.ReadAllText(Path.Combine(root, "Logs", "launcher.log")));
+    }
+
+    [Fact]
+    public void RemoteSafeModeDefinitionRestartsIntoItsExecutable()
+    {
+        File.WriteAllText(Path.Combine(remote, "launcher", "safemode.json"), "{\"ArchiveName\":\"safe.zip\",\"ExecutableToRun\":\"Repair.sh\"}");
+        string repair = Path.Combine(root, "Repair.sh");
+        File.WriteAllText(repair, "#!/bin/sh\ntouch \"$(dirname \"$0\")/repair-started\"\n");
+        File.SetUnixFileMode(repair, File.GetUnixFileMode(repair) | UnixFileMode.UserExecute);
+        RunStartScene(server.Url);
+
+        Assert.True(Application.quitRequested);
+        Assert.True(WaitFor(() => File.Exists(Path.Combine(root, "repair-started"))));
+    }
+
+    [Fact]
+    public void DispatcherRunsQueuedActionsOnUpdate()
+    {
+        SceneHost scene = new SceneHost();
+        LauncherData data = Scenes.AddLauncherData(scene, server.Url);
+        string order = "";
+        Task.Run(() =>
+        {
+            data.Dispatcher.Invoke(() => order += "a");
+            data.Dispatcher.Post(() => order += "b");
+        }).Wait();
+
+        Assert.Equal("", order);
+        scene.Frame(0.02f);
+        Assert.Equal("ab", order);
+    }
+
+    [Fact]
+    public void ElapsedTimeCountsSeconds()
+    {
+        SceneHost scene = new SceneHost();
+        LauncherData data = Scenes.AddLauncherData(scene, server.Url);
+        int refreshes = 0;
+        data.Schedule(() => refreshes++);
+        Thread.Sleep(2500);
+        scene.Frame(2.5f);
+
+        Assert.Equal("00:03", data.ElapsedTime.text);
+        Assert.Equal(3, refreshes);
+    }
+}
