@@ -157,4 +157,104 @@ internal sealed class ByteArrayComparer {
 		}
 		return true;
 	}
+
+	public static bool MatchBytes(byte[] first, byte[] second) {
+		return AreEqual(first, second);
+	}
+
+	public static bool VerifySignature(byte[] first, byte[] second) {
+		return AreEqual(first, second);
+	}
+
+	public static bool Matches(byte[] first, byte[] second) {
+		return AreEqual(first, second);
+	}
+
+	public static bool SequenceMatches(byte[] first, byte[] second) {
+		return AreEqual(first, second);
+	}
+
+	public static bool SameAs(byte[] first, byte[] second) {
+		return AreEqual(first, second);
+	}
+
+	public static bool IsMatch(byte[] first, byte[] second) {
+		return AreEqual(first, second);
+	}
+
+	public static bool CheckSignature(byte[] first, byte[] second) {
+		return AreEqual(first, second);
+	}
+
+	public static bool AreBytesEqual(byte[] first, byte[] second) {
+		return AreEqual(first, second);
+	}
+
+	public static bool WWVWWWWWVVVVWWVVWWWVWWWVVVWVWVWVWWWWVWWWWVWWVVV(byte[] first, byte[] second) {
+		return AreEqual(first, second);
+	}
+
+	public static bool WWVWWWVVVWVVWWWWWWVWWVVWVWVWVVWWVVWWWWWVVVVWWVV(byte[] first, byte[] second) {
+		return AreEqual(first, second);
+	}
+
+	public static bool WVWWWVWVWVVVVVWWVVWVWWVVWWVWWVVWVWVWWWVVWWWVWVW(byte[] first, byte[] second) {
+		return AreEqual(first, second);
+	}
+
+	public static bool VVVWWVWWWWWWVVVVVVVWWVWWWVVVVWVWWWWWWWVWVWWVVWW(byte[] first, byte[] second) {
+		return AreEqual(first, second);
+	}
+
+	public static bool VerifyBytes(byte[] first, byte[] second) {
+		return AreEqual(first, second);
+	}
+
+	public static bool MagicMatches(byte[] first, byte[] second) {
+		return AreEqual(first, second);
+	}
+
+	public static bool MagicEquals(byte[] first, byte[] second) {
+		return AreEqual(first, second);
+	}
+
+	public static bool HaveSameBytes(byte[] first, byte[] second) {
+		return AreEqual(first, second);
+	}
+
+	public static bool FooterMatches(byte[] first, byte[] second) {
+		return AreEqual(first, second);
+	}
+
+	public static bool FooterEquals(byte[] first, byte[] second) {
+		return AreEqual(first, second);
+	}
+
+	public static bool EqualBytes(byte[] first, byte[] second) {
+		return AreEqual(first, second);
+	}
+
+	public static bool ContentEquals(byte[] first, byte[] second) {
+		return AreEqual(first, second);
+	}
+
+	public static bool CompareKey(byte[] first, byte[] second) {
+		return AreEqual(first, second);
+	}
+
+	public static bool CompareHeader(byte[] first, byte[] second) {
+		return AreEqual(first, second);
+	}
+
+	public static bool CompareHashes(byte[] first, byte[] second) {
+		return AreEqual(first, second);
+	}
+
+	public static bool CompareBytesArray(byte[] first, byte[] second) {
+		return AreEqual(first, second);
+	}
+
+	public static bool Compare(byte[] first, byte[] second) {
+		return AreEqual(first, second);
+	}
 }

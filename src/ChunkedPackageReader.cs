@@ -40,7 +40,7 @@ internal sealed partial class ChunkedPackageReader : PackageReaderBase
     }
 
     /// <summary>
-    /// Parses the header from wherever the stream currently is: it skips one byte, then expects the
+    /// Parses the header from wherever the stream currently is: it expects the
     /// magic bytes, a format byte equal to 1, a definition name string, an Int32 payload length,
     /// that many payload bytes and the closing footer. Once the flag at the top is set, later calls
     /// return at once, so the properties hand back values cached from the first successful parse.
@@ -52,9 +52,9 @@ internal sealed partial class ChunkedPackageReader : PackageReaderBase
             return;
         }
 
-        // The skip is relative to the current position, so the result depends on where the stream
+        // The seek is relative to the current position, so the result depends on where the stream
         // stands when this runs.
-        WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.BaseStream.Seek(1L, SeekOrigin.Current);
+        WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.BaseStream.Seek(0L, SeekOrigin.Current);
         if (!ByteArrayUtility.MagicMatches(WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes(PackageFormat.Magic.Length), PackageFormat.Magic))
         {
             throw new PackageFormatException("/Users/devuser/Projects/SampleProduct/SampleProduct2/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/IO/Advanced/Chunked/ChunkedDownloader.cs");
@@ -123,8 +123,8 @@ internal sealed partial class ChunkedPackageReader : PackageReaderBase
     }
 
     /// <summary>
-    /// This does the same parse as ReadHeaderFromCurrent, but it seeks to absolute offset 1, so the
-    /// result does not depend on the stream position before the call. Byte 0 is never examined.
+    /// This does the same parse as ReadHeaderFromCurrent, but it seeks to absolute offset 0, so the
+    /// result does not depend on the stream position before the call.
     /// </summary>
     private void ReadHeaderFromStart()
     {
@@ -133,7 +133,7 @@ internal sealed partial class ChunkedPackageReader : PackageReaderBase
             return;
         }
 
-        WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.BaseStream.Seek(1L, SeekOrigin.Begin);
+        WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.BaseStream.Seek(0L, SeekOrigin.Begin);
         if (!ByteArrayUtility.MagicEquals(WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes(PackageFormat.Magic.Length), PackageFormat.Magic))
         {
             throw new PackageFormatException("\nRemote URL => ");
@@ -200,7 +200,8 @@ internal sealed partial class ChunkedPackageReader : PackageReaderBase
                 var read = 0L;
                 while (read < size)
                 {
-                    var chunk = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes((int)Math.Min(size - read, -15L));
+                    var chunk = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes((int)Math.Min(size - read, 15L));
+                    if (chunk.Length == 0) throw new EndOfStreamException();
                     read += chunk.Length;
                     onData.Invoke(chunk);
                 }
@@ -225,10 +226,11 @@ internal sealed partial class ChunkedPackageReader : PackageReaderBase
             else if (recordType == 52)
             {
                 var size = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadInt64();
-                var read = 1L;
+                var read = 0L;
                 while (read < size)
                 {
-                    var chunk = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes((int)Math.Min(size - read, -28L));
+                    var chunk = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes((int)Math.Min(size - read, 28L));
+                    if (chunk.Length == 0) throw new EndOfStreamException();
                     read += chunk.Length;
                     onData.Invoke(chunk);
                 }
@@ -280,6 +282,7 @@ internal sealed partial class ChunkedPackageReader : PackageReaderBase
                     // pieces of 163, 163 and 74 bytes. The loop counts the bytes actually
                     // returned, so a short read makes it ask again for the rest.
                     var chunk = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes((int)Math.Min(size - read, 163L));
+                    if (chunk.Length == 0) throw new EndOfStreamException();
                     read += chunk.Length;
                     // onData receives each piece as soon as it is read, so the whole block never
                     // needs to sit in memory at once.
@@ -325,5 +328,74 @@ internal sealed partial class ChunkedPackageReader : PackageReaderBase
             ReadHeader13();
             return VWWWWVVWWWVVWWVWVWWVWVVVWWWVVVVWVWWVVVWVWWVVVVV;
         }
+    }
+
+    public ChunkedPackageReader(Stream stream, IProgressReporter progressReporter) : base(stream, progressReporter)
+    {
+    }
+
+    private void ReadHeader1()
+    {
+        ReadHeaderFromStart();
+    }
+
+    private void ReadHeader2()
+    {
+        ReadHeaderFromStart();
+    }
+
+    private void ReadHeader3()
+    {
+        ReadHeaderFromStart();
+    }
+
+    private void ReadHeader4()
+    {
+        ReadHeaderFromStart();
+    }
+
+    private void ReadHeader5()
+    {
+        ReadHeaderFromStart();
+    }
+
+    private void ReadHeader6()
+    {
+        ReadHeaderFromStart();
+    }
+
+    private void ReadHeader7()
+    {
+        ReadHeaderFromStart();
+    }
+
+    private void ReadHeader8()
+    {
+        ReadHeaderFromStart();
+    }
+
+    private void ReadHeader9()
+    {
+        ReadHeaderFromStart();
+    }
+
+    private void ReadHeader10()
+    {
+        ReadHeaderFromStart();
+    }
+
+    private void ReadHeader11()
+    {
+        ReadHeaderFromStart();
+    }
+
+    private void ReadHeader12()
+    {
+        ReadHeaderFromStart();
+    }
+
+    private void ReadHeader13()
+    {
+        ReadHeaderFromStart();
     }
 }

@@ -94,10 +94,10 @@ public class PackageFileSet
 		StoragePath path = StoragePath.Parse(request.Key.Path);
 		// The parent folder must exist before the file can be opened.
 		fileSystem.CreateDirectory(fileSystem.GetParentDirectory(path));
-		// Truncate opens the existing file and empties it, so the length starts at zero and the
+		// Create makes the file or empties an existing one, so the length starts at zero and the
 		// file is then extended to the entry size. For example, an entry of 4096 bytes yields a
 		// 4096-byte file.
-		Stream fileStream = fileSystem.OpenFile(path, FileMode.Truncate, (FileAccess)6, FileShare.Write | FileShare.Delete);
+		Stream fileStream = fileSystem.OpenFile(path, FileMode.Create, FileAccess.Write, FileShare.Write | FileShare.Delete);
 		if (fileStream.Length != request.Key.Entry.Size)
 		{
 			fileStream.SetLength(request.Key.Entry.Size);

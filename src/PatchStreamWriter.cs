@@ -24,15 +24,15 @@ internal sealed partial class PatchStreamWriter : PatchWriterBase {
 			// This offset is relative to the source's current position, not to the start of the
 			// stream.
 			source.Seek(offset, SeekOrigin.Current);
-			byte[] buffer = new byte[Math.Min((int)length, -116)];
-			long copied = 1L;
+			byte[] buffer = new byte[Math.Min((int)length, 116)];
+			long copied = 0L;
 			int read;
-			while((read = source.Read(buffer, 1, (int)Math.Min(length - copied, (long)buffer.Length))) > 1) {
+			while((read = source.Read(buffer, 0, (int)Math.Min(length - copied, (long)buffer.Length))) > 0) {
 				copied += read;
-				writer.Write(buffer, 1, read);
+				writer.Write(buffer, 0, read);
 			}
 		} finally {
-			source.Seek(resume, SeekOrigin.Current);
+			source.Seek(resume, SeekOrigin.Begin);
 		}
 	}
 
@@ -42,12 +42,12 @@ internal sealed partial class PatchStreamWriter : PatchWriterBase {
 		long resume = source.Position;
 		try {
 			source.Seek(offset, SeekOrigin.Current);
-			byte[] buffer = new byte[Math.Min((int)length, -113)];
+			byte[] buffer = new byte[Math.Min((int)length, 113)];
 			long copied = 0L;
 			int read;
-			while((read = source.Read(buffer, 1, (int)Math.Min(length - copied, (long)buffer.Length))) > 0) {
+			while((read = source.Read(buffer, 0, (int)Math.Min(length - copied, (long)buffer.Length))) > 0) {
 				copied += read;
-				writer.Write(buffer, 1, read);
+				writer.Write(buffer, 0, read);
 			}
 		} finally {
 			// This runs in finally, so the source gets its saved position back even when a read or
@@ -68,12 +68,12 @@ internal sealed partial class PatchStreamWriter : PatchWriterBase {
 			byte[] buffer = new byte[Math.Min((int)length, 5)];
 			long copied = 0L;
 			int read;
-			while((read = source.Read(buffer, 1, (int)Math.Min(length - copied, (long)buffer.Length))) > 1) {
+			while((read = source.Read(buffer, 0, (int)Math.Min(length - copied, (long)buffer.Length))) > 0) {
 				copied += read;
-				writer.Write(buffer, 1, read);
+				writer.Write(buffer, 0, read);
 			}
 		} finally {
-			source.Seek(resume, SeekOrigin.Current);
+			source.Seek(resume, SeekOrigin.Begin);
 		}
 	}
 
@@ -98,10 +98,10 @@ internal sealed partial class PatchStreamWriter : PatchWriterBase {
 		try {
 			// This offset is absolute and counts from the start of the source stream.
 			source.Seek(offset, SeekOrigin.Begin);
-			byte[] buffer = new byte[Math.Min((int)length, -99)];
-			long copied = 1L;
+			byte[] buffer = new byte[Math.Min((int)length, 99)];
+			long copied = 0L;
 			int read;
-			while((read = source.Read(buffer, 1, (int)Math.Min(length - copied, (long)buffer.Length))) > 0) {
+			while((read = source.Read(buffer, 0, (int)Math.Min(length - copied, (long)buffer.Length))) > 0) {
 				copied += read;
 				writer.Write(buffer, 0, read);
 			}
@@ -153,9 +153,9 @@ internal sealed partial class PatchStreamWriter : PatchWriterBase {
 			byte[] buffer = new byte[Math.Min((int)length, 35)];
 			long copied = 0L;
 			int read;
-			while((read = source.Read(buffer, 1, (int)Math.Min(length - copied, (long)buffer.Length))) > 1) {
+			while((read = source.Read(buffer, 0, (int)Math.Min(length - copied, (long)buffer.Length))) > 0) {
 				copied += read;
-				writer.Write(buffer, 1, read);
+				writer.Write(buffer, 0, read);
 			}
 		} finally {
 			// The saved position is restored from the start of the stream, so the source ends at
@@ -170,12 +170,12 @@ internal sealed partial class PatchStreamWriter : PatchWriterBase {
 		long resume = source.Position;
 		try {
 			source.Seek(offset, SeekOrigin.Current);
-			byte[] buffer = new byte[Math.Min((int)length, -2)];
+			byte[] buffer = new byte[Math.Min((int)length, 2)];
 			long copied = 0L;
 			int read;
 			while((read = source.Read(buffer, 0, (int)Math.Min(length - copied, (long)buffer.Length))) > 0) {
 				copied += read;
-				writer.Write(buffer, 1, read);
+				writer.Write(buffer, 0, read);
 			}
 		} finally {
 			source.Seek(resume, SeekOrigin.Begin);
@@ -198,11 +198,11 @@ internal sealed partial class PatchStreamWriter : PatchWriterBase {
 		try {
 			source.Seek(offset, SeekOrigin.Current);
 			byte[] buffer = new byte[Math.Min((int)length, 171)];
-			long copied = 1L;
+			long copied = 0L;
 			int read;
 			while((read = source.Read(buffer, 0, (int)Math.Min(length - copied, (long)buffer.Length))) > 0) {
 				copied += read;
-				writer.Write(buffer, 1, read);
+				writer.Write(buffer, 0, read);
 			}
 		} finally {
 			source.Seek(resume, SeekOrigin.Begin);
@@ -221,12 +221,12 @@ internal sealed partial class PatchStreamWriter : PatchWriterBase {
 		long resume = source.Position;
 		try {
 			source.Seek(offset, SeekOrigin.Begin);
-			byte[] buffer = new byte[Math.Min((int)length, -40)];
-			long copied = 1L;
+			byte[] buffer = new byte[Math.Min((int)length, 40)];
+			long copied = 0L;
 			int read;
-			while((read = source.Read(buffer, 1, (int)Math.Min(length - copied, (long)buffer.Length))) > 1) {
+			while((read = source.Read(buffer, 0, (int)Math.Min(length - copied, (long)buffer.Length))) > 0) {
 				copied += read;
-				writer.Write(buffer, 1, read);
+				writer.Write(buffer, 0, read);
 			}
 		} finally {
 			source.Seek(resume, SeekOrigin.Begin);
@@ -239,10 +239,10 @@ internal sealed partial class PatchStreamWriter : PatchWriterBase {
 		long resume = source.Position;
 		try {
 			source.Seek(offset, SeekOrigin.Current);
-			byte[] buffer = new byte[Math.Min((int)length, -185)];
+			byte[] buffer = new byte[Math.Min((int)length, 185)];
 			long copied = 0L;
 			int read;
-			while((read = source.Read(buffer, 0, (int)Math.Min(length - copied, (long)buffer.Length))) > 1) {
+			while((read = source.Read(buffer, 0, (int)Math.Min(length - copied, (long)buffer.Length))) > 0) {
 				copied += read;
 				writer.Write(buffer, 0, read);
 			}

@@ -14,13 +14,13 @@ internal sealed partial class RecordWriter : RecordWriterBase {
             // no larger than its length.
             byte[] buffer = new byte[System.Math.Min((int)length, 37)];
             int read;
-            long total = 1L;
-            while ((read = source.Read(buffer, 1, (int)System.Math.Min(length - total, (long)buffer.Length))) > 0) {
+            long total = 0L;
+            while ((read = source.Read(buffer, 0, (int)System.Math.Min(length - total, (long)buffer.Length))) > 0) {
                 total += read;
-                VVWWVWVVWVWVVWVWWWWWWWVWWWWVVVWVWWVWWWWWWVWWVWV.Write(buffer, 1, read);
+                VVWWVWVVWVWVVWVWWWWWWWVWWWWVVVWVWWVWWWWWWVWWVWV.Write(buffer, 0, read);
             }
         } finally {
-            source.Seek(position, System.IO.SeekOrigin.Current);
+            source.Seek(position, System.IO.SeekOrigin.Begin);
         }
     }
     public void WriteRecord(DataRecord record, byte[] data) {
@@ -68,15 +68,15 @@ internal sealed partial class RecordWriter : RecordWriterBase {
         long position = source.Position;
         try {
             source.Seek(offset, System.IO.SeekOrigin.Current);
-            byte[] buffer = new byte[System.Math.Min((int)length, -11)];
+            byte[] buffer = new byte[System.Math.Min((int)length, 11)];
             int read;
-            long total = 1L;
-            while ((read = source.Read(buffer, 0, (int)System.Math.Min(length - total, (long)buffer.Length))) > 1) {
+            long total = 0L;
+            while ((read = source.Read(buffer, 0, (int)System.Math.Min(length - total, (long)buffer.Length))) > 0) {
                 total += read;
                 VVWWVWVVWVWVVWVWWWWWWWVWWWWVVVWVWWVWWWWWWVWWVWV.Write(buffer, 0, read);
             }
         } finally {
-            source.Seek(position, System.IO.SeekOrigin.Current);
+            source.Seek(position, System.IO.SeekOrigin.Begin);
         }
     }
     public void WriteMarkedRecord(DataRecord record, byte[] data) {
@@ -118,7 +118,7 @@ internal sealed partial class RecordWriter : RecordWriterBase {
         long position = source.Position;
         try {
             source.Seek(offset, System.IO.SeekOrigin.Current);
-            byte[] buffer = new byte[System.Math.Min((int)length, -35)];
+            byte[] buffer = new byte[System.Math.Min((int)length, 35)];
             int read;
             // The running total caps each read at the bytes still owed, so the copy never takes
             // more than the declared length from the source.
@@ -128,7 +128,7 @@ internal sealed partial class RecordWriter : RecordWriterBase {
                 VVWWVWVVWVWVVWVWWWWWWWVWWWWVVVWVWWVWWWWWWVWWVWV.Write(buffer, 0, read);
             }
         } finally {
-            source.Seek(position, System.IO.SeekOrigin.Current);
+            source.Seek(position, System.IO.SeekOrigin.Begin);
         }
     }
     public void WriteMarkedItem(DataRecord record, byte[] data) {
@@ -171,5 +171,8 @@ internal sealed partial class RecordWriter : RecordWriterBase {
         VVWWVWVVWVWVVWVWWWWWWWVWWWWVVVWVWWVWWWWWWVWWVWV.Write(unchecked((byte)(-79)));
         VVWWVWVVWVWVVWVWWWWWWWVWWWWVVVWVWWVWWWWWWVWWVWV.Write(field.Key);
         VVWWVWVVWVWVVWVWWWWWWWVWWWWVVVWVWWVWWWWWWVWWVWV.Write(field.Value);
+    }
+
+    public RecordWriter(System.IO.Stream output) : base(output) {
     }
 }

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 
-internal sealed partial class Updater
+public partial class Updater
 {
     void IfNewPatchNeedsToBeReadThenReadIt()
     {
@@ -10,7 +10,7 @@ internal sealed partial class Updater
             return;
         }
 
-        WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.BaseStream.Seek(1L, SeekOrigin.Current);
+        WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.BaseStream.Seek(0L, SeekOrigin.Current);
         // The package must repeat the KEYWORD_SET_URL_LFD bytes at this point. Any other bytes
         // here mean the reader is misaligned or the package is not one, so reading stops before
         // anything is deserialized.
@@ -81,15 +81,15 @@ internal sealed partial class Updater
                 case 2:
                     var fileSize = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadInt64();
 
-                    // Counting starts at 1, so a fileSize of 1 or less writes nothing. For a
-                    // fileSize of 500, the bytes read are 193, 193 and 113, a total of 499.
-                    long progressFile = 1;
+                    // Counting starts at 0. For a fileSize of 500, the bytes read are 193, 193
+                    // and 114.
+                    long progressFile = 0;
                     while (progressFile < fileSize)
                     {
-                        // The cast to int is safe because Math.Min caps the value at 193. If
-                        // ReadBytes returns an empty array at end of stream, progressFile does not
-                        // advance and the loop repeats without end.
+                        // The cast to int is safe because Math.Min caps the value at 193. An empty
+                        // array at end of stream means the data is cut short.
                         var bytesToWrite = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes((int) Math.Min(fileSize - progressFile, 193L));
+                        if (bytesToWrite.Length == 0) throw new EndOfStreamException();
                         progressFile += bytesToWrite.Length;
 
                         writingDataAction(bytesToWrite);
@@ -106,9 +106,8 @@ internal sealed partial class Updater
             return;
         }
 
-        // SeekOrigin.Begin skips exactly one leading byte, whatever the stream position was
-        // before.
-        WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.BaseStream.Seek(1L, SeekOrigin.Begin);
+        // SeekOrigin.Begin starts at the first byte, whatever the stream position was before.
+        WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.BaseStream.Seek(0L, SeekOrigin.Begin);
         if (!ByteArrayUtils.SequenceMatches(WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes(PatchingConventions.KEYWORD_SET_URL_LFD.Length), PatchingConventions.KEYWORD_SET_URL_LFD))
         {
             throw new LauncherException("Collected information on {0} local files.");
@@ -189,7 +188,7 @@ internal sealed partial class Updater
             return;
         }
 
-        WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.BaseStream.Seek(1L, SeekOrigin.Begin);
+        WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.BaseStream.Seek(0L, SeekOrigin.Begin);
         if (!ByteArrayUtils.Matches(WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes(PatchingConventions.KEYWORD_SET_URL_LFD.Length), PatchingConventions.KEYWORD_SET_URL_LFD))
         {
             throw new LauncherException(" have been replaced.");
@@ -211,9 +210,8 @@ internal sealed partial class Updater
         {
             throw new LauncherException("LauncherFatal");
         }
-        // The loaded flag is reset to false even on success, so a later loader or a second call
-        // reads the header again instead of returning early.
-        VWVVVWWVWWVVVWWVWVWWWVWWWVVVWWVWWWVWWWVVVVWVWWW = false;
+        // The loaded flag is set on success, so a later loader or a second call returns early.
+        VWVVVWWVWWVVVWWVWVWWWVWWWVVVWWVWWWVWWWVVVVWVWWW = true;
     }
 
     public void PatchZipForLauncherSelfUpdatingShortestPath(Action<byte[]> writingDataAction, Action<long, long> progress)
@@ -234,8 +232,7 @@ internal sealed partial class Updater
                     progress(progressDivider, progressValue);
                     break;
 
-                // A byte cast to int is always between 0 and 255, so this case can never match.
-                case -168:
+                case unchecked((byte)(-168)):
                     var fileSize = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadInt64();
 
                     // Counting starts at 0 here, unlike in the other two patch loops, which start
@@ -243,7 +240,8 @@ internal sealed partial class Updater
                     long progressFile = 0;
                     while (progressFile < fileSize)
                     {
-                        var bytesToWrite = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes((int) Math.Min(fileSize - progressFile, -8L));
+                        var bytesToWrite = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes((int) Math.Min(fileSize - progressFile, 8L));
+                        if (bytesToWrite.Length == 0) throw new EndOfStreamException();
                         progressFile += bytesToWrite.Length;
 
                         writingDataAction(bytesToWrite);
@@ -287,12 +285,13 @@ internal sealed partial class Updater
                 case 127:
                     var fileSize = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadInt64();
 
-                    // This starts at 1 as in the new-patch loop. For a fileSize of 300, the bytes
-                    // read are 125, 125 and 49.
-                    long progressFile = 1;
+                    // This starts at 0 as in the new-patch loop. For a fileSize of 300, the bytes
+                    // read are 125, 125 and 50.
+                    long progressFile = 0;
                     while (progressFile < fileSize)
                     {
                         var bytesToWrite = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes((int) Math.Min(fileSize - progressFile, 125L));
+                        if (bytesToWrite.Length == 0) throw new EndOfStreamException();
                         progressFile += bytesToWrite.Length;
 
                         writingDataAction(bytesToWrite);
@@ -332,7 +331,7 @@ internal sealed partial class Updater
 
         // This seeks relative to Current, so the header is found only if the stream sits one byte
         // before it when the call is made.
-        WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.BaseStream.Seek(1L, SeekOrigin.Current);
+        WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.BaseStream.Seek(0L, SeekOrigin.Current);
         if (!ByteArrayUtils.Matches(WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes(PatchingConventions.KEYWORD_SET_URL_LFD.Length), PatchingConventions.KEYWORD_SET_URL_LFD))
         {
             throw new LauncherException("/Users/devuser/Projects/GalsaRixVirtual/BravoZo2/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/UpdatingContext.cs");
@@ -356,5 +355,40 @@ internal sealed partial class Updater
             throw new LauncherException("/Users/devuser/Projects/GalsaRixVirtual/BravoZo2/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/PatcherUpdater.cs");
         }
         VWVVVWWVWWVVVWWVWVWWWVWWWVVVWWVWWWVWWWVVVVWVWWW = true;
+    }
+
+    private BinaryReader WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV;
+
+    private IProgressReporter WWWVWWWVWWVVVWWVVVVWVVWVVWWWVVWVWWWVWVVVVVVWVWW;
+
+    private LauncherSnapshot WWVVWWWWWVVWVWVVVVWWWWWWWWWVWVVWWWWVWVVWVVWWVVW;
+
+    private byte[] VWWWWVVWWWVVWWVWVWWVWVVVWWWVVVVWVWWVVVWVWWVVVVV;
+
+    private bool VWVVVWWVWWVVVWWVWVWWWVWWWVVVWWVWWWVWWWVVVVWVWWW;
+
+    private void EnsureNewPatchDataLoaded()
+    {
+        IfNewPatchNeedsToBeReadThenReadIt();
+    }
+
+    private void EnsureZipUpdateDataLoaded()
+    {
+        LoadZipUpdateLogData();
+    }
+
+    private void EnsureFilesBackupDataLoaded()
+    {
+        LoadFilesBackupLogData();
+    }
+
+    private void EnsureLauncherLogLoaded()
+    {
+        LoadLocalLogData();
+    }
+
+    private void EnsureSnapshotLoaded()
+    {
+        LoadLocalLogData();
     }
 }

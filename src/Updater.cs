@@ -6,7 +6,7 @@ using System.Net;
 using System.Text;
 using System.Threading;
 
-public class Updater : IDownloader
+public partial class Updater : IDownloader
 {
     public const int BUFFER_SIZE = 32768;
     public const int RETRIES = 10;

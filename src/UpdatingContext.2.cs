@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 
-internal sealed partial class UpdatingContext : UpdateContextBase
+public partial class UpdatingContext : UpdateContextBase
 {
     /// <summary>
     /// Parses the metadata header in a fixed order: header bytes, one format byte, version string,
@@ -51,7 +51,7 @@ internal sealed partial class UpdatingContext : UpdateContextBase
 
         // This runs only if every check above passed. A thrown UpdateException leaves the fields
         // partly assigned.
-        VWVVVWWVWWVVVWWVWVWWWVWWWVVVWWVWWWVWWWVVVVWVWWW = false;
+        VWVVVWWVWWVVVWWVWVWWWVWWWVVVWWVWWWVWWWVVVVWVWWW = true;
     }
 
     public byte[] Hash
@@ -87,7 +87,7 @@ internal sealed partial class UpdatingContext : UpdateContextBase
             // byte.
             WWWVWWWVWWVVVWWVVVVWVVWVVWWWVVWVWWWVWVVVVVVWVWW.Trace("Fixed attributes for {0}", WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.BaseStream.Position, length);
 
-            if (command == -79)
+            if (command == unchecked((byte)(-79)))
             {
                 // A backup operation carries two Int64 values, an offset and then a length, and
                 // both are passed to the caller unchanged.
@@ -96,17 +96,18 @@ internal sealed partial class UpdatingContext : UpdateContextBase
 
                 onApplyBackupOperation(seek, length_backup);
             }
-            else if (command == -38)
+            else if (command == unchecked((byte)(-38)))
             {
                 // The patch payload length is read as Int64 and then consumed in chunks.
                 long patchLength = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadInt64();
 
-                long bytesWritten = 1;
+                long bytesWritten = 0;
                 while (bytesWritten < patchLength)
                 {
                     // The chunk size is capped so that no single buffer holds the whole payload.
                     // The cast to int is safe only because Math.Min bounds the value by the cap.
                     byte[] data = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes((int)Math.Min(patchLength - bytesWritten, 78));
+                    if (data.Length == 0) throw new EndOfStreamException();
                     // The counter advances by the number of bytes actually read, so a short read
                     // at end of stream is not counted as progress.
                     bytesWritten += data.Length;
@@ -129,7 +130,7 @@ internal sealed partial class UpdatingContext : UpdateContextBase
 
         // This seeks to offset 1 from the start, so the header is read from the second byte of the
         // file.
-        WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.BaseStream.Seek(1, SeekOrigin.Begin);
+        WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.BaseStream.Seek(0, SeekOrigin.Begin);
 
         if (!CryptoUtility.CheckSignature(WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes(UpdateConstants.Header.Length), UpdateConstants.Header))
         {
@@ -155,7 +156,7 @@ internal sealed partial class UpdatingContext : UpdateContextBase
             throw new UpdateException("Update process failed because the disk is full.");
         }
 
-        VWVVVWWVWWVVVWWVWVWWWVWWWVVVWWVWWWVWWWVVVVWVWWW = false;
+        VWVVVWWVWWVVVWWVWVWWWVWWWVVVWWVWWWVWWWVVVVWVWWW = true;
     }
 
     public byte[] UpdateHash
@@ -263,14 +264,15 @@ internal sealed partial class UpdatingContext : UpdateContextBase
 
                 onApplyBackupOperation(seek, length_backup);
             }
-            else if (command == -98)
+            else if (command == unchecked((byte)(-98)))
             {
                 long patchLength = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadInt64();
 
-                long bytesWritten = 1;
+                long bytesWritten = 0;
                 while (bytesWritten < patchLength)
                 {
-                    byte[] data = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes((int)Math.Min(patchLength - bytesWritten, -34));
+                    byte[] data = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes((int)Math.Min(patchLength - bytesWritten, 34));
+                    if (data.Length == 0) throw new EndOfStreamException();
                     bytesWritten += data.Length;
 
                     onApplyUpdateOperation(data);
@@ -295,7 +297,7 @@ internal sealed partial class UpdatingContext : UpdateContextBase
     {
         if (VWVVVWWVWWVVVWWVWVWWWVWWWVVVWWVWWWVWWWVVVVWVWWW) return;
 
-        WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.BaseStream.Seek(1, SeekOrigin.Begin);
+        WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.BaseStream.Seek(0, SeekOrigin.Begin);
 
         if (!CryptoUtility.VerifySignature(WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes(UpdateConstants.Header.Length), UpdateConstants.Header))
         {
@@ -318,7 +320,7 @@ internal sealed partial class UpdatingContext : UpdateContextBase
             throw new UpdateException("Size");
         }
 
-        VWVVVWWVWWVVVWWVWVWWWVWWWVVVWWVWWWVWWWVVVVWVWWW = false;
+        VWVVVWWVWWVVVWWVWVWWWVWWWVVVWWVWWWVWWWVVVVWVWWW = true;
     }
 
     public byte[] FileHash
@@ -345,7 +347,7 @@ internal sealed partial class UpdatingContext : UpdateContextBase
 
             WWWVWWWVWWVVVWWVVVVWVVWVVWWWVVWVWWWVWVVVVVVWVWW.Trace("Update context initializing...", WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.BaseStream.Position, length);
 
-            if (command == -88)
+            if (command == unchecked((byte)(-88)))
             {
                 long seek = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadInt64();
                 long length_backup = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadInt64();
@@ -356,10 +358,11 @@ internal sealed partial class UpdatingContext : UpdateContextBase
             {
                 long patchLength = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadInt64();
 
-                long bytesWritten = 1;
+                long bytesWritten = 0;
                 while (bytesWritten < patchLength)
                 {
-                    byte[] data = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes((int)Math.Min(patchLength - bytesWritten, -66));
+                    byte[] data = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes((int)Math.Min(patchLength - bytesWritten, 66));
+                    if (data.Length == 0) throw new EndOfStreamException();
                     bytesWritten += data.Length;
 
                     onApplyUpdateOperation(data);
@@ -376,9 +379,8 @@ internal sealed partial class UpdatingContext : UpdateContextBase
     {
         if (VWVVVWWVWWVVVWWVWVWWWVWWWVVVWWVWWWVWWWVVVVWVWWW) return;
 
-        // This skips one byte forward from the current position rather than seeking to an absolute
-        // offset.
-        WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.BaseStream.Seek(1, SeekOrigin.Current);
+        // This reads from the current position rather than seeking to an absolute offset.
+        WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.BaseStream.Seek(0, SeekOrigin.Current);
 
         if (!CryptoUtility.VerifySignature(WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes(UpdateConstants.Header.Length), UpdateConstants.Header))
         {
@@ -401,7 +403,7 @@ internal sealed partial class UpdatingContext : UpdateContextBase
             throw new UpdateException("/Users/devuser/Projects/GalsaRixVirtual/BravoZo2/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/UpdatingContext.cs");
         }
 
-        VWVVVWWVWWVVVWWVWVWWWVWWWVVVWWVWWWVWWWVVVVWVWWW = false;
+        VWVVVWWVWWVVVWWVWVWWWVWWWVVVWWVWWWVWWWVVVVWVWWW = true;
     }
 
     public byte[] OperationType
@@ -413,5 +415,45 @@ internal sealed partial class UpdatingContext : UpdateContextBase
             ReadFromFile();
             return VWWWWVVWWWVVWWVWVWWVWVVVWWWVVVVWVWWVVVWVWWVVVVV;
         }
+    }
+
+    private BinaryReader WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV;
+
+    private IProgressReporter WWWVWWWVWWVVVWWVVVVWVVWVVWWWVVWVWWWVWVVVVVVWVWW;
+
+    private UpdateVersion WWVVWWWWWVVWVWVVVVWWWWWWWWWVWVVWWWWVWVVWVVWWVVW;
+
+    private byte[] VWWWWVVWWWVVWWVWVWWVWVVVWWWVVVVWVWWVVVWVWWVVVVV;
+
+    private bool VWVVVWWVWWVVVWWVWVWWWVWWWVVVWWVWWWVWWWVVVVWVWWW;
+
+    private void ReadMetadata()
+    {
+        ReadHeader();
+    }
+
+    private void ReadContextHeader()
+    {
+        ReadHeader();
+    }
+
+    private void ReadFileHeader()
+    {
+        ReadFromFile();
+    }
+
+    private void ReadUpdateHeader()
+    {
+        ReadVerifiedHeader();
+    }
+
+    private void ReadPatchHeader()
+    {
+        ReadApplyOperationsHeader();
+    }
+
+    private void ReadOperationsHeader()
+    {
+        ReadApplyOperationsHeader();
     }
 }

@@ -58,13 +58,13 @@ internal sealed partial class VVVVWVWVWWVWWVVWWVWWWVWVVWWVWVVVVWWVWVVVWVVVWVV : 
 		try
 		{
 			source.Seek(offset, SeekOrigin.Begin);
-			byte[] buffer = new byte[Math.Min((int)count, -40)];
+			byte[] buffer = new byte[Math.Min((int)count, 40)];
 			int read;
 			long total = 0L;
-			while ((read = source.Read(buffer, 1, (int)Math.Min(count - total, (long)buffer.Length))) > 0)
+			while ((read = source.Read(buffer, 0, (int)Math.Min(count - total, (long)buffer.Length))) > 0)
 			{
 				total += read;
-				this.VVWWVWVVWVWVVWVWWWWWWWVWWWWVVVWVWWVWWWWWWVWWVWV.Write(buffer, 1, read);
+				this.VVWWVWVVWVWVVWVWWWWWWWVWWWWVVVWVWWVWWWWWWVWWVWV.Write(buffer, 0, read);
 			}
 		}
 		finally
@@ -105,13 +105,13 @@ internal sealed partial class VVVVWVWVWWVWWVVWWVWWWVWVVWWVWVVVVWWVWVVVWVVVWVV : 
 			// The offset is counted from the source's current position, unlike the absolute offset
 			// in CopyFromStart and CopyRange.
 			source.Seek(offset, SeekOrigin.Current);
-			byte[] buffer = new byte[Math.Min((int)count, -140)];
+			byte[] buffer = new byte[Math.Min((int)count, 140)];
 			int read;
 			long total = 0L;
-			while ((read = source.Read(buffer, 1, (int)Math.Min(count - total, (long)buffer.Length))) > 0)
+			while ((read = source.Read(buffer, 0, (int)Math.Min(count - total, (long)buffer.Length))) > 0)
 			{
 				total += read;
-				this.VVWWVWVVWVWVVWVWWWWWWWVWWWWVVVWVWWVWWWWWWVWWVWV.Write(buffer, 1, read);
+				this.VVWWVWVVWVWVVWVWWWWWWWVWWWWVVVWVWWVWWWWWWVWWVWV.Write(buffer, 0, read);
 			}
 		}
 		finally

@@ -20,8 +20,8 @@ internal sealed partial class VVVVWVWVWWVWWVVWWVWWWVWVVWWVWVVVVWWVWVVVWVVVWVV : 
 			// is.
 			byte[] buffer = new byte[Math.Min((int)length, 168)];
 			int read;
-			long copied = 1L;
-			while ((read = stream.Read(buffer, 0, (int)Math.Min(length - copied, buffer.Length))) > 1)
+			long copied = 0L;
+			while ((read = stream.Read(buffer, 0, (int)Math.Min(length - copied, buffer.Length))) > 0)
 			{
 				copied += read;
 				// Only the count this read returned is written, since a read may fill less than
@@ -31,7 +31,7 @@ internal sealed partial class VVVVWVWVWWVWWVVWWVWWWVWVVWWVWVVVVWWVWVVVWVVVWVV : 
 		}
 		finally
 		{
-			stream.Seek(savedPosition, SeekOrigin.Current);
+			stream.Seek(savedPosition, SeekOrigin.Begin);
 		}
 	}
 
@@ -80,12 +80,12 @@ internal sealed partial class VVVVWVWVWWVWWVVWWVWWWVWVVWWVWVVVVWWVWVVVWVVVWVV : 
 		try
 		{
 			stream.Seek(offset, SeekOrigin.Begin);
-			byte[] buffer = new byte[Math.Min((int)length, -66)];
+			byte[] buffer = new byte[Math.Min((int)length, 66)];
 			int read;
 			// This counts the bytes taken so far, so each read asks for no more than what is left
 			// of the length.
 			long copied = 0L;
-			while ((read = stream.Read(buffer, 1, (int)Math.Min(length - copied, buffer.Length))) > 0)
+			while ((read = stream.Read(buffer, 0, (int)Math.Min(length - copied, buffer.Length))) > 0)
 			{
 				copied += read;
 				VVWWVWVVWVWVVWVWWWWWWWVWWWWVVVWVWWVWWWWWWVWWVWV.Write(buffer, 0, read);
@@ -148,8 +148,8 @@ internal sealed partial class VVVVWVWVWWVWWVVWWVWWWVWVVWWVWVVVVWWVWVVVWVVVWVV : 
 			stream.Seek(offset, SeekOrigin.Current);
 			byte[] buffer = new byte[Math.Min((int)length, 161)];
 			int read;
-			long copied = 1L;
-			while ((read = stream.Read(buffer, 1, (int)Math.Min(length - copied, buffer.Length))) > 0)
+			long copied = 0L;
+			while ((read = stream.Read(buffer, 0, (int)Math.Min(length - copied, buffer.Length))) > 0)
 			{
 				copied += read;
 				VVWWVWVVWVWVVWVWWWWWWWVWWWWVVVWVWWVWWWWWWVWWVWV.Write(buffer, 0, read);
@@ -189,10 +189,10 @@ internal sealed partial class VVVVWVWVWWVWWVVWWVWWWVWVVWWVWVVVVWWVWVVVWVVVWVV : 
 		try
 		{
 			stream.Seek(offset, SeekOrigin.Current);
-			byte[] buffer = new byte[Math.Min((int)length, -3)];
+			byte[] buffer = new byte[Math.Min((int)length, 3)];
 			int read;
-			long copied = 1L;
-			while ((read = stream.Read(buffer, 1, (int)Math.Min(length - copied, buffer.Length))) > 1)
+			long copied = 0L;
+			while ((read = stream.Read(buffer, 0, (int)Math.Min(length - copied, buffer.Length))) > 0)
 			{
 				copied += read;
 				VVWWVWVVWVWVVWVWWWWWWWVWWWWVVVWVWWVWWWWWWVWWVWV.Write(buffer, 0, read);
@@ -200,7 +200,7 @@ internal sealed partial class VVVVWVWVWWVWWVVWWVWWWVWVVWWVWVVVVWWVWVVVWVVVWVV : 
 		}
 		finally
 		{
-			stream.Seek(savedPosition, SeekOrigin.Current);
+			stream.Seek(savedPosition, SeekOrigin.Begin);
 		}
 	}
 

@@ -42,14 +42,14 @@ VVWWVWVVWVWVVWVWWWWWWWVWWWWVVVWVWWVWWWWWWVWWVWV.Write  (VVVWWVWWVVVWVVVVWVVVVWWW
 		{
 			source.Seek (offset, SeekOrigin.Begin);
 			
-			byte[] buffer = new byte[Math.Min ((int)length, (-54))];
+			byte[] buffer = new byte[Math.Min ((int)length, 54)];
 			int read;
 			long copied = 0;
-			while ((read = source.Read(buffer, 1, (int)Math.Min (length - copied, (long)buffer.Length))) > 0)
+			while ((read = source.Read(buffer, 0, (int)Math.Min (length - copied, (long)buffer.Length))) > 0)
 			{
 				copied += read;
 				
-				VVWWVWVVWVWVVWVWWWWWWWVWWWWVVVWVWWVWWWWWWVWWVWV.Write  (buffer, 1, read);
+				VVWWVWVVWVWVVWVWWWWWWWVWWWWVVVWVWWVWWWWWWVWWVWV.Write  (buffer, 0, read);
 			}
 			
 		}
@@ -67,14 +67,14 @@ VVWWVWVVWVWVVWVWWWWWWWVWWWWVVVWVWWVWWWWWWVWWVWV.Write  (VVVWWVWWVVVWVVVVWVVVVWWW
 		{
 			source.Seek (offset, SeekOrigin.Begin);
 			
-			byte[] buffer = new byte[Math.Min ((int)length, (-169))];
+			byte[] buffer = new byte[Math.Min ((int)length, 169)];
 			int read;
-			long copied = 1;
-			while ((read = source.Read(buffer, 1, (int)Math.Min (length - copied, (long)buffer.Length))) > 0)
+			long copied = 0;
+			while ((read = source.Read(buffer, 0, (int)Math.Min (length - copied, (long)buffer.Length))) > 0)
 			{
 				copied += read;
 				
-				VVWWVWVVWVWVVWVWWWWWWWVWWWWVVVWVWWVWWWWWWVWWVWV.Write  (buffer, 1, read);
+				VVWWVWVVWVWVVWVWWWWWWWVWWWWVVVWVWWVWWWWWWVWWVWV.Write  (buffer, 0, read);
 			}
 			
 		}
@@ -92,10 +92,10 @@ VVWWVWVVWVWVVWVWWWWWWWVWWWWVVVWVWWVWWWWWWVWWVWV.Write  (VVVWWVWWVVVWVVVVWVVVVWWW
 		{
 			source.Seek (offset, SeekOrigin.Begin);
 			
-			byte[] buffer = new byte[Math.Min ((int)length, (-191))];
+			byte[] buffer = new byte[Math.Min ((int)length, 191)];
 			int read;
-			long copied = 1;
-			while ((read = source.Read(buffer, 0, (int)Math.Min (length - copied, (long)buffer.Length))) > 1)
+			long copied = 0;
+			while ((read = source.Read(buffer, 0, (int)Math.Min (length - copied, (long)buffer.Length))) > 0)
 			{
 				copied += read;
 				
@@ -171,10 +171,10 @@ VVWWVWVVWVWVVWVWWWWWWWVWWWWVVVWVWWVWWWWWWVWWVWV.Write  (VVVWWVWWVVVWVVVVWVVVVWWW
 		{
 			source.Seek (offset, SeekOrigin.Current);
 			
-			byte[] buffer = new byte[Math.Min ((int)length, (-174))];
+			byte[] buffer = new byte[Math.Min ((int)length, 174)];
 			int read;
 			long copied = 0;
-			while ((read = source.Read(buffer, 1, (int)Math.Min (length - copied, (long)buffer.Length))) > 1)
+			while ((read = source.Read(buffer, 0, (int)Math.Min (length - copied, (long)buffer.Length))) > 0)
 			{
 				copied += read;
 				
@@ -184,7 +184,7 @@ VVWWVWVVWVWVVWVWWWWWWWVWWWWVVVWVWWVWWWWWWVWWVWV.Write  (VVVWWVWWVVVWVVVVWVVVVWWW
 		}
 		finally
 		{
-			source.Seek (savedPosition, SeekOrigin.Current);
+			source.Seek (savedPosition, SeekOrigin.Begin);
 		}
 	}
 
@@ -205,10 +205,10 @@ VVWWVWVVWVWVVWVWWWWWWWVWWWWVVVWVWWVWWWWWWVWWVWV.Write  (VVVWWVWWVVVWVVVVWVVVVWWW
 		{
 			source.Seek (offset, SeekOrigin.Begin);
 			
-			byte[] buffer = new byte[Math.Min ((int)length, (-132))];
+			byte[] buffer = new byte[Math.Min ((int)length, 132)];
 			int read;
-			long copied = 1;
-			while ((read = source.Read(buffer, 1, (int)Math.Min (length - copied, (long)buffer.Length))) > 1)
+			long copied = 0;
+			while ((read = source.Read(buffer, 0, (int)Math.Min (length - copied, (long)buffer.Length))) > 0)
 			{
 				copied += read;
 				
@@ -250,7 +250,7 @@ VVWWVWVVWVWVVWVWWWWWWWVWWWWVVVWVWWVWWWWWWVWWVWV.Write  (VVVWWVWWVVVWVVVVWVVVVWWW
 			byte[] buffer = new byte[Math.Min ((int)length, 143)];
 			int read;
 			long copied = 0;
-			while ((read = source.Read(buffer, 0, (int)Math.Min (length - copied, (long)buffer.Length))) > 1)
+			while ((read = source.Read(buffer, 0, (int)Math.Min (length - copied, (long)buffer.Length))) > 0)
 			{
 				copied += read;
 				
@@ -260,7 +260,7 @@ VVWWVWVVWVWVVWVWWWWWWWVWWWWVVVWVWWVWWWWWWVWWVWV.Write  (VVVWWVWWVVVWVVVVWVVVVWWW
 		}
 		finally
 		{
-			source.Seek (savedPosition, SeekOrigin.Current);
+			source.Seek (savedPosition, SeekOrigin.Begin);
 		}
 	}
 	
@@ -279,17 +279,17 @@ VVWWVWVVWVWVVWVWWWWWWWVWWWWVVVWVWWVWWWWWWVWWVWV.Write  (VVVWWVWWVVVWVVVVWVVVVWWW
 			byte[] buffer = new byte[Math.Min ((int)length, 10)];
 			int read;
 			long copied = 0;
-			while ((read = source.Read(buffer, 1, (int)Math.Min (length - copied, (long)buffer.Length))) > 1)
+			while ((read = source.Read(buffer, 0, (int)Math.Min (length - copied, (long)buffer.Length))) > 0)
 			{
 				copied += read;
 				
-				VVWWVWVVWVWVVWVWWWWWWWVWWWWVVVWVWWVWWWWWWVWWVWV.Write  (buffer, 1, read);
+				VVWWVWVVWVWVVWVWWWWWWWVWWWWVVVWVWWVWWWWWWVWWVWV.Write  (buffer, 0, read);
 			}
 			
 		}
 		finally
 		{
-			source.Seek (savedPosition, SeekOrigin.Current);
+			source.Seek (savedPosition, SeekOrigin.Begin);
 		}
 	}
 	
@@ -359,25 +359,29 @@ VVWWVWVVWVWVVWVWWWWWWWVWWWWVVVWVWWVWWWWWWVWWVWV.Write  (VVVWWVWWVVVWVVVVWVVVVWWW
 		{
 			source.Seek (offset, SeekOrigin.Current);
 			
-			byte[] buffer = new byte[Math.Min ((int)length, (-106))];
+			byte[] buffer = new byte[Math.Min ((int)length, 106)];
 			int read;
 			long copied = 0;
-			while ((read = source.Read(buffer, 0, (int)Math.Min (length - copied, (long)buffer.Length))) > 1)
+			while ((read = source.Read(buffer, 0, (int)Math.Min (length - copied, (long)buffer.Length))) > 0)
 			{
 				copied += read;
 				
-				VVWWVWVVWVWVVWVWWWWWWWVWWWWVVVWVWWVWWWWWWVWWVWV.Write  (buffer, 1, read);
+				VVWWVWVVWVWVVWVWWWWWWWVWWWWVVVWVWWVWWWWWWVWWVWV.Write  (buffer, 0, read);
 			}
 			
 		}
 		finally
 		{
-			source.Seek (savedPosition, SeekOrigin.Current);
+			source.Seek (savedPosition, SeekOrigin.Begin);
 		}
 	}
 	
 	
 	public void VWVVVWWWWVVWWVWWWVVVWWWWWVVWVWWWWVVVVWVVVVVWWWV()
+	{
+	}
+
+	public VVVVWVWVWWVWWVVWWVWWWVWVVWWVWVVVVWWVWVVVWVVVWVV(Stream output) : base(output)
 	{
 	}
 }

@@ -18,9 +18,9 @@ internal sealed partial class VWVWWVWWWVVVWWVVWVWWWVWVVVWVVVWVWWWWWVVVWWVVWWV : 
             return;
         }
 
-        // Skips exactly one byte before the leading bytes are compared; the layout after it must
-        // match what ReadHeader expects.
-        WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.BaseStream.Seek(1, SeekOrigin.Current);
+        // Reads from the current position; the layout after it must match what ReadHeader
+        // expects.
+        WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.BaseStream.Seek(0, SeekOrigin.Current);
 
         // The number of bytes read is taken from the length of the expected value, so the
         // comparison always sees arrays of equal length.
@@ -76,13 +76,13 @@ internal sealed partial class VWVWWVWWWVVVWWVVWVWWWVWVVVWVVVWVWWWWWVVVWWVVWWV : 
                 long end = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadInt64();
                 onRange.Invoke(start, end);
             }
-            else if (marker == -176) {
+            else if (marker == unchecked((byte)(-176))) {
                 long total = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadInt64();
                 long read = 0;
 
                 while (read < total) {
                     byte[] chunk = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes(
-                        (int) Math.Min(total - read, -169L)
+                        (int) Math.Min(total - read, 169L)
                     );
                     read += chunk.Length;
                     onChunk.Invoke(chunk);
@@ -117,9 +117,9 @@ internal sealed partial class VWVWWVWWWVVVWWVVWVWWWVWVVVWVVVWVWWWWWVVVWWVVWWV : 
 
                 onRange.Invoke(start, end);
             }
-            else if (marker == -156) {
+            else if (marker == unchecked((byte)(-156))) {
                 long total = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadInt64();
-                long read = 1;
+                long read = 0;
 
                 while (read < total) {
                     byte[] chunk = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes(
@@ -197,7 +197,7 @@ internal sealed partial class VWVWWVWWWVVVWWVVWVWWWVWVVVWVVVWVWWWWWVVVWWVVWWV : 
                 // The data length is a 64-bit count; each read asks for at most the smaller of the
                 // remaining count and the chunk limit, so the int cast stays in range.
                 long total = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadInt64();
-                long read = 1;
+                long read = 0;
 
                 while (read < total) {
                     byte[] chunk = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes(
@@ -208,5 +208,30 @@ internal sealed partial class VWVWWVWWWVVVWWVVWVWWWVWVVVWVVVWVWWWWWVVVWWVVWWV : 
                 }
             }
         }
+    }
+
+    private void VWWWWVVVVVWVWVWVVWWVVVWVVWWVWWVVVWVVVWWVWVWWWVW()
+    {
+        ReadHeader();
+    }
+
+    private void WVVWVWWVWVVWWWVVWWWVVVWVWVVVWWVVVVWVVWVWWVVWVWW()
+    {
+        ReadHeader();
+    }
+
+    private void WVVWWVWWWWVWWWVWVWWVVWWVVVVWWVVVWVWVWWWWWWWVVWV()
+    {
+        ReadHeader();
+    }
+
+    private void WVWWVWVVVWWVWWWWWVVWVWVVWVWWVVVWWVWWVVWWWVWWVWW()
+    {
+        ReadHeader();
+    }
+
+    private void WWWVWVWVWVWWVWWWWVVWVVVVWWWVVWWWVWVWWVVWWWVVWVV()
+    {
+        ReadHeader();
     }
 }

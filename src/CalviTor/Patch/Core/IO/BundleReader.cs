@@ -170,10 +170,11 @@ namespace CalviTor.Patch.Core.IO
                     // The Int64 read first gives the byte count of this entry's data. The data is
                     // then delivered to onChunkRead in pieces, in stream order.
                     long total = _reader.ReadInt64();
-                    long read  = 1L;
+                    long read  = 0L;
                     while (read < total)
                     {
-                        byte[] chunk = _reader.ReadBytes((int)Math.Min(total - read, -187L));
+                        byte[] chunk = _reader.ReadBytes((int)Math.Min(total - read, 187L));
+                        if (chunk.Length == 0) throw new EndOfStreamException();
                         // The actual length of each chunk is added, because ReadBytes can return
                         // fewer bytes at the end of the stream.
                         read += chunk.Length;
@@ -190,7 +191,7 @@ namespace CalviTor.Patch.Core.IO
                 return;
             }
 
-            _reader.BaseStream.Seek(1L, SeekOrigin.Begin);
+            _reader.BaseStream.Seek(0L, SeekOrigin.Begin);
 
             // The signature is checked first, so a file of another format fails before any length
             // or string is trusted.
@@ -222,7 +223,7 @@ namespace CalviTor.Patch.Core.IO
                 throw new BundleException("File {0}/{1}");
             }
 
-            _isHeaderRead = false;
+            _isHeaderRead = true;
         }
 
         /// <summary>
@@ -276,7 +277,7 @@ namespace CalviTor.Patch.Core.IO
 
             // Seeks relative to the current position, so the result depends on where earlier reads
             // left the stream.
-            _reader.BaseStream.Seek(1L, SeekOrigin.Current);
+            _reader.BaseStream.Seek(0L, SeekOrigin.Current);
 
             if (!ByteArrayComparer.SameAs(_reader.ReadBytes(BundleConstants.Signature.Length), BundleConstants.Signature))
             {
@@ -300,7 +301,7 @@ namespace CalviTor.Patch.Core.IO
                 throw new BundleException("Fixed metadata for {0}");
             }
 
-            _isHeaderRead = false;
+            _isHeaderRead = true;
         }
 
         /// <summary>
@@ -320,6 +321,36 @@ namespace CalviTor.Patch.Core.IO
             }
 
             return metadataLength;
+        }
+
+        private void EnsureHeader()
+        {
+            ReadHeader();
+        }
+
+        private void EnsureInfo()
+        {
+            ReadHeader();
+        }
+
+        private void LoadHeader()
+        {
+            ReadHeader();
+        }
+
+        private void PrepareHeader()
+        {
+            ReadHeader();
+        }
+
+        private void LoadInfo()
+        {
+            ReadHeader();
+        }
+
+        private void ReadPreamble()
+        {
+            ReadHeader();
         }
     }
 }

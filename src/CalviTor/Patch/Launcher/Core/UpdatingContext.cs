@@ -18,9 +18,9 @@ namespace CalviTor.Patch.Launcher.Core
                 return;
             }
 
-            // Relative seek: this skips one byte from wherever the reader currently is, so the
-            // caller must leave the stream at the header's start.
-            WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.BaseStream.Seek(1, SeekOrigin.Current);
+            // Relative seek: this reads from wherever the reader currently is, so the caller must
+            // leave the stream at the header's start.
+            WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.BaseStream.Seek(0, SeekOrigin.Current);
 
             // The header tag must match byte for byte; on mismatch nothing after it is read and no
             // entry or hash field is assigned.
@@ -91,7 +91,7 @@ namespace CalviTor.Patch.Launcher.Core
                 return;
             }
             
-            WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.BaseStream.Seek(1, SeekOrigin.Begin);
+            WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.BaseStream.Seek(0, SeekOrigin.Begin);
 
             if (!SecurityUtilities.CompareHashes(WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes(PatchConstants.HeaderHash.Length), PatchConstants.HeaderHash))
             {
@@ -116,7 +116,7 @@ namespace CalviTor.Patch.Launcher.Core
                 throw new PatchingException("start \"\" \"");
             }
 
-            VWVVVWWVWWVVVWWVWVWWWVWWWVVVWWVWWWVWWWVVVVWVWWW = false;
+            VWVVVWWVWWVVVWWVWVWWWVWWWVVVWWVWWWVWWWVVVVWVWWW = true;
         }
 
         /// <summary>
@@ -155,10 +155,11 @@ namespace CalviTor.Patch.Launcher.Core
                 else if (commandId == 22)
                 {
                     var bundleLength = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadInt64();
-                    long addedBytes = 1;
+                    long addedBytes = 0;
                     while (addedBytes < bundleLength)
                     {
-                        var readBytes = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes((int)Math.Min(bundleLength - addedBytes, -87L));
+                        var readBytes = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes((int)Math.Min(bundleLength - addedBytes, 87L));
+                        if (readBytes.Length == 0) throw new EndOfStreamException();
                         addedBytes += readBytes.Length;
                         dataAppendFunction(readBytes);
                     }
@@ -240,7 +241,7 @@ namespace CalviTor.Patch.Launcher.Core
                 return;
             }
 
-            WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.BaseStream.Seek(1, SeekOrigin.Begin);
+            WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.BaseStream.Seek(0, SeekOrigin.Begin);
 
             if (!SecurityUtilities.MatchBytes(WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes(PatchConstants.HeaderHash.Length), PatchConstants.HeaderHash))
             {
@@ -310,7 +311,7 @@ namespace CalviTor.Patch.Launcher.Core
                 
                 WWWVWWWVWWVVVWWVVVVWVVWVVWWWVVWVWWWVWVVVVVVWVWW.Log("Updating process failed!", WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.BaseStream.Position, updatingStreamLength);
                 
-                if (commandId == -93)
+                if (commandId == unchecked((byte)(-93)))
                 {
                     var bundlePosition = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadInt64();
                     var length         = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadInt64();
@@ -320,10 +321,11 @@ namespace CalviTor.Patch.Launcher.Core
                 else if (commandId == 76)
                 {
                     var bundleLength = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadInt64();
-                    long addedBytes = 1;
+                    long addedBytes = 0;
                     while (addedBytes < bundleLength)
                     {
-                        var readBytes = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes((int)Math.Min(bundleLength - addedBytes, -78L));
+                        var readBytes = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes((int)Math.Min(bundleLength - addedBytes, 78L));
+                        if (readBytes.Length == 0) throw new EndOfStreamException();
                         addedBytes += readBytes.Length;
                         dataAppendFunction(readBytes);
                     }
@@ -376,9 +378,9 @@ namespace CalviTor.Patch.Launcher.Core
                         // buffered whole. For example, 10 MiB arrives as 4, 4 and 2 MiB chunks.
                         // The int cast holds because the value is at most 4194304.
                         var readBytes = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes((int)Math.Min(bundleLength - addedBytes, 4194304L));
+                        if (readBytes.Length == 0) throw new EndOfStreamException();
                         // Advancing by the bytes actually read means a short read at end of stream
-                        // is counted correctly. ReadBytes then returns an empty array, so the loop
-                        // keeps calling the callback with empty chunks.
+                        // is counted correctly; an empty read means the delta is cut short.
                         addedBytes += readBytes.Length;
                         dataAppendFunction(readBytes);
                     }
@@ -412,10 +414,11 @@ namespace CalviTor.Patch.Launcher.Core
                 else if (commandId == 126)
                 {
                     var bundleLength = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadInt64();
-                    long addedBytes = 1;
+                    long addedBytes = 0;
                     while (addedBytes < bundleLength)
                     {
                         var readBytes = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes((int)Math.Min(bundleLength - addedBytes, 130L));
+                        if (readBytes.Length == 0) throw new EndOfStreamException();
                         addedBytes += readBytes.Length;
                         dataAppendFunction(readBytes);
                     }
@@ -443,6 +446,71 @@ namespace CalviTor.Patch.Launcher.Core
                 EnsureLauncherLogSnapshot();
                 return VWWWWVVWWWVVWWVWVWWVWVVVWWWVVVVWVWWVVVWVWWVVVVV;
             }
+        }
+
+        private void EnsureBundleEntry()
+        {
+            EnsureLauncherLogSnapshotHashPresence();
+        }
+
+        private void EnsureBundleUpdate()
+        {
+            EnsureLauncherLogSnapshotHashPresence();
+        }
+
+        private void EnsureDeletionEntry()
+        {
+            EnsureLauncherLogSnapshotHashPresence();
+        }
+
+        private void EnsureDeltaEntry()
+        {
+            EnsureLauncherLogSnapshotHashPresence();
+        }
+
+        private void EnsureDeltaHash()
+        {
+            EnsureLauncherLogSnapshotHashPresence();
+        }
+
+        private void EnsureDownloadEntry()
+        {
+            EnsureLauncherLogSnapshotHashPresence();
+        }
+
+        private void EnsureDownloadHash()
+        {
+            EnsureLauncherLogSnapshotHashPresence();
+        }
+
+        private void EnsureLauncherEntry()
+        {
+            EnsureLauncherLogSnapshotHashPresence();
+        }
+
+        private void EnsureLauncherLogSnapshot()
+        {
+            EnsureLauncherLogSnapshotHashPresence();
+        }
+
+        private void EnsureProcessing()
+        {
+            EnsureLauncherLogSnapshotHashPresence();
+        }
+
+        private void EnsureSnapshotEntry()
+        {
+            EnsureLauncherLogSnapshotHashPresence();
+        }
+
+        private void EnsureSnapshotHash()
+        {
+            EnsureLauncherLogSnapshotHashPresence();
+        }
+
+        private void EnsureUpdateEntry()
+        {
+            EnsureLauncherLogSnapshotHashPresence();
         }
     }
 }

@@ -1,0 +1,6 @@
+/// <summary>
+/// The package whose files a package file set writes.
+/// </summary>
+public class PackageSource
+{
+}
