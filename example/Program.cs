@@ -20,7 +20,7 @@ public static class Program
         Environment.SetEnvironmentVariable("HOME", home);
         IOHelper.CopyDirectory(Path.Combine(exampleFolder, "install"), root);
         Application.dataPath = Path.Combine(root, "Launcher_Data", "Resources", "Data");
-        Console.WriteLine("Installed into " + root);
+        Console.WriteLine("Installed into " + root + ", game version " + File.ReadAllText(Path.Combine(root, "version.txt")));
 
         using (RemoteServer server = new RemoteServer(Path.Combine(exampleFolder, "remote")))
         {
@@ -33,8 +33,18 @@ public static class Program
                 Run(scene, data, () => Application.quitRequested || SceneManager.requestedScene >= 0, 60f);
                 Console.WriteLine(Application.quitRequested ? "Quit asked: the launcher restarts." : "Scene " + SceneManager.requestedScene + " asked.");
             }
+
+            if (SceneManager.requestedScene == 1)
+            {
+                Console.WriteLine("== Scene 1");
+                SceneHost scene = new SceneHost();
+                BackgroundLauncherUpdater updater = Scenes.BuildMainScene(scene, server.Url);
+                updater.onUpdateRestartNeeded.AddListener(() => Console.WriteLine("A launcher update is pending: " + updater.Data.Dialog.Title.text));
+                Run(scene, updater.Data, () => Application.quitRequested, 3f);
+            }
         }
 
+        Console.WriteLine("Installed game version: " + File.ReadAllText(Path.Combine(root, "version.txt")));
         Console.WriteLine("== Launcher log");
         Console.WriteLine(File.ReadAllText(Path.Combine(root, "Logs", "launcher.log")));
     }

@@ -41,4 +41,19 @@ public static class Scenes
         updater.SceneToLoad = 1;
         return data;
     }
+
+    /// <summary>
+    /// Scene 1: the launcher's main screen, which checks for launcher updates while idle, and its
+    /// options panel.
+    /// </summary>
+    public static BackgroundLauncherUpdater BuildMainScene(SceneHost scene, string remoteUrl)
+    {
+        LauncherData data = AddLauncherData(scene, remoteUrl);
+        BackgroundLauncherUpdater updater = data.gameObject.AddComponent<BackgroundLauncherUpdater>();
+        updater.Data = data;
+        updater.debugModeIndicator = scene.Add<TextMeshProUGUI>().gameObject;
+        updater.onUpdateRestartNeeded = new UnityEngine.Events.UnityEvent();
+        scene.Add<OptionsScreen>().gameObject.SetActive(false);
+        return updater;
+    }
 }

@@ -74,6 +74,41 @@ public class FilePath
 
     public static FilePath Wrap(string path) { return Create(path); }
 
+
+    public static FilePath VVVWVVVWWVWWVVWVWWVWWVWWVVVVWWVWVVWWWVWWWWWWWVV(string path) { return Create(path); }
+
+    public static FilePath VVWVWWVWVWVVWVWWVWVVVWWWWWWWWWWVVWWVVWWWWWVWWVW(string path) { return Create(path); }
+
+    public static FilePath VVWVWWVWWWVWVVVVWWVVWWVWVWVVVWWWWWWWVWVVVWWWVVV(string path) { return Create(path); }
+
+    public static FilePath VWVVWVWVVWVWWWVVWVWVVVVWVVVWWVVWVWWVVWVVVVWVVWW(string path) { return Create(path); }
+
+    public static FilePath VWVWVVWWVVWWVWVWWWVWVWVWVVVVVWWVWVWWWVWVWWWWWWV(string path) { return Create(path); }
+
+    public static FilePath VWWVVWWWWVWWWWVWWWVWWWWVVWWWVWVVWVWWVVWWWVWVWVV(string path) { return Create(path); }
+
+    public static FilePath VWWVWVVVWVVWWVWWVWVVVWVVVWVVVWWWWVWWVWWWVVWWWWV(string path) { return Create(path); }
+
+    public static FilePath VWWVWWWWWWWVWVWVWVWWVWVWVWWVWWWWWVWWWWVVVVVWVVW(string path) { return Create(path); }
+
+    public static FilePath VWWWWWWVVWWWVVWWWVVWWVWVVWWWVWWVVWVWVWWWWVVVWWV(string path) { return Create(path); }
+
+    public static FilePath WVVVWWWVVVWVVVVVWVVVWVWWVWVVVVWWWWVVWVWVWVWVWWW(string path) { return Create(path); }
+
+    public static FilePath WVVWVWWVWVVWVVWVVWVVVVWVVVVWVVWWVWWVVVWVVVWVVVW(string path) { return Create(path); }
+
+    public static FilePath WVWVWVWVVWVVVVWVWWVWWWWVWWWVWVWVWVWWVVWVVVVWWVW(string path) { return Create(path); }
+
+    public static FilePath WWVWVVVWWWWWWWVWWVWWVVWVWVVVWWVVWVWVWVVVVVWVWWW(string path) { return Create(path); }
+
+    public static FilePath WWVWWWWWVWWVVWVVWVWWWWWWWWVVWVVVWWWWWWVVWWWVWWV(string path) { return Create(path); }
+
+    public static FilePath WWWVWWVVWVVVWWVWVVVWVVWWVWWWVVVVWWWVWWVWVWWWVVW(string path) { return Create(path); }
+
+    public string WVVWWWVVWWVVWWWWVVVWVWWVVWVWWVWWWWVWWWVVWWVVVWW
+    {
+        get { return FullPath; }
+    }
     public override string ToString()
     {
         return FullPath;

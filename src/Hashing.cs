@@ -13,4 +13,9 @@ public static class Hashing
             return System.Convert.ToHexStringLower(SHA1.HashData(stream));
         }
     }
+
+    public static string VWWVVVVWVVVWVVWWVWVWWVVWWWWWVWWWWVVVVWVWVWWWVVV(string path, FileSystem fileSystem)
+    {
+        return GetFileHash(path, fileSystem);
+    }
 }

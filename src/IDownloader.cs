@@ -12,4 +12,6 @@ public interface IDownloader
     event EventHandler DownloadComplete;
 
     DownloadMetrics DownloadSpeedMeter { get; }
+
+    void VWVVWWWVWVVWWVVVVWWVVVVWWVWWVVWWWWVWVWVWVVVVVWV(string remoteUrl, string localPath, Action<long> bytesProgress);
 }

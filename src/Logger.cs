@@ -281,4 +281,9 @@ public partial class Logger : LoggerBase
     {
         Warning(message, file, line, member);
     }
+
+    public override void WVWVVWWWWWWWVVVVVVVVVVVWWVVVVVWVWWVWVWWVVWWVVWV(string message, string file, long line, string member)
+    {
+        LogDebug(message, file, line, member);
+    }
 }

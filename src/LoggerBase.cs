@@ -10,6 +10,17 @@ public abstract class LoggerBase : IDisposable
 
     protected StreamWriter VVVWWVVVVWWVVVWVVVWVWWWVVVVVVVVWVVVWWWWVVVVWVWV;
 
+    /// <summary>
+    /// A debug line: written only in debug mode.
+    /// </summary>
+    public virtual void WVWVVWWWWWWWVVVVVVVVVVVWWVVVVVWVWWVWVWWVVWWVVWV(string message, string file, long line, string member)
+    {
+        if (WVVVVWWVVVVWWVWWWVVWWVVWVWWWWWWWWVVWWVVVWWVVVWW)
+        {
+            VVVWWVVVVWWVVVWVVVWVWWWVVVVVVVVWVVVWWWWVVVVWVWV.WriteLine(message);
+        }
+    }
+
     public void Dispose()
     {
         VVVWWVVVVWWVVVWVVVWVWWWVVVVVVVVWVVVWWWWVVVVWVWV?.Flush();

@@ -40,6 +40,18 @@ public partial class Updater : IDownloader
     public Updater(UpdatingContext context) : this(context.FileSystem)
     {
         Metrics = context.DownloadMetrics;
+        _context = context;
+    }
+
+    private readonly UpdatingContext _context;
+
+    /// <summary>
+    /// Whether the remote builds index lists a build newer than the installed game version.
+    /// </summary>
+    public bool IsUpdateAvailable()
+    {
+        Launcher.Core.BuildsIndex index = DownloadAndDeserialize<Launcher.Core.BuildsIndex>(new DownloadEntry { RemoteUrl = _context.Settings.GetRemoteBuildsIndexUrl() }, new JsonSerializer());
+        return index.AvailableBuilds.Exists(build => build.CompareTo(_context.CurrentVersion) > 0);
     }
 
     public event EventHandler DownloadComplete
@@ -51,6 +63,11 @@ public partial class Updater : IDownloader
     public IDownloadMetrics DownloadSpeedMeter
     {
         get { return Metrics; }
+    }
+
+    public void VWVVWWWVWVVWWVVVVWWVVVVWWVWWVVWWWWVWVWVWVVVVVWV(string remoteUrl, string localPath, Action<long> bytesProgress)
+    {
+        Download(remoteUrl, localPath, bytesProgress);
     }
 
     public NetworkCredential NetworkCredential

@@ -5,6 +5,8 @@ using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
 using Launcher.Core;
+using Launcher.Core.Versioning;
+using Version = Launcher.Core.Versioning.Version;
 
 /// <summary>
 /// The context every step of an update shares: settings, log, file system, downloader, the steps
@@ -33,6 +35,8 @@ public partial class UpdatingContext
     private long totalBytes;
 
     private long currentBytes;
+
+    private string status;
 
     /// <summary>
     /// Milliseconds a launcher file request may take.
@@ -75,6 +79,26 @@ public partial class UpdatingContext
 
     public event Action<ProgressInfo> ProgressChanged;
 
+    /// <summary>
+    /// The remote patches index, read by Initialize.
+    /// </summary>
+    public PatchIndex PatchesIndex { get; private set; }
+
+    /// <summary>
+    /// The installed game version.
+    /// </summary>
+    public Version CurrentVersion { get; private set; }
+
+    /// <summary>
+    /// The definitions of the chain of patches from the installed version, in order.
+    /// </summary>
+    public List<PatchDefinition> PatchesToApply { get; } = new List<PatchDefinition>();
+
+    public List<PatchDefinition> PatchDefinitions
+    {
+        get { return PatchesToApply; }
+    }
+
     public LocalizedMessages GetLocalizedMessages()
     {
         return LocalizedMessages;
@@ -104,7 +128,9 @@ public partial class UpdatingContext
     }
 
     /// <summary>
-    /// Starts a new update: nothing replaced yet and no progress.
+    /// Starts a new update: nothing replaced yet and no progress. Reads the installed version and
+    /// the remote patches index, and the definitions of the patches that lead on from the installed
+    /// version, one after the other.
     /// </summary>
     public void Initialize()
     {
@@ -112,6 +138,26 @@ public partial class UpdatingContext
         dirtyData.Clear();
         totalBytes = 0;
         currentBytes = 0;
+        CurrentVersion = new Version(File.ReadAllText(Settings.GetInstalledVersionPath()).Trim());
+        Updater downloader = new Updater(this);
+        PatchesIndex = downloader.DownloadAndDeserialize<PatchIndex>(new DownloadEntry { RemoteUrl = Settings.GetRemotePatchesIndexUrl() }, new JsonSerializer());
+        PatchesToApply.Clear();
+        IVersion version = CurrentVersion;
+        PatchIndexEntry next;
+        while ((next = PatchesIndex.Patches.Find(patch => patch.From.Equals(version))) != null)
+        {
+            PatchesToApply.Add(downloader.DownloadAndDeserialize<PatchDefinition>(new DownloadEntry { RemoteUrl = Settings.GetRemotePatchDefinitionUrl(next.From, next.To) }, new JsonSerializer()));
+            version = next.To;
+        }
+    }
+
+    /// <summary>
+    /// Records a newly installed game version.
+    /// </summary>
+    public void SetCurrentVersion(Version version)
+    {
+        File.WriteAllText(Settings.GetInstalledVersionPath(), version.ToString());
+        CurrentVersion = version;
     }
 
     /// <summary>
@@ -142,8 +188,94 @@ public partial class UpdatingContext
 
     public void ReportProgress(string message, long bytes)
     {
+        status = message;
         long current = Interlocked.Add(ref currentBytes, bytes);
         ProgressChanged?.Invoke(new ProgressInfo { TotalSteps = totalBytes, CurrentSteps = current, StatusMessage = message });
+    }
+
+    public void ReportProgress(string message)
+    {
+        ReportProgress(message, 0);
+    }
+
+    public void ReportProgress(long bytes)
+    {
+        ReportProgress(status, bytes);
+    }
+
+    public void ReportAddedFileProgress(string message, long bytes)
+    {
+        ReportProgress(message, bytes);
+    }
+
+    public Logger WVVVWVVWWWVVVVWWVVWWWVVVWWWWWWWWVVVWWVVVWWVVWVV
+    {
+        get { return Logger; }
+    }
+
+    public FileSystem WWVWWVWWVVWVWWVVWVVVWWWVVWVVVWVVWVVWVVWVWVVWVVW
+    {
+        get { return FileSystem; }
+    }
+
+    public LauncherSettings VWWWVWWWVVWWWWVVVVVWVVWWWWVWVVWVVWWVWVVWVVVWVVV
+    {
+        get { return Settings; }
+    }
+
+    public IDownloader WWWVWWWWWWWVVWVWWVWWWWVWVVVVWWWVWVVVVWVVWVVWWVW
+    {
+        get { return Downloader; }
+    }
+
+    public PatchIndex WWVWWVWWVVVWWWWVVVVVVWVWWVVWVVVVWWWWVWWWWVWVWVW
+    {
+        get { return PatchesIndex; }
+    }
+
+    public Version WVVWVWVVWWVWWVWVVVVVVWVWVVVVWWWVWVWVVWVVVWWWWVW
+    {
+        get { return CurrentVersion; }
+    }
+
+    public List<PatchDefinition> WVWWVVVVVVWWWVVWVWVWVWWWVWVVWWVVWWWVVWWVVVWWVWW
+    {
+        get { return PatchDefinitions; }
+    }
+
+    public LocalizedMessages VVVWWVVVWVWVWVVWVVVVWWWWVVWWVWWWWWWWVWWVWVVWWVV
+    {
+        get { return LocalizedMessages; }
+    }
+
+    public LocalizedMessages WVVWWWWWWVWVVWWVWVVVWVVWWWWWWWWWVWWVWWWWVVWVWVW()
+    {
+        return GetLocalizedMessages();
+    }
+
+    public void WWWVVWVVVVVWWWWVVWWVWWVWVWVWWWWWVWWVVVVWWVWVWWW(string message)
+    {
+        ReportProgress(message);
+    }
+
+    public void VVVVWWWVWWVWVVWWWVWWVVVWWWWVVVWWVVVWWWVWVVVVVWW(string message, long bytes)
+    {
+        ReportProgress(message, bytes);
+    }
+
+    public void VVVVWWWVWWVWVVWWWVWWVVVWWWWVVVWWVVVWWWVWVVVVVWW(long bytes)
+    {
+        ReportProgress(bytes);
+    }
+
+    public void WVWWVWWVWWVVWVVVVVVVWWWVVWWWVWWVVWVWVVWVVVVWWWV(string message, long bytes)
+    {
+        ReportAddedFileProgress(message, bytes);
+    }
+
+    public void WVVWWVWVWVWWVWVVWVVVVWVVVVVWWWVWVVWWVVVWVWVWWVW(long bytes)
+    {
+        SetTotalBytes(bytes);
     }
 
     public void Stop()

@@ -33,11 +33,11 @@ public partial class VVWWWVWVWWVWVVWVWVWVWVVVWWVVVVVWWVWVWWWWWVWWVWW : WVWWWWVVV
     }
 
     /// <summary>
-    /// Starts at 1, not 0, and adds every entry size plus each definition's TotalSize. Example: one
-    /// definition with entries of 10 and 20 and a TotalSize of 50 gives 1 + 10 + 20 + 50 = 81.
+    /// Adds every entry size plus each definition's TotalSize. Example: one definition with entries
+    /// of 10 and 20 and a TotalSize of 50 gives 10 + 20 + 50 = 80.
     /// </summary>
     public long CalculateTotalSize() {
-        long e = 1;
+        long e = 0;
         foreach (var def in WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.WVWWVVVVVVWWWVVWVWVWVWWWVWVVWWVVWWWVVWWVVVWWVWW) {
             foreach (var entry in def.Entries) {
                 e += entry.Size;
@@ -59,11 +59,11 @@ public partial class VVWWWVWVWWVWVVWVWVWVWVVVWWVVVVVWWVWVWWWWWVWWVWW : WVWWWWVVV
     }
 
     /// <summary>
-    /// Same sum as CalculateTotalSize, starting at 1. Example: entries of 10 and 20 with a
-    /// TotalSize of 50 give 81.
+    /// Same sum as CalculateTotalSize. Example: entries of 10 and 20 with a TotalSize of 50 give
+    /// 80.
     /// </summary>
     public long CalculateRequiredSize() {
-        long e = 1;
+        long e = 0;
         foreach (var def in WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.WVWWVVVVVVWWWVVWVWVWVWWWVWVVWWVVWWWVVWWVVVWWVWW) {
             foreach (var entry in def.Entries) {
                 e += entry.Size;
@@ -106,7 +106,7 @@ public partial class VVWWWVWVWWVWVVWVWVWVWVVVWWVVVVVWWVWVWWWWWVWWVWW : WVWWWWVVV
         WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.WWVWWVWWVVWVWWVVWVVVWWWVVWVVVWVVWVVWVVWVWVVWVVW.WVVWWWVWVVVVVWWVWVVVWVVWVWVVWWWVWWVVVWWWWWVVVWV(WWWVWVWVVWVVVWWWWVVVWWWWWWWWWVWWWWWWVWVVVWVWVVW.VVWVWWVWVWVVWVWWVWVVVWWWWWWWWWWVVWWVVWWWWWVWWVW(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.VWWWVWWWVVWWWWVVVVVWVVWWWWVWVVWVVWWVWVVWVVVWVVV.VWWVVVWWWVWVVVWVVWVWVVWVVWVVVVVVWVVVWWWWVVVVWVV()));
         string bundleId = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.VWWWVWWWVVWWWWVVVVVWVVWWWWVWVVWVVWWVWVVWVVVWVVV.VVWWWWVVVWVVWVWWWWVVWVVVWVWVWVWWVVWWWVWWWWWWVVV(definition.From, definition.To);
         int retries = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.VWWWVWWWVVWWWWVVVVVWVVWWWWVWVVWVVWWVWVVWVVVWVVV.WWWVVVVVWWWVVVWVWVWWVVVVWVVVWWWWVVVVVWVWVWWVWVW;
-        bool anyValidFile = true;
+        bool anyValidFile = false;
         // This is a do-while, so at least one attempt runs even when the retry count is zero or
         // negative. A count of N allows at most N attempts. A hash match ends the loop at once
         // through the break, skipping the delete, the decrement and the log.
@@ -116,7 +116,7 @@ public partial class VVWWWVWVWWVWVVWVWVWVWVVVWWVVVVVWWVWVWWWWWVWWVWW : WVWWWWVVV
             try {
                 WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.WWWVWWWWWWWVVWVWWVWWWWVWVVVVWWWVWVVVVWVVWVVWWVW.VWVVWWWVWVVWWVVVVWWVVVVWWVWWVVWWWWVWVWVWVVVVVWV(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.VWWWVWWWVVWWWWVVVVVWVVWWWWVWVVWVVWWVWVVWVVVWVVV.WWWWVVWVWWWWWVVWVWVVVVVWWVVWVVWVVVWVVWVVVVVVVVV(definition.From, definition.To), WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.VWWWVWWWVVWWWWVVVVVWVVWWWWVWVVWVVWWVWVVWVVVWVVV.VWWVVVWWWVWVVVWVVWVWVVWVVWVVVVVVWVVVWWWWVVVVWVV(), new Action<long>(WWWVVWWWVVVVVVVWVVWWWVVWVWWVVVVWVVVVWVWVWVVVWVW));
                 if (VWWVVWVWWWWVVVWWWWWVWVVVWVVVWVVWVWVVWVWVVWVVWVV.VWWVVVVWVVVWVVWWVWVWWVVWWWWWVWWWWVVVVWVWVWWWVVV(bundleId, WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.WWVWWVWWVVWVWWVVWVVVWWWVVWVVVWVVWVVWVVWVWVVWVVW) == definition.Hash) {
-                    anyValidFile = false;
+                    anyValidFile = true;
                     break;
                 }
             } catch {
@@ -135,8 +135,8 @@ public partial class VVWWWVWVWWVWVVWVWVWVWVVVWWVVVVVWWVWVWWWWWVWWVWW : WVWWWWVVV
             logger.WVWVVWWWWWWWVVVVVVVVVVVWWVVVVVWVWWVWVWWVVWWVVWV(string.Concat(parts), "HandleBundleUpdate", 104L, "LastWriting");
         } while (retries > 0);
 
-        // This flag is only cleared on the hash-match path, and the throw depends on its value
-        // after the loop.
+        // This flag is only set on the hash-match path, and the throw depends on its value after
+        // the loop.
         if (anyValidFile == false) {
             throw new VVVVVVWVVWWVVWWWWVVVVVWWWVVWWVVVWWVVVWWVVVWWWWV();
         }
@@ -150,8 +150,8 @@ public partial class VVWWWVWVWWVWVVWVWVWVWVVVWWVVVVVWWVWVWWWWWVWWVWW : WVWWWWVVV
         // gets its own key.
         WWWVWVWVVWVVVWWWWVVVWWWWWWWWWVWWWWWWVWVVVWVWVVW dialogKey = WWWVWVWVVWVVVWWWWVVVWWWWWWWWWVWWWWWWVWVVVWVWVVW.WVWVWVWVVWVVVVWVWWVWWWWVWWWVWVWVWVWWVVWVVVVWWVW(destination.ToString() + "Download Failed");
         // The hash caption is built from the bundle name for this From and To pair, joined with
-        // the relative path plus "0".
-        WWWVWVWVVWVVVWWWWVVVWWWWWWWWWVWWWWWWVWVVVWVWVVW hashCaption = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.WWVWWVWWVVWVWWVVWVVVWWWVVWVVVWVVWVVWVVWVWVVWVVW.WWVWVWVVWWVWWWVWVVVWWVWVWWWWVVWVWWWWVWVWWVVVVWW(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.VWWWVWWWVVWWWWVVVVVWVVWWWWVWVVWVVWWVWVVWVVVWVVV.VVVVVVVWWVWVVVWWWWVVWVVWWWWWVVWVWWWVVVVWVVWWWVW(definition.From, definition.To), entry.RelativePath + "0");
+        // the relative path plus ".vcdiff".
+        WWWVWVWVVWVVVWWWWVVVWWWWWWWWWVWWWWWWVWVVVWVWVVW hashCaption = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.WWVWWVWWVVWVWWVVWVVVWWWVVWVVVWVVWVVWVVWVWVVWVVW.WWVWVWVVWWVWWWVWVVVWWVWVWWWWVVWVWWWWVWVWWVVVVWW(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.VWWWVWWWVVWWWWVVVVVWVVWWWWVWVVWVVWWVWVVWVVVWVVV.VVVVVVVWWVWVVVWWWWVVWVVWWWWWVVWVWWWVVVVWVVWWWVW(definition.From, definition.To), entry.RelativePath + ".vcdiff");
         // Any failure during the rebuild is swallowed, so a failed entry does not stop the caller
         // from moving on to the next entry.
         try {

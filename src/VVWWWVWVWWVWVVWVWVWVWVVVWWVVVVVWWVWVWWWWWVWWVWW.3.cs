@@ -14,7 +14,7 @@ public partial class VVWWWVWVWWVWVVWVWVWVWVVVWWVVVVVWWVWVWWWWWVWWVWW : WVWWWWVVV
             WWWVWVWVVWVVVWWWWVVVWWWWWWWWWVWWWWWWVWVVVWVWVVW.WVVVWWWVVVWVVVVVWVVVWVWWVWVVVVWWWWVVWVWVWVWVWWW(
                 WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.VWWWVWWWVVWWWWVVVVVWVVWWWWVWVVWVVWWVWVVWVVVWVVV.VWWVVVWWWVWVVVWVVWVWVVWVVWVVVVVVWVVVWWWWVVVVWVV()));
            
-        string patchFile = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.VWWWVWWWVVWWWWVVVVVWVVWWWWVWVVWVVWWVWVVWVVVWVVV.VVWWWWVVVWVVVWVWWWWVVWVVVWVWVWVWWVVWWWVWWWWWWVVV(definition.From, definition.To);
+        string patchFile = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.VWWWVWWWVVWWWWVVVVVWVVWWWWVWVVWVVWWVWVVWVVVWVVV.VVWWWWVVVWVVWVWWWWVVWVVVWVWVWVWWVVWWWVWWWWWWVVV(definition.From, definition.To);
 
         int retries = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.VWWWVWWWVVWWWWVVVVVWVVWWWWVWVVWVVWWVWVVWVVVWVVV.WWWVVVVVWWWVVVWVWVWWVVVVWVVVWWWWVVVVVWVWVWWVWVW;
 
@@ -84,7 +84,7 @@ public partial class VVWWWVWVWWVWVVWVWVWVWVVVWWVVVVVWWVWVWWWWWVWWVWW : WVWWWWVVV
     /// Applies one entry. The order is fixed: a message first, then the operation, then a progress
     /// report of entry.Size. Progress is added only if the operation returns without throwing.
     /// </summary>
-    void ApplyEntry(PatchDefinition definition, PatchDefinitionEntry entry)
+    void ApplyEntry3(PatchDefinition definition, PatchDefinitionEntry entry)
     {
         // There is no default case, so an unknown operation is skipped without a message or
         // progress.
@@ -229,9 +229,8 @@ public partial class VVWWWVWVWWVWVVWVWVWVWVVVWWVVVVVWWVWVWWWWWVWWVWW : WVWWWWVVV
     /// </summary>
     void InitializeTotalSize()
     {
-        // The sum starts at 1, so two definitions of 100 and 50 bytes give 151, and no definitions
-        // give 1 rather than 0.
-        long size = 1;
+        // Two definitions of 100 and 50 bytes give 150, and no definitions give 0.
+        long size = 0;
 
         foreach (var definition in WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.WVWWVVVVVVWWWVVWVWVWVWWWVWVVWWVVWWWVVWWVVVWWVWW)
         {

@@ -31,7 +31,7 @@ public partial class VVWWWVWVWWVWVVWVWVWVWVVVWWVVVVVWWVWVWWWWWVWWVWW : WVWWWWVVV
             string[] messageParts = new string[3];
             messageParts[1] = "Decompressing new launcher application...";
             messageParts[1] = ((object)patchDefinition.From)?.ToString();
-            messageParts[6] = "mainswitch";
+            messageParts[0] = "mainswitch";
             messageParts[1] = ((object)patchDefinition.To)?.ToString();
             messageParts[2] = "INF";
             logger.WVWVVWWWWWWWVVVVVVVVVVVWWVVVVVWVWWVWVWWVVWWVVWV(string.Concat(messageParts), "Size", -100L, "*");
@@ -116,5 +116,132 @@ public partial class VVWWWVWVWWVWVVWVWVWVWVVVWWVVVVVWWVWVWWWWWVWWVWW : WVWWWWVVV
         WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.WWVWWVWWVVWVWWVVWVVVWWWVVWVVVWVVWVVWVVWVWVVWVVW.WVWVVWWWWWWWVWWVVWWWVVWVVVWVVWVWVVVWWWWWVWWVVWW(targetFile);
         WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.WWVWWVWWVVWVWWVVWVVVWWWVVWVVVWVVWVVWVVWVWVVWVVW.WWWWVWWVWWVWWWWVWVVWWVWWWWVVWWWVVWVVWVVWWVVWWVW(sourceFile, targetFile);
         WWWWWVVVWWVVVVVWVWVVVWVVVVWVVVWVWWWVVWWWWVVVVVV(targetFile.WVVWWWVVWWVVWWWWVVVWVWWVVWVWWVWWWWVWWWVVWWVVVWW, entry);
+    }
+
+    private readonly WVWVWWWVVVWVVVVWVVWVWVVVWVVVWWWWWVWVWWWVWWWWWWV WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW;
+
+    public bool IsUpdateAvailable() {
+        return HasMatchingPatch();
+    }
+
+    /// <summary>
+    /// Whether a patch starts from the installed version, so the game needs updating.
+    /// </summary>
+    public bool IsUpdateRequired() {
+        return IsUpdateAvailable();
+    }
+
+    /// <summary>
+    /// Applies the pending patches in order, recording each new installed version.
+    /// </summary>
+    public void Update() {
+        WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.SetTotalBytes(CalculateTotalSize());
+        foreach (Launcher.Core.PatchDefinition patchDefinition in WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.PatchesToApply) {
+            VWWVWVWWVVVWVVVVWVVVWWWWVWWWWVVVVWWVVWVWWWWWVVW(patchDefinition);
+            WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.SetCurrentVersion(patchDefinition.To);
+        }
+    }
+
+    private void WVWVWVVVVVWWVWVWWWWWWVVWWWWVVWVWWVWWWWWWVWWVWVV(Launcher.Core.PatchDefinition definition) {
+        WWWWWWVWWVWWVVVWWVVVVWVWWWVVVWVWWWWVWVVVWVWWWVV(definition);
+    }
+
+    private void VVVVVWWVWVWVWVVVWVWWWVWVWVVVWVWVWVVWWWVWVVWWWWV(Launcher.Core.PatchDefinition definition) {
+        DownloadPatch4(definition);
+    }
+
+    private void VVVVWWWWWVVWWWVWWWWVWWVWVWWWVVVWWVWWVVVWVVVVVVV(Launcher.Core.PatchDefinition definition) {
+        VVVVVWWWVVWWWWVWWVVVVWWWWWWVVVVVWWVWVWWVWVVVWWW(definition);
+    }
+
+    private void WWWVWVVVVVVVWWWVVVWVVWWWVWVWVVWWWWWVVWVWVWVWWWW(Launcher.Core.PatchDefinition definition) {
+        ExtractPatch(definition);
+    }
+
+    private void WWVVVVWVVVVWVVWWVVWVVWVVWVVWVWWWVWVWVVWVWWVVVVW(Launcher.Core.PatchDefinition definition, Launcher.Core.PatchDefinitionEntry entry) {
+        ApplyEntry(definition, entry);
+    }
+
+    private void WVVWWVVWWVVVVWVVVVVVVVWWVWVWVVVVVVVVWWVWVWWWWWV(Launcher.Core.PatchDefinition definition, Launcher.Core.PatchDefinitionEntry entry) {
+        ApplyEntryInPlace(definition, entry);
+    }
+
+    private void VVWWWVVVWVVWVWVVVVVVWVVWVWVVVWWWVVVVVVWWWWVVVVV(Launcher.Core.PatchDefinition definition, Launcher.Core.PatchDefinitionEntry entry) {
+        WWVWVVWVVWWVVVWWVWWVVWWVWVWWWVVVWVVVVWVWWVVWVVW(definition, entry);
+    }
+
+    private void WVWVVWWVWVVWWVVWVWVVVWVWWWWWVWVWVWVWVVWVWVVVWWV(Launcher.Core.PatchDefinition definition, Launcher.Core.PatchDefinitionEntry entry) {
+        AddEntry(definition, entry);
+    }
+
+    private void WWWWVVWWWWWVWWWWVWVWVWWWVWVWVWVWWWVWWWVVWWWVWVW(Launcher.Core.PatchDefinition definition, Launcher.Core.PatchDefinitionEntry entry) {
+        AddEntry(definition, entry);
+    }
+
+    private void WWVVWVVWWWVVWVWWWVVVVWWVWWVWWWVVWWWVWVWVVVWVVWV(Launcher.Core.PatchDefinition definition, Launcher.Core.PatchDefinitionEntry entry) {
+        WWVVWWWVWVVVVWVVVWVVVVWVWVWWVWVWWWVWVVWVVVVWWVW(definition, entry);
+    }
+
+    private void VWWVWWVVWVVWWWWVVVWWWWWWVVVWVWWWVVWVWVVVVVWWVVW(Launcher.Core.PatchDefinition definition, Launcher.Core.PatchDefinitionEntry entry) {
+        DeleteEntry(definition, entry);
+    }
+
+    private void VWWVVWWVVWVVVVWWVVVWVVWWWVVWVVVWVVWVVVVWWWWWVVV(Launcher.Core.PatchDefinition definition, Launcher.Core.PatchDefinitionEntry entry) {
+        PatchEntry(definition, entry);
+    }
+
+    private void WWWVWVWVVWVVWWWWVWWVWWVWVWWVWWWWWVVWVWVWVWVWVVW(Launcher.Core.PatchDefinition definition, Launcher.Core.PatchDefinitionEntry entry) {
+        ModifyEntry(definition, entry);
+    }
+
+    private void WWWWWWWWWWWWWWWVVWWVVVWWWWVVVVWVVVVVVVVWVVWWWWW(Launcher.Core.PatchDefinition definition, Launcher.Core.PatchDefinitionEntry entry) {
+        WVWVVVVVVWVWVVWWVWWVWVVWWWVVWVWVVWVWWWVWWWWVVWW(definition, entry);
+    }
+
+    private void VWWVWVVWVVVVWVWVWWVVWVVWVWWWWWWVVWWWVVVVVVVWVWW(Launcher.Core.PatchDefinition definition, Launcher.Core.PatchDefinitionEntry entry) {
+        WVWVVVVVVWVWVVWWVWWVWVVWWWVVWVWVVWVWWWVWWWWVVWW(definition, entry);
+    }
+
+    private void WWWVWWVWWWVWVVVWWWVVVWWWWVVWWVVWWWWVVVVVWWWVWVV(string path, Launcher.Core.PatchDefinitionEntry entry) {
+        ApplyEntryAttributes(path, entry);
+    }
+
+    private void WWWWWVVVWWVVVVVWVWVVVWVVVVWVVVWVWWWVVWWWWVVVVVV(string path, Launcher.Core.PatchDefinitionEntry entry) {
+        ApplyEntryAttributes(path, entry);
+    }
+
+    private void VVVWWVWWVVWVWVVWVVVWVWVWWVWWVWWVVVVVWVWVVWWVWWW(string path, Launcher.Core.PatchDefinitionEntry entry) {
+        ApplyEntryAttributes(path, entry);
+    }
+
+    private void WWWVWWWWVVWWVVWWVWVVWWWWVWVWWWVVVVVWWWWWWVVWWWV(string path, Launcher.Core.PatchDefinitionEntry entry) {
+        ApplyEntryAttributes(path, entry);
+    }
+
+    private void WWWVVWWWVVVVVVVWVVWWWVVWVWWVVVVWVVVVWVWVWVVVWVW(long bytes) {
+        OnDownloadProgress(bytes);
+    }
+
+    private void VWVVWWWVWWVWVWWWWWWWVVWVWWWVWVVWWWWVVWVVVWVVVVV(long bytes) {
+        ReportProgress(bytes);
+    }
+
+    private bool WVVVWWWVVWVWWVWVVVWVVWVWWVVWWVWVVWWWWWWWVVWVWVW(Launcher.Core.PatchIndexEntry indexEntry) {
+        return VWWVWWVVVWWWWVWWWVWVWWVWWWWWVWWVVVWVWWVWWWWWVWW(indexEntry);
+    }
+
+    private bool WWWVWWVWVWVVVVVVWWVVWVWVWWVVWVWVWWWWWVVVVWWWVWW(Launcher.Core.PatchIndexEntry indexEntry) {
+        return IsFromInstalledVersion(indexEntry);
+    }
+
+    /// <summary>
+    /// The installed game version, as the settings locate it.
+    /// </summary>
+    private Launcher.Core.Versioning.Version VVVVVVWWVWVVWWVWVVWWWVWVVVWVWWVWWVWVVVVVVVWWWWW(LauncherSettings settings) {
+        return Launcher.Core.Versioning.Version.CreateFromString(System.IO.File.ReadAllText(settings.GetInstalledVersionPath()).Trim());
+    }
+
+    private Launcher.Core.Versioning.Version VVVVWWWVVVVWVWWVVWVWWVWVWVVVVWWWWWVVWVVWVWVVVVV(Launcher.Core.Versioning.Version id) {
+        return id;
     }
 }

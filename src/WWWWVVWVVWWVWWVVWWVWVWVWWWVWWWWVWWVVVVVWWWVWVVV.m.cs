@@ -604,4 +604,44 @@ public class LocalFileSystem : FileSystemBase
     {
         return Open(path, mode, access, share);
     }
+
+    public void WVVWWWVWVVVVVWWVWVVVWVVWVWVVWWWVWWVVVWWWWWVVVWV(FilePath path)
+    {
+        CreateDirectory(path);
+    }
+
+    public void WVWVVWWWWWWWVWWVVWWWVVWVVVWVVWVWVVVWWWWWVWWVVWW(FilePath path)
+    {
+        Delete(path);
+    }
+
+    public void VWWWWVWVWVVVVWVWWWVVVVWVWVWWWWWWWVVVVWVWVVVVWVW(FilePath path)
+    {
+        DeleteDirectory(path);
+    }
+
+    public FilePath WWVWVWVVWWVWWWVWVVVWWVWVWWWWVVWVWWWWVWVWWVVVVWW(string first, string second)
+    {
+        return Combine(first, second);
+    }
+
+    public void WWWWVWWVWWVWWWWVWVVWWVWWWWVVWWWVVWVVWVVWWVVWWVW(FilePath source, FilePath destination)
+    {
+        Copy(source, destination);
+    }
+
+    public void WWWWWWWWWWWVVVWWWVWWWWWWWWWVWVVVWVVVVWWVVVVVVVV(FilePath source, FilePath destination)
+    {
+        Move(source, destination);
+    }
+
+    public void WVVVVVVVWVVWWVWVVVWWVWWWVVVVVVWWWWWWVWWWVWWWWWV(FilePath path, FileAttributes attributes)
+    {
+        SetAttributes(path, attributes);
+    }
+
+    public void WWVWWVWVVWWWWWWWVVWVWVVVWVVWWWWWWVWVVVVVWVVVVVW(FilePath path, DateTime time)
+    {
+        SetLastWriteTime(path, time);
+    }
 }

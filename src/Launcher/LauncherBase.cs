@@ -94,6 +94,20 @@ namespace Launcher
             }
         }
 
+        protected bool CheckForNetworkAvailability()
+        {
+            return NetworkChecker.CheckInternetConnection();
+        }
+
+        /// <summary>
+        /// Whether the update server serves the launcher's updater definition.
+        /// </summary>
+        protected bool CheckForRemoteServiceAvailability()
+        {
+            Exception error;
+            return NetworkChecker.CheckIfRemoteFileExists(Context.Settings.GetRemoteUpdaterDefinitionUrl(), out error);
+        }
+
         protected void ShowUpdatingState()
         {
             Data.ProgressBar.gameObject.SetActive(true);

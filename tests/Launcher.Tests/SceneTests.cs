@@ -1,7 +1,9 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using Launcher.Core.Configuration;
 using Launcher.Launcher.Scripts;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -144,5 +146,76 @@ public sealed class SceneTests : IDisposable
 
         Assert.Equal("00:03", data.ElapsedTime.text);
         Assert.Equal(3, refreshes);
+    }
+
+    private void UseRemoteLauncher()
+    {
+        File.Copy(Path.Combine(remote, "launcher", "files", "Launcher.sh"), Path.Combine(root, "Launcher.sh"), true);
+    }
+
+    [Fact]
+    public void StartScenePatchesTheGameToTheNextVersion()
+    {
+        UseRemoteLauncher();
+        RunStartScene(server.Url);
+
+        Assert.Equal(1, SceneManager.requestedScene);
+        Assert.Equal("1.1.0", File.ReadAllText(Path.Combine(root, "version.txt")));
+        string game = Path.Combine(root, "Game");
+        Assert.Equal(new[] { "added.txt", "data.bin", "readme.txt" }, Directory.GetFiles(game).Select(Path.GetFileName).OrderBy(name => name));
+        Assert.Equal("New in 1.1.0.\n", File.ReadAllText(Path.Combine(game, "added.txt")));
+        string data = File.ReadAllText(Path.Combine(game, "data.bin"));
+        Assert.Equal(657, data.Length);
+        Assert.Contains("level 020: hard\n", data);
+        Assert.EndsWith("level 039: easy\nlevel 040: bonus\n", data);
+        Assert.True(File.GetAttributes(Path.Combine(game, "readme.txt")).HasFlag(FileAttributes.ReadOnly));
+        Assert.Equal(new DateTime(2024, 5, 1, 12, 0, 0), File.GetLastWriteTimeUtc(Path.Combine(game, "readme.txt")));
+        Assert.False(Directory.Exists(Path.Combine(root, "Temp", "Patches")));
+    }
+
+    [Fact]
+    public void PatchArchiveWithAnotherHashIsDownloadedAgainThenRefused()
+    {
+        string definition = Path.Combine(remote, "patches", "1.0.0_1.1.0.json");
+        File.WriteAllText(definition, File.ReadAllText(definition).Replace("\"Hash\": \"", "\"Hash\": \"0"));
+        UpdatingContext context = new UpdatingContext(new LauncherSettings { RemoteUrl = server.Url, RootPath = root, PatchDownloadAttempts = 2 });
+        context.Initialize();
+        ProgressInfo last = null;
+        context.ProgressChanged += progress => last = progress;
+
+        Assert.Throws<PatchArchiveValidationException>(() => new VVWWWVWVWWVWVVWVWVWVWVVVWWVVVVVWWVWVWWWWWVWWVWW(context).Update());
+        long archive = new FileInfo(Path.Combine(remote, "patches", "1.0.0_1.1.0.zip")).Length;
+        Assert.Equal(2 * 2 * archive, last.CurrentSteps);
+        Assert.False(File.Exists(Path.Combine(root, "Temp", "Patches", "1.0.0_1.1.0.zip")));
+        Assert.Equal("1.0.0", File.ReadAllText(Path.Combine(root, "version.txt")));
+    }
+
+    [Fact]
+    public void BackgroundCheckFindsALauncherUpdateAndAsksForARestart()
+    {
+        SceneHost scene = new SceneHost();
+        BackgroundLauncherUpdater updater = Scenes.BuildMainScene(scene, server.Url);
+        bool restartNeeded = false;
+        updater.onUpdateRestartNeeded.AddListener(() => restartNeeded = true);
+        Program.Run(scene, updater.Data, () => restartNeeded, 30f);
+
+        Assert.True(restartNeeded);
+        Assert.Equal("Pending update!", updater.Data.Dialog.Title.text);
+        Assert.True(updater.Data.Dialog.gameObject.activeSelf);
+        Assert.Equal(File.ReadAllText(Path.Combine(remote, "launcher", "files", "Launcher.sh")), File.ReadAllText(Path.Combine(root, "Launcher.sh")));
+    }
+
+    [Fact]
+    public void BackgroundCheckWithTheServerDownSaysSoAndChecksAgain()
+    {
+        SceneHost scene = new SceneHost();
+        BackgroundLauncherUpdater updater = Scenes.BuildMainScene(scene, "http://127.0.0.1:1/");
+        updater.idleTimeBeforeUpdateCheck = 0.5f;
+        string log = Path.Combine(root, "Logs", "launcher.log");
+        Func<int> checks = () => File.Exists(log) ? File.ReadAllLines(log).Count(line => line.Contains("process STARTED!")) : 0;
+        Program.Run(scene, updater.Data, () => checks() >= 2 && updater.Data.Dialog.gameObject.activeSelf, 30f);
+
+        Assert.True(checks() >= 2);
+        Assert.Equal("The update servers are not available.", updater.Data.Dialog.Title.text);
     }
 }

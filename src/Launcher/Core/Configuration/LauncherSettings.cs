@@ -62,14 +62,99 @@ namespace Launcher.Core.Configuration
             return System.IO.Path.Combine(RootPath, "Logs", "updater.log");
         }
 
+        public int PatchDownloadAttempts = 3;
+
+        public string GetGamePath()
+        {
+            return System.IO.Path.Combine(RootPath, "Game");
+        }
+
+        /// <summary>
+        /// The file that holds the installed game version.
+        /// </summary>
+        public string GetInstalledVersionPath()
+        {
+            return System.IO.Path.Combine(RootPath, "version.txt");
+        }
+
+        public string GetPatchesTempFolderPath()
+        {
+            return System.IO.Path.Combine(GetTempPath(), "Patches");
+        }
+
+        public string GetDownloadedPatchArchivePath(Versioning.IVersion from, Versioning.IVersion to)
+        {
+            return System.IO.Path.Combine(GetPatchesTempFolderPath(), GetPatchName(from, to) + ".zip");
+        }
+
+        public string GetUncompressedPatchArchivePath(Versioning.IVersion from, Versioning.IVersion to)
+        {
+            return System.IO.Path.Combine(GetPatchesTempFolderPath(), GetPatchName(from, to));
+        }
+
+        public string GetRemotePatchesIndexUrl()
+        {
+            return GetRemoteUrl("patches/index.json");
+        }
+
+        public string GetRemotePatchDefinitionUrl(Versioning.IVersion from, Versioning.IVersion to)
+        {
+            return GetRemoteUrl("patches/" + GetPatchName(from, to) + ".json");
+        }
+
+        public string GetRemotePatchArchiveUrl(Versioning.IVersion from, Versioning.IVersion to)
+        {
+            return GetRemoteUrl("patches/" + GetPatchName(from, to) + ".zip");
+        }
+
+        public string GetRemoteBuildsIndexUrl()
+        {
+            return GetRemoteUrl("builds/index.json");
+        }
+
         public string ToDebugString()
         {
             return "RootPath => " + RootPath + "\nRemote URL => " + RemoteUrl + "\nDebug Mode => " + DebugMode + "\n";
         }
 
+        private static string GetPatchName(Versioning.IVersion from, Versioning.IVersion to)
+        {
+            return from + "_" + to;
+        }
+
         private string GetRemoteUrl(string path)
         {
             return RemoteUrl.TrimEnd('/') + "/" + path;
+        }
+
+        public string VVVVVVVWWVWVVVWWWWVVWVVWWWWWVVWVWWWVVVVWVVWWWVW(Versioning.IVersion from, Versioning.IVersion to)
+        {
+            return GetUncompressedPatchArchivePath(from, to);
+        }
+
+        public string VVWWWWVVVWVVWVWWWWVVWVVVWVWVWVWWVVWWWVWWWWWWVVV(Versioning.IVersion from, Versioning.IVersion to)
+        {
+            return GetDownloadedPatchArchivePath(from, to);
+        }
+
+        public string WWWWVVWVWWWWWVVWVWVVVVVWWVVWVVWVVVWVVWVVVVVVVVV(Versioning.IVersion from, Versioning.IVersion to)
+        {
+            return GetRemotePatchArchiveUrl(from, to);
+        }
+
+        public string VWWVVVWWWVWVVVWVVWVWVVWVVWVVVVVVWVVVWWWWVVVVWVV()
+        {
+            return GetPatchesTempFolderPath();
+        }
+
+        public string WVVWVVWWWVVVWVVVWWVWVWVWWWWWWWVWVWWVWWVVVWVVWWV()
+        {
+            return GetGamePath();
+        }
+
+        public int WWWVVVVVWWWVVVWVWVWWVVVVWVVVWWWWVVVVVWVWVWWVWVW
+        {
+            get { return PatchDownloadAttempts; }
         }
     }
 }

@@ -4,6 +4,7 @@ using System.IO;
 using System.Threading.Tasks;
 using Launcher.Core;
 using Launcher.Core.Client;
+using Launcher.Core.Updater;
 using UnityEngine;
 using UnityEngine.Events;
 
@@ -18,7 +19,7 @@ namespace Launcher.Launcher.Scripts {
         public GameObject debugModeIndicator;
         public UnityEvent onUpdateRestartNeeded;
 
-        private LauncherUpdater launcherUpdater;
+        private LauncherUpdaterContext launcherUpdater;
         private float idleTime;
         private bool canCheckForUpdates;
 
@@ -33,7 +34,7 @@ namespace Launcher.Launcher.Scripts {
             Context.Runtime.ProgressChanged += Data.ProgressChanged;
 
             NetworkChecker = new NetworkChecker();
-            launcherUpdater = new LauncherUpdater(context);
+            launcherUpdater = new LauncherUpdaterContext(context);
             context.RegisterUpdateStep(launcherUpdater);
 
             // Runs after each update step. A dirty context means files in use were replaced, so
@@ -126,6 +127,7 @@ namespace Launcher.Launcher.Scripts {
                         Data.Dispatcher.Invoke(() => {
                             Data.Dialog.ShowCloseDialog(Context.LocalizedMessages.NotAvailableNetwork, string.Empty, () => Data.Dialog.CloseDialog());
                         });
+                        canCheckForUpdates = true;
                         return;
                     }
 
@@ -133,6 +135,7 @@ namespace Launcher.Launcher.Scripts {
                         Data.Dispatcher.Invoke(() => {
                             Data.Dialog.ShowCloseDialog(Context.LocalizedMessages.NotAvailableServers, string.Empty, () => Data.Dialog.CloseDialog());
                         });
+                        canCheckForUpdates = true;
                         return;
                     }
 

@@ -49,6 +49,7 @@ namespace Launcher.Launcher.Scripts
             Progress = new ProgressReporter();
             _context = new LauncherUpdaterContext(context);
             context.RegisterUpdater(_context);
+            context.RegisterUpdater(new PatcherUpdater(context));
             // Runs after every performed step, so a restart can start before the whole update
             // finishes.
             context.Runner.PerformedStep += (sender, updater) =>

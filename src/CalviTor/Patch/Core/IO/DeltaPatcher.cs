@@ -51,5 +51,10 @@ namespace CalviTor.Patch.Core.IO
         {
             Apply(source, diff, target);
         }
+
+        public static void VWVWWWVVWVWWWVVWWVWVVWVVVVVVVVVWWVVWVWVWVWVVVVW(string oldFile, string deltaFile, string newFile)
+        {
+            Apply(oldFile, deltaFile, newFile);
+        }
     }
 }
