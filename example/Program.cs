@@ -38,7 +38,7 @@ public static class Program
             {
                 Console.WriteLine("== Scene 1");
                 SceneHost scene = new SceneHost();
-                BackgroundLauncherUpdater updater = Scenes.BuildMainScene(scene, server.Url);
+                Launcher.Launcher.Scripts.BackgroundLauncherUpdater updater = Scenes.BuildMainScene(scene, server.Url);
                 updater.onUpdateRestartNeeded.AddListener(() => Console.WriteLine("A launcher update is pending: " + updater.Data.Dialog.Title.text));
                 Run(scene, updater.Data, () => Application.quitRequested, 3f);
             }

@@ -46,10 +46,10 @@ public static class Scenes
     /// Scene 1: the launcher's main screen, which checks for launcher updates while idle, and its
     /// options panel.
     /// </summary>
-    public static BackgroundLauncherUpdater BuildMainScene(SceneHost scene, string remoteUrl)
+    public static Launcher.Launcher.Scripts.BackgroundLauncherUpdater BuildMainScene(SceneHost scene, string remoteUrl)
     {
         LauncherData data = AddLauncherData(scene, remoteUrl);
-        BackgroundLauncherUpdater updater = data.gameObject.AddComponent<BackgroundLauncherUpdater>();
+        Launcher.Launcher.Scripts.BackgroundLauncherUpdater updater = data.gameObject.AddComponent<Launcher.Launcher.Scripts.BackgroundLauncherUpdater>();
         updater.Data = data;
         updater.debugModeIndicator = scene.Add<TextMeshProUGUI>().gameObject;
         updater.onUpdateRestartNeeded = new UnityEngine.Events.UnityEvent();

@@ -51,7 +51,7 @@ public partial class BackgroundLauncherUpdater : AbcLauncherUpdater, IDisposable
             var args = new object[] { DateTime.UtcNow, _firstElementAttribute, null, null, null, null, null, null };
             args[1] = fileName;
             args[2] = _hash;
-            args[8] = _size;
+            args[3] = _size;
             args[7] = _key;
             data = string.Format(" [", args);
         }
@@ -267,4 +267,44 @@ public partial class BackgroundLauncherUpdater : AbcLauncherUpdater, IDisposable
         VVVWWVVVVWWVVVWVVVWVWWWVVVVVVVVWVVVWWWWVVVVWVWV?.Dispose();
     }
     #endregion
+
+    private string ProcessAttributeLog(string _key, string _firstElementAttribute, string _value, long _size, string _hash)
+    {
+        return ProcessLog(_key, _firstElementAttribute, _value, _size, _hash);
+    }
+
+    private string ProcessBlockLog(string _key, string _firstElementAttribute, string _value, long _size, string _hash)
+    {
+        return ProcessLog(_key, _firstElementAttribute, _value, _size, _hash);
+    }
+
+    private string ProcessErrorLog(string _key, string _firstElementAttribute, string _value, long _size, string _hash)
+    {
+        return ProcessLog(_key, _firstElementAttribute, _value, _size, _hash);
+    }
+
+    private string ProcessExceptionLog(string _key, string _firstElementAttribute, string _value, long _size, string _hash)
+    {
+        return ProcessLog(_key, _firstElementAttribute, _value, _size, _hash);
+    }
+
+    private string ProcessNoteLog(string _key, string _firstElementAttribute, string _value, long _size, string _hash)
+    {
+        return ProcessLog(_key, _firstElementAttribute, _value, _size, _hash);
+    }
+
+    private string ProcessSizeLog(string _key, string _firstElementAttribute, string _value, long _size, string _hash)
+    {
+        return ProcessLog(_key, _firstElementAttribute, _value, _size, _hash);
+    }
+
+    private string ProcessStatusLog(string _key, string _firstElementAttribute, string _value, long _size, string _hash)
+    {
+        return ProcessLog(_key, _firstElementAttribute, _value, _size, _hash);
+    }
+
+    private string ProcessTraceLog(string _key, string _firstElementAttribute, string _value, long _size, string _hash)
+    {
+        return ProcessLog(_key, _firstElementAttribute, _value, _size, _hash);
+    }
 }

@@ -110,7 +110,7 @@ public partial class BackgroundLauncherUpdater : IUpdater
 
 	public long GetTotalPatchesSize()
 	{
-		long total = 1L;
+		long total = 0L;
 		foreach (PatchDefinition patchDefinition in WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.PatchDefinitions)
 		{
 			foreach (PatchDefinitionEntry patchDefinitionEntry in patchDefinition.Entries)
@@ -169,5 +169,88 @@ public partial class BackgroundLauncherUpdater : IUpdater
 	private bool StartsFromCurrentVersion(PatchIndexEntry entry)
 	{
 		return entry.From.Equals(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.CurrentVersion);
+	}
+
+	private readonly UpdatingContext WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW;
+
+	public BackgroundLauncherUpdater(UpdatingContext context)
+	{
+		WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW = context;
+	}
+
+	/// <summary>
+	/// Applies the pending patches in order, recording each new installed version.
+	/// </summary>
+	public void Update()
+	{
+		foreach (PatchDefinition patch in WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.PatchesToApply)
+		{
+			DownloadPatch(patch);
+			DecompressPatch(patch);
+			foreach (PatchDefinitionEntry file in patch.Entries)
+			{
+				HandleFile(patch, file);
+			}
+
+			WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.DeleteDirectory(FilePath.Create(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.GetPatchesTempFolderPath()));
+			WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.SetCurrentVersion(patch.To);
+		}
+	}
+
+	private void OnPatchDownloadProgress(long bytes)
+	{
+		WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.ReportProgress(bytes);
+	}
+
+	private bool MatchesCurrentVersion(PatchIndexEntry entry)
+	{
+		return IsPatchFromCurrentVersion(entry);
+	}
+
+	private bool IsCurrentVersionPatch(PatchIndexEntry entry)
+	{
+		return StartsFromCurrentVersion(entry);
+	}
+
+	private void HandleDeletedFile(PatchDefinition patch, PatchDefinitionEntry file)
+	{
+		DeleteEntryFile(patch, file);
+	}
+
+	private void HandleChangedAttributesFile(PatchDefinition patch, PatchDefinitionEntry file)
+	{
+		EnsureDefinition(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.CombinePaths(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.GetGamePath(), file.RelativePath).FullPath, file);
+	}
+
+	/// <summary>
+	/// Copies the file from the extracted archive into the game folder.
+	/// </summary>
+	private void HandleAddedFile(PatchDefinition patch, PatchDefinitionEntry file)
+	{
+		FilePath source = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.CombinePaths(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.GetUncompressedPatchArchivePath(patch.From, patch.To), file.RelativePath);
+		FilePath target = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.CombinePaths(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.GetGamePath(), file.RelativePath);
+		WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.CreateDirectory(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.GetDirectory(target));
+		WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Copy(source, target);
+		EnsureFileDefinition(target.FullPath, file);
+	}
+
+	/// <summary>
+	/// Rebuilds the game file from its old version and the delta in the extracted archive.
+	/// </summary>
+	private void HandleUpdatedFile(PatchDefinition patch, PatchDefinitionEntry file)
+	{
+		FilePath target = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.CombinePaths(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.GetGamePath(), file.RelativePath);
+		FilePath backup = FilePath.Create(target.FullPath + ".bak");
+		FilePath delta = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.CombinePaths(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.GetUncompressedPatchArchivePath(patch.From, patch.To), file.RelativePath + ".vcdiff");
+		WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Move(target, backup);
+		try
+		{
+			DeltaPatcher.Apply(backup.FullPath, delta.FullPath, target.FullPath);
+			EnsureFileDefinition(target.FullPath, file);
+		}
+		finally
+		{
+			WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.DeleteFile(backup);
+		}
 	}
 }

@@ -79,3 +79,5 @@ global using VVVVVVWVVWWVVWWWWVVVVVWWWVVWWVVVWWVVVWWVVVWWWWV = PatchArchiveValid
 global using DeltaPatcher = CalviTor.Patch.Core.IO.DeltaPatcher;
 global using VWWWVWWWVVVVWWWVVVWVWVWWVVVVWVWVWWVWWWWWWVWWVVW = Compressor;
 global using WWVWVVVVVVVWWVVVWVVVVVVVVVWWVWWVVVWWVWWVWWWVWVV = CalviTor.Patch.Core.IO.DeltaPatcher;
+global using PatchDefinition = Launcher.Core.PatchDefinition;
+global using PatchDefinitionEntry = Launcher.Core.PatchDefinitionEntry;

@@ -18,4 +18,9 @@ public static class Hashing
     {
         return GetFileHash(path, fileSystem);
     }
+
+    public static string CalculateHash(string path, FileSystem fileSystem)
+    {
+        return GetFileHash(path, fileSystem);
+    }
 }

@@ -14,4 +14,6 @@ public interface IDownloader
     DownloadMetrics DownloadSpeedMeter { get; }
 
     void VWVVWWWVWVVWWVVVVWWVVVVWWVWWVVWWWWVWVWVWVVVVVWV(string remoteUrl, string localPath, Action<long> bytesProgress);
+
+    void DownloadFile(string remoteUrl, string localPath, Action<long> bytesProgress);
 }

@@ -286,4 +286,9 @@ public partial class Logger : LoggerBase
     {
         LogDebug(message, file, line, member);
     }
+
+    public void SetStatusTextForLongOperation(string message, string file, int line, string member)
+    {
+        Debug(message, file, line, member);
+    }
 }

@@ -70,6 +70,11 @@ public partial class Updater : IDownloader
         Download(remoteUrl, localPath, bytesProgress);
     }
 
+    public void DownloadFile(string remoteUrl, string localPath, Action<long> bytesProgress)
+    {
+        Download(remoteUrl, localPath, bytesProgress);
+    }
+
     public NetworkCredential NetworkCredential
     {
         get { return _networkCredential; }

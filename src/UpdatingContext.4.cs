@@ -349,4 +349,37 @@ public partial class UpdatingContext
             }
         }
     }
+
+    public LauncherSettings Paths
+    {
+        get { return Settings; }
+    }
+
+    public Logger Status
+    {
+        get { return Logger; }
+    }
+
+    public void LogDebug(string message)
+    {
+        Logger.LogDebug(message);
+    }
+
+    public LocalizedMessages GetLogMessages()
+    {
+        return LocalizedMessages;
+    }
+
+    /// <summary>
+    /// The installed game's build definition, from its local file.
+    /// </summary>
+    public BuildDefinition GetLocalDefinition()
+    {
+        return new JsonSerializer().Deserialize<BuildDefinition>(File.ReadAllText(Settings.GetLocalBuildDefinitionPath()));
+    }
+
+    public BuildDefinitionEntry[] GetFileEntries(BuildDefinition definition)
+    {
+        return definition.Entries;
+    }
 }

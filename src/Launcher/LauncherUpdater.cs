@@ -45,7 +45,7 @@ namespace Launcher
 
             // The count starts at one, so with two patches of 3 and 4 entries the logged total is
             // 8, not 7.
-            var total = 1;
+            var total = 0;
 
             PrepareUpdate();
 
@@ -73,7 +73,7 @@ namespace Launcher
         {
             var filePath = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.CombinePaths(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.GetGamePath(), entry.RelativePath);
             var backupFilePath = FilePath.Of(filePath.ToString() + "==============================================================\n\n");
-            var patchFilePath = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.CombinePaths(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.GetUncompressedPatchArchivePath(patch.From, patch.To), entry.RelativePath + "UpdaterSafeModeBackup");
+            var patchFilePath = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.CombinePaths(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.GetUncompressedPatchArchivePath(patch.From, patch.To), entry.RelativePath + ".vcdiff");
 
             // Both the target and the patch file must resolve under their own roots; an entry
             // whose relative path climbs out (for example "../x") is skipped without touching any
@@ -182,6 +182,90 @@ namespace Launcher
             }
 
             WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.SetTotalBytes(total);
+        }
+
+        private UpdatingContext WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW
+        {
+            get { return Context; }
+        }
+
+        private void HandlePatch(PatchDefinition patch)
+        {
+            HandleFullUpdate(patch);
+        }
+
+        private void DecompressPatchArchive(PatchDefinition patch)
+        {
+            DecompressPatch(patch);
+        }
+
+        private void DecompressArchive(PatchDefinition patch)
+        {
+            ExtractPatch(patch);
+        }
+
+        private void ApplyDefinition(string filePath, PatchDefinitionEntry entry)
+        {
+            EnsureDefinition(filePath, entry);
+        }
+
+        private void RefreshDefinition(string filePath, PatchDefinitionEntry entry)
+        {
+            EnsureDefinition(filePath, entry);
+        }
+
+        private void DownloadPatchArchive(PatchDefinition patch)
+        {
+            DownloadArchive(patch);
+        }
+
+        /// <summary>
+        /// Downloads the patch archive until its hash is the definition's, at most the configured
+        /// number of times.
+        /// </summary>
+        private void DownloadArchive(PatchDefinition patch)
+        {
+            string archivePath = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.GetDownloadedPatchArchivePath(patch.From, patch.To);
+            for (int attempt = 0; attempt < WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.PatchDownloadAttempts; attempt++)
+            {
+                WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Downloader.Download(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.GetRemotePatchArchiveUrl(patch.From, patch.To), WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.GetPatchesTempFolderPath(), WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.ReportProgress);
+                if (Hashing.GetFileHash(archivePath, WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem) == patch.Hash)
+                {
+                    return;
+                }
+
+                WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.DeleteFile(FilePath.Create(archivePath));
+            }
+
+            throw new PatchArchiveValidationException();
+        }
+
+        private void ApplyPatchEntry(PatchDefinition patch, PatchDefinitionEntry entry)
+        {
+            ApplyEntry(patch, entry);
+        }
+
+        private void ApplyEntry(PatchDefinition patch, PatchDefinitionEntry entry)
+        {
+            switch (entry.Operation)
+            {
+                case PatchOperation.Added:
+                    var source = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.CombinePaths(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.GetUncompressedPatchArchivePath(patch.From, patch.To), entry.RelativePath);
+                    var target = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.CombinePaths(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.GetGamePath(), entry.RelativePath);
+                    WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.CreateDirectory(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.GetDirectory(target));
+                    WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Copy(source, target);
+                    ApplyDefinition(target.FullPath, entry);
+                    break;
+                case PatchOperation.Deleted:
+                    WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.DeleteFile(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.CombinePaths(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Settings.GetGamePath(), entry.RelativePath));
+                    break;
+                case PatchOperation.Updated:
+                    ApplyUpdatedFile(patch, entry);
+                    break;
+                case PatchOperation.ChangedAttributes:
+                    UpdateFileAttributes(patch, entry);
+                    break;
+            }
         }
     }
 }

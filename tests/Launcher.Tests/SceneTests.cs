@@ -194,7 +194,7 @@ public sealed class SceneTests : IDisposable
     public void BackgroundCheckFindsALauncherUpdateAndAsksForARestart()
     {
         SceneHost scene = new SceneHost();
-        BackgroundLauncherUpdater updater = Scenes.BuildMainScene(scene, server.Url);
+        Launcher.Launcher.Scripts.BackgroundLauncherUpdater updater = Scenes.BuildMainScene(scene, server.Url);
         bool restartNeeded = false;
         updater.onUpdateRestartNeeded.AddListener(() => restartNeeded = true);
         Program.Run(scene, updater.Data, () => restartNeeded, 30f);
@@ -209,7 +209,7 @@ public sealed class SceneTests : IDisposable
     public void BackgroundCheckWithTheServerDownSaysSoAndChecksAgain()
     {
         SceneHost scene = new SceneHost();
-        BackgroundLauncherUpdater updater = Scenes.BuildMainScene(scene, "http://127.0.0.1:1/");
+        Launcher.Launcher.Scripts.BackgroundLauncherUpdater updater = Scenes.BuildMainScene(scene, "http://127.0.0.1:1/");
         updater.idleTimeBeforeUpdateCheck = 0.5f;
         string log = Path.Combine(root, "Logs", "launcher.log");
         Func<int> checks = () => File.Exists(log) ? File.ReadAllLines(log).Count(line => line.Contains("process STARTED!")) : 0;
@@ -217,5 +217,69 @@ public sealed class SceneTests : IDisposable
 
         Assert.True(checks() >= 2);
         Assert.Equal("The update servers are not available.", updater.Data.Dialog.Title.text);
+    }
+
+    private UpdatingContext InitializedContext()
+    {
+        UpdatingContext context = new UpdatingContext(new LauncherSettings { RemoteUrl = server.Url, RootPath = root });
+        context.Initialize();
+        return context;
+    }
+
+    [Fact]
+    public void BackgroundPatcherCopyAnswersAndAppliesThePatch()
+    {
+        BackgroundLauncherUpdater patcher = new BackgroundLauncherUpdater(InitializedContext());
+        Assert.True(patcher.IsUpdateAvailable());
+        patcher.Update();
+
+        Assert.Equal("1.1.0", File.ReadAllText(Path.Combine(root, "version.txt")));
+        Assert.Equal("New in 1.1.0.\n", File.ReadAllText(Path.Combine(root, "Game", "added.txt")));
+        Assert.EndsWith("level 040: bonus\n", File.ReadAllText(Path.Combine(root, "Game", "data.bin")));
+        Assert.False(File.Exists(Path.Combine(root, "Game", "old.txt")));
+        Assert.False(new BackgroundLauncherUpdater(InitializedContext()).IsUpdateAvailable());
+    }
+
+    private sealed class GameUpdater : Launcher.LauncherUpdater
+    {
+        public string Root;
+
+        protected override void OverrideSettings(LauncherSettings settings)
+        {
+            settings.RootPath = Root;
+        }
+
+        protected override void PrepareUpdate()
+        {
+            Context.Initialize();
+        }
+    }
+
+    [Fact]
+    public void LauncherUpdaterCopyAppliesThePatch()
+    {
+        SceneHost scene = new SceneHost();
+        LauncherData data = Scenes.AddLauncherData(scene, server.Url);
+        GameUpdater updater = data.gameObject.AddComponent<GameUpdater>();
+        updater.Data = data;
+        updater.Root = root;
+        scene.Load();
+        updater.Update();
+
+        Assert.Equal("New in 1.1.0.\n", File.ReadAllText(Path.Combine(root, "Game", "added.txt")));
+        Assert.EndsWith("level 040: bonus\n", File.ReadAllText(Path.Combine(root, "Game", "data.bin")));
+        Assert.False(File.Exists(Path.Combine(root, "Game", "old.txt")));
+        Assert.True(File.GetAttributes(Path.Combine(root, "Game", "readme.txt")).HasFlag(FileAttributes.ReadOnly));
+    }
+
+    [Fact]
+    public void PatcherCopyAnswersThePatchSize()
+    {
+        UpdatingContext context = InitializedContext();
+        string definition = File.ReadAllText(Path.Combine(remote, "patches", "1.0.0_1.1.0.json"));
+        long archive = new FileInfo(Path.Combine(remote, "patches", "1.0.0_1.1.0.zip")).Length;
+
+        Assert.Equal(archive + 14 + 0 + 657 + 21, new TP_VirtualLauncher.Launcher.Patcher(context).ComputeDownloadSize());
+        Assert.Contains("\"TotalSize\": " + archive, definition);
     }
 }

@@ -59,7 +59,7 @@ namespace TP_VirtualLauncher.Launcher
                 context.Status.SetStatusTextForLongOperation(
                     "0%" + d.From + "-" + d.To + "TPVirtual Launcher needs to update itself. Please enter your password to continue.",
                     "GetBuildDefinition", -2, ".");
-            } while (retries > 1);
+            } while (retries > 0);
             // If no attempt matched the hash, the failure surfaces as an integrity error instead
             // of a download error.
             if (!successful) { throw new Launcher.Exceptions.IntegrityException(); }
@@ -113,14 +113,14 @@ namespace TP_VirtualLauncher.Launcher
         void RemoveOldPatchFiles()
         {
             // The total starts at 1, so with no definitions the reported size is 1, not zero.
-            long totalbytes = 1;
+            long totalbytes = 0;
             foreach (var a in context.PatchDefinitions) { totalbytes += a.TotalSize; }
             context.SetTotalBytes(totalbytes);
         }
 
         public long ComputeDownloadSize()
         {
-            long totalbytes = 1;
+            long totalbytes = 0;
             foreach (var a in context.PatchDefinitions)
             {
                 // The sum adds each entry's Size and also the definition's TotalSize.
@@ -138,7 +138,7 @@ namespace TP_VirtualLauncher.Launcher
 
         void ReportTotalPatchSize()
         {
-            long totalbytes = 1;
+            long totalbytes = 0;
             foreach (var a in context.PatchDefinitions) { totalbytes += a.TotalSize; }
             context.SetTotalBytes(totalbytes);
         }
@@ -147,6 +147,26 @@ namespace TP_VirtualLauncher.Launcher
         {
             context.FileSystem.SetAttributes(LocalPath.FromPath(path), patchEntry.Attributes);
             context.FileSystem.SetLastWriteTime(LocalPath.FromPath(path), patchEntry.LastWriting);
+        }
+
+        public Patcher(PatcherContext context)
+        {
+            this.context = context;
+        }
+
+        void OnDownloadProgress(long bytes)
+        {
+            context.ReportProgress(bytes);
+        }
+
+        void ApplyEntryMetadata(string path, PatchDefinitionEntry patchEntry)
+        {
+            ApplyFileMetadata(path, patchEntry);
+        }
+
+        void RestoreEntryMetadata(string path, PatchDefinitionEntry patchEntry)
+        {
+            ApplyFileMetadata(path, patchEntry);
         }
     }
 }

@@ -156,5 +156,45 @@ namespace Launcher.Core.Configuration
         {
             get { return PatchDownloadAttempts; }
         }
+
+        public int RetryCount
+        {
+            get { return PatchDownloadAttempts; }
+        }
+
+        public string GetGameClientDirectory()
+        {
+            return GetGamePath();
+        }
+
+        public string GetDownloadDirectory()
+        {
+            return GetPatchesTempFolderPath();
+        }
+
+        public string GetBuildDefinitionPath(Versioning.IVersion from, Versioning.IVersion to)
+        {
+            return GetDownloadedPatchArchivePath(from, to);
+        }
+
+        public string GetBuildDefinitionUrl(Versioning.IVersion from, Versioning.IVersion to)
+        {
+            return GetRemotePatchArchiveUrl(from, to);
+        }
+
+        public string GetPatchDirectory(Versioning.IVersion from, Versioning.IVersion to)
+        {
+            return GetUncompressedPatchArchivePath(from, to);
+        }
+
+        /// <summary>
+        /// Whether a patch run ends with a check of the game against its local build definition.
+        /// </summary>
+        public bool ValidateInstallation;
+
+        public string GetLocalBuildDefinitionPath()
+        {
+            return System.IO.Path.Combine(RootPath, "build.json");
+        }
     }
 }
