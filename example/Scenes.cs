@@ -36,7 +36,7 @@ public static class Scenes
     public static LauncherData BuildStartScene(SceneHost scene, string remoteUrl)
     {
         LauncherData data = AddLauncherData(scene, remoteUrl);
-        LauncherUpdater updater = data.gameObject.AddComponent<LauncherUpdater>();
+        Launcher.Launcher.Scripts.LauncherUpdater updater = data.gameObject.AddComponent<Launcher.Launcher.Scripts.LauncherUpdater>();
         updater.Data = data;
         updater.SceneToLoad = 1;
         return data;

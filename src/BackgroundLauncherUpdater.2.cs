@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Threading;
+using System.Threading.Tasks;
 using Launcher.Core;
 using Launcher.Core.IO.Advanced.Chunked;
 using Debug = Launcher.Core.Debug;
@@ -10,7 +11,9 @@ public partial class BackgroundLauncherUpdater : IDownloader {
 
 	public void DownloadAndInstallLauncherUpdater(string url, string username, Action<long> OnDownloadProgress )
 	{   
-		var fileSize = WebRequestHelper.GetResponse(WebRequestHelper.CreateRequest(url, GetRequestProxy(), GetRequestSettings())).ContentLength;
+		var probe = WebRequestHelper.GetResponse(WebRequestHelper.CreateRequest(url, GetRequestProxy(), GetRequestSettings()));
+		var fileSize = probe.ContentLength;
+		probe.Close();
 
 		var updaterFile = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Files.GetUpdaterFile(username, WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Files.Resolve(UpdaterFile.FromUrl(url)));
 
@@ -234,5 +237,126 @@ public partial class BackgroundLauncherUpdater : IDownloader {
 			var updated = (EventHandler)Delegate.Remove(previous, handler);
 			current = Interlocked.CompareExchange(ref _stateChanged, updated, previous);
 		} while (current != previous);
+	}
+
+	private readonly DownloadSettings VVWWVWWWVVWWVVWWVVWVVVVVVVWVVVVWVVVWWWWWVWWVVWV = new DownloadSettings();
+
+	private bool VWVVWVVVWVWWVVWVWVWVVWWWWVVWVWVWVWVWWWVVWVWVVVV;
+
+	private bool VVWVWVWWVWVVWWWWVVVWWVWVWWWWWVVWWVWWVWWWVWVWWVV;
+
+	private IWebProxy ds;
+
+	private IDownloadObserver dt;
+
+	private DownloadOptions du = new DownloadOptions();
+
+	private NetworkCredential credentials;
+
+	private EventHandler _stateChanged;
+
+	public event EventHandler DownloadComplete
+	{
+		add { _stateChanged += value; }
+		remove { RemoveStateChangedHandler(value); }
+	}
+
+	public DownloadMetrics DownloadSpeedMeter
+	{
+		get { return DownloadStatistics.Counter; }
+	}
+
+	public void Cancel()
+	{
+		StopDownload();
+	}
+
+	public void Download(string url, string username, Action<long> OnDownloadProgress)
+	{
+		DownloadAndInstallLauncherUpdater(url, username, OnDownloadProgress);
+	}
+
+	public void DownloadFile(string url, string username, Action<long> OnDownloadProgress)
+	{
+		DownloadAndInstallLauncherUpdater(url, username, OnDownloadProgress);
+	}
+
+	public void VWVVWWWVWVVWWVVVVWWVVVVWWVWWVVWWWWVWVWVWVVVVVWV(string url, string username, Action<long> OnDownloadProgress)
+	{
+		DownloadAndInstallLauncherUpdater(url, username, OnDownloadProgress);
+	}
+
+	public void DownloadAndInstallLauncher(string url, string username, Action<long> OnDownloadProgress)
+	{
+		DownloadAndInstallLauncherUpdater(url, username, OnDownloadProgress);
+	}
+
+	/// <summary>
+	/// Downloads the jobs' files in chunks on several workers at once, and tells who listens when
+	/// they are done.
+	/// </summary>
+	public void Download(List<DownloadJob> jobs, Action<DownloadJob, int> onJobStarted, Action<long> onProgress, Action<DownloadJob, int> onJobCompleted)
+	{
+		VWVVWVVVWVWWVVWVWVWVVWWWWVVWVWVWVWVWWWVVWVWVVVV = false;
+		var callbacks = new DownloadCallbacks(onJobStarted, onJobCompleted, onProgress);
+		ForwardProgress(jobs, callbacks, 0);
+		var batch = new DownloadJob();
+		batch.SetCallbacks(callbacks);
+		batch.SetChunks(DownloadChunker.Split(jobs, VVWWVWWWVVWWVVWWVVWVVVVVVVWVVVVWVVVWWWWWVWWVVWV));
+		var workers = new Task[VVWWVWWWVVWWVVWWVVWVVVVVVVWVVVVWVVVWWWWWVWWVVWV.MaxConcurrentDownloads()];
+		for (int i = 0; i < workers.Length; i++) {
+			var worker = new DownloadWorker(batch, i, null);
+			workers[i] = Task.Run(() => Downloader_Script(worker));
+		}
+		Task.WaitAll(workers);
+		_stateChanged?.Invoke(this, EventArgs.Empty);
+	}
+
+	private long ProcessJob(WorkerBuffer buffer, ChunkJob job)
+	{
+		return DownloadChunk(buffer, job);
+	}
+
+	/// <summary>
+	/// Writes the downloaded chunk into its file, at its place.
+	/// </summary>
+	private void WriteChunk(WorkerBuffer buffer, ChunkJob job, long bytesDownloaded)
+	{
+		var path = FilePath.Create(job.DownloadJob.Path);
+		WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.CreateDirectory(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.GetDirectory(path));
+		using (var output = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Open(path, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write, System.IO.FileShare.ReadWrite)) {
+			output.Seek(job.RangeStart, System.IO.SeekOrigin.Begin);
+			output.Write(buffer.GetBuffer(), 0, (int)bytesDownloaded);
+		}
+	}
+
+	/// <summary>
+	/// An empty file needs no download: it is only created.
+	/// </summary>
+	private void AddJobToComplete(DownloadJob job)
+	{
+		var path = FilePath.Create(job.Path);
+		WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.CreateDirectory(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.GetDirectory(path));
+		WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.WriteAllBytes(path, new byte[0]);
+	}
+
+	private IWebProxy GetRequestProxy()
+	{
+		return ds;
+	}
+
+	private DownloadSettings GetRequestSettings()
+	{
+		return VVWWVWWWVVWWVVWWVVWVVVVVVVWVVVVWVVVWWWWWVWWVVWV;
+	}
+
+	private NetworkCredential GetCredentials()
+	{
+		return credentials;
+	}
+
+	private IWebProxy GetWebProxy()
+	{
+		return ds;
 	}
 }

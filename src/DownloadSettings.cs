@@ -41,6 +41,41 @@ public class DownloadSettings
 
     public int MaxThreads = 4;
 
+    public int ChunkSize
+    {
+        get { return (int)MaximumChunkSize; }
+    }
+
+    public int RetriesAmount
+    {
+        get { return MaxRetries; }
+    }
+
+    public int GetRetriesAmount()
+    {
+        return MaxRetries;
+    }
+
+    public int GetMaxRetries()
+    {
+        return MaxRetries;
+    }
+
+    public int GetRetryLimit()
+    {
+        return MaxRetries;
+    }
+
+    public int GetRetryDelayIncrement()
+    {
+        return RetryDelay;
+    }
+
+    public int GetRetryInterval()
+    {
+        return RetryDelay;
+    }
+
     /// <summary>
     /// Tries a file gets before its download gives up.
     /// </summary>

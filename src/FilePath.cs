@@ -20,12 +20,17 @@ public class FilePath
         get { return FullPath; }
     }
 
+    public string Path
+    {
+        get { return FullPath; }
+    }
+
     /// <summary>
     /// The path as given; its folder is the base path.
     /// </summary>
     public static FilePath Create(string path)
     {
-        return new FilePath(Path.GetDirectoryName(path), path);
+        return new FilePath(System.IO.Path.GetDirectoryName(path), path);
     }
 
     public static FilePath Build(string path) { return Create(path); }

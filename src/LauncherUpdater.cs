@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Threading;
+using System.Threading.Tasks;
+using File = DownloadJob;
 
 public partial class LauncherUpdater {
 
@@ -47,15 +49,15 @@ public partial class LauncherUpdater {
                 }
                 // A body that ends early fails this guard, and the catch below treats it like any
                 // other failed attempt.
-                Guard.IsTrue(offset == chunkSize, string.Format("Downloaded and stored on disk [{0}/{1}] chunks in [{2}s] on [{3}] threads.", chunk.Entry.RemoteUrl, chunkSize, offset));
+                Guard.IsTrue(offset == chunkSize, string.Format("Downloaded and stored on disk [{0}/{1}] chunks in [{2}s] on [{3}] threads.", chunk.Entry.RemoteUrl, chunkSize, offset, attempt));
                 return offset;
             } catch (Exception exception) {
                 attempt++;
                 if (attempt >= VVWWVWWWVVWWVVWWVVWVVVVVVVWVVVVWVVVWWWWWVWWVVWV.GetRetriesAmount()) {
-                    VWVVWVVVWVWWVVWVWVWVVWWWWVVWVWVWVWVWWWVVWVWVVVV = false;
+                    VWVVWVVVWVWWVVWVWVWVVWWWWVVWVWVWVWVWWWVVWVWVVVV = true;
                     string format = "mainswitch";
                     object[] arguments = new object[] { chunk.Entry.RemoteUrl, attempt, null, null, null, null, null };
-                    arguments[8] = exception.Message;
+                    arguments[2] = exception.Message;
                     arguments[1] = exception.StackTrace;
                     throw new WebException(string.Format(format, arguments));
                 }
@@ -77,7 +79,9 @@ public partial class LauncherUpdater {
     public void DownloadFile(string url, string relativePath, Action<long> onProgress) {
         // A separate request is made only to read ContentLength, which becomes the expected size
         // of the entry.
-        long size = NetworkUtility.GetResponse(NetworkUtility.CreateRequest(url, GetCredentials(), GetProxy())).ContentLength;
+        HttpWebResponse probe = NetworkUtility.GetResponse(NetworkUtility.CreateRequest(url, GetCredentials(), GetProxy()));
+        long size = probe.ContentLength;
+        probe.Close();
         FilePath path = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.CombinePaths(relativePath, WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.GetFileName(FilePath.FromUrl(url)));
         Launcher.Core.BuildDefinitionEntry definition = new Launcher.Core.BuildDefinitionEntry { Size = size };
         File entry = new File(url, null, null, path.FullPath, definition);
@@ -104,7 +108,7 @@ public partial class LauncherUpdater {
             // Entries that fail validation are retried with attempt + 1. Starting from 0, that
             // allows up to eight runs before the throw below.
             if (attempt < 7) {
-                WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Logger.Warning(string.Format("Downloaded and stored on disk [{0}/{1}] chunks in [{2}s] on [{3}] threads.", attempt), "/", -81L, ".");
+                WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Logger.Warning(string.Format("Re-downloading invalid files - attempt {0}", attempt + 1), "/", -81L, ".");
                 RetryDownload(failedEntries, onEntryStarted, onProgress, onEntryCompleted, attempt + 1);
                 return;
             }
@@ -133,5 +137,102 @@ public partial class LauncherUpdater {
                 callbacks.OnEntryCompleted?.Invoke(entry, attempt);
             }
         }
+    }
+
+    private readonly UpdaterContext WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW;
+
+    private readonly DownloaderSettings VVWWVWWWVVWWVVWWVVWVVVVVVVWVVVVWVVVWWWWWVWWVVWV;
+
+    private bool VWVVWVVVWVWWVVWVWVWVVWWWWVVWVWVWVWVWWWVVWVWVVVV;
+
+    private NetworkCredential credentials;
+
+    private IWebProxy proxy;
+
+    public LauncherUpdater(UpdaterContext context, DownloaderSettings settings) {
+        WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW = context;
+        VVWWVWWWVVWWVVWWVVWVVVVVVVWVVVVWVVVWWWWWVWWVVWV = settings;
+    }
+
+    public void Download(List<File> entries, Action<File, int> onEntryStarted, Action<long> onProgress, Action<File, int> onEntryCompleted) {
+        DownloadFiles(entries, onEntryStarted, onProgress, onEntryCompleted, 0);
+    }
+
+    private void RetryDownload(List<File> entries, Action<File, int> onEntryStarted, Action<long> onProgress, Action<File, int> onEntryCompleted, int attempt) {
+        DownloadFiles(entries, onEntryStarted, onProgress, onEntryCompleted, attempt);
+    }
+
+    private void HandleEmptyEntries(List<File> entries, DownloaderCallbacks callbacks, int attempt) {
+        ValidateChecksum(entries, callbacks, attempt);
+    }
+
+    /// <summary>
+    /// An empty file needs no download: it is only created.
+    /// </summary>
+    private void ShowSuccessMessageAndUpdateLauncher(File entry) {
+        WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.CreateDirectory(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.GetDirectory(FilePath.Create(entry.Path)));
+        WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.WriteAllBytes(FilePath.Create(entry.Path), new byte[0]);
+    }
+
+    /// <summary>
+    /// Downloads the job's chunks on several workers at once and waits for them.
+    /// </summary>
+    private void RunJob(DownloadJob job) {
+        Task[] workers = new Task[VVWWVWWWVVWWVVWWVVWVVVVVVVWVVVVWVVVWWWWWVWWVVWV.MaxConcurrentDownloads()];
+        for (int i = 0; i < workers.Length; i++) {
+            DownloadWorker worker = new DownloadWorker(job, i, new byte[VVWWVWWWVVWWVVWWVVWVVVVVVVWVVVVWVVVWWWWWVWWVVWV.ChunkSize]);
+            workers[i] = Task.Run(() => RunWorker(worker));
+        }
+        Task.WaitAll(workers);
+    }
+
+    /// <summary>
+    /// Takes chunks until none is left or the download stops, and writes each into its file.
+    /// </summary>
+    private void RunWorker(DownloadWorker worker) {
+        DownloadQueue.Entry entry;
+        while (!VWVVWVVVWVWWVVWVWVWVVWWWWVVWVWVWVWVWWWVVWVWVVVV && worker.Queue.TryTake(out entry)) {
+            if (entry.NotifyStart) {
+                worker.Callbacks.OnEntryStarted?.Invoke(entry.Job.Entry, worker.GetJob().GetAttempt());
+            }
+            try {
+                long read = DownloadChunk(worker, entry.Job);
+                if (read < 0) {
+                    worker.Queue.Requeue(entry.Job);
+                    continue;
+                }
+                FilePath path = FilePath.Create(entry.Job.Entry.Path);
+                WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.CreateDirectory(WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.GetDirectory(path));
+                using (System.IO.Stream output = WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Open(path, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write, System.IO.FileShare.ReadWrite)) {
+                    output.Seek(entry.Job.Start, System.IO.SeekOrigin.Begin);
+                    output.Write(worker.GetBuffer(), 0, (int)read);
+                }
+            } catch (Exception e) {
+                WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Logger.LogException(e, "Chunk download failed: " + entry.Job.Entry.RemoteUrl);
+            }
+            if (entry.NotifyCompletion) {
+                worker.Callbacks.OnEntryCompleted?.Invoke(entry.Job.Entry, worker.GetJob().GetAttempt());
+            }
+        }
+    }
+
+    private NetworkCredential GetNetworkCredentials() {
+        return credentials;
+    }
+
+    private NetworkCredential GetCredentials() {
+        return credentials;
+    }
+
+    private IWebProxy GetWebProxy() {
+        return proxy;
+    }
+
+    private IWebProxy GetProxy() {
+        return proxy;
+    }
+
+    private TransferSpeedCounter GetStatistics() {
+        return WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.DownloadMetrics;
     }
 }

@@ -382,4 +382,9 @@ public partial class UpdatingContext
     {
         return definition.Entries;
     }
+
+    public FileSystem Files
+    {
+        get { return FileSystem; }
+    }
 }

@@ -644,4 +644,14 @@ public class LocalFileSystem : FileSystemBase
     {
         SetLastWriteTime(path, time);
     }
+
+    public FilePath GetUpdaterFile(string directory, string name)
+    {
+        return Combine(directory, name);
+    }
+
+    public string Resolve(FilePath path)
+    {
+        return GetFileName(path);
+    }
 }

@@ -153,4 +153,39 @@ public sealed class DownloadTests : IDisposable
         Assert.False(helper.CheckIfRemoteFileExists("http://127.0.0.1:1/none", out error));
         Assert.NotNull(error);
     }
+
+    private UpdatingContext NewContext()
+    {
+        return new UpdatingContext(new Launcher.Core.Configuration.LauncherSettings { RemoteUrl = server.Url, RootPath = local });
+    }
+
+    [Fact]
+    public void ChunkedLauncherUpdaterCopyDownloadsTwoFiles()
+    {
+        LauncherUpdater downloader = new LauncherUpdater(NewContext(), new DownloadSettings { MaximumChunkSize = 70000 });
+        List<DownloadJob> files = new List<DownloadJob>
+        {
+            new DownloadJob(server.Url + "big.bin", null, null, Path.Combine(local, "a", "big.bin"), new BuildDefinitionEntry { Size = big.Length }),
+            new DownloadJob(server.Url + "small.txt", null, null, Path.Combine(local, "small.txt"), new BuildDefinitionEntry { Size = 5 })
+        };
+        List<string> done = new List<string>();
+        downloader.DownloadFiles(files, null, null, (file, attempt) => { lock (done) { done.Add(file.Path); } }, 0);
+
+        Assert.Equal(big, File.ReadAllBytes(files[0].Path));
+        Assert.Equal("small", File.ReadAllText(files[1].Path));
+        Assert.Equal(2, done.Count);
+    }
+
+    [Fact]
+    public void BackgroundUpdaterDownloaderCopyDownloadsTwoFiles()
+    {
+        BackgroundLauncherUpdater downloader = new BackgroundLauncherUpdater(NewContext());
+        long received = 0;
+        downloader.DownloadAndInstallLauncherUpdater(server.Url + "big.bin", local, bytes => System.Threading.Interlocked.Add(ref received, bytes));
+        downloader.DownloadAndInstallLauncherUpdater(server.Url + "small.txt", local);
+
+        Assert.Equal(big, File.ReadAllBytes(Path.Combine(local, "big.bin")));
+        Assert.Equal("small", File.ReadAllText(Path.Combine(local, "small.txt")));
+        Assert.Equal(big.Length, received);
+    }
 }

@@ -22,5 +22,15 @@ namespace CalviTor.Patch.Core.Utilities
                 throw new InvalidOperationException(message);
             }
         }
+
+        public static void NotNull(object value, string message)
+        {
+            AssertNotNull(value, message);
+        }
+
+        public static void IsTrue(bool condition, string message)
+        {
+            Assert(condition, message);
+        }
     }
 }

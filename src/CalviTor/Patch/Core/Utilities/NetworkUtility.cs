@@ -53,5 +53,52 @@ namespace CalviTor.Patch.Core.Utilities
 
             return failedEntries.Count == 0;
         }
+
+        public static HttpWebRequest CreateRequest(string url, NetworkCredential credentials, IWebProxy proxy)
+        {
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
+            request.Credentials = credentials;
+            request.Proxy = proxy;
+            return request;
+        }
+
+        /// <summary>
+        /// A GET of the bytes from start to end, both included.
+        /// </summary>
+        public static HttpWebRequest CreateRequest(string url, long start, long end, NetworkCredential credentials, IWebProxy proxy)
+        {
+            HttpWebRequest request = CreateRequest(url, credentials, proxy);
+            request.AddRange(start, end);
+            return request;
+        }
+
+        public static HttpWebRequest CreateRequest(string url, IWebProxy proxy, DownloadSettings settings)
+        {
+            return CreateRequest(url, null, proxy);
+        }
+
+        public static HttpWebRequest CreateRequest(string url, long start, long end, IWebProxy proxy, DownloadSettings settings)
+        {
+            return CreateRequest(url, start, end, null, proxy);
+        }
+
+        /// <summary>
+        /// True when every file is on disk with its entry's size, and its hash when the entry has
+        /// one; otherwise the others are handed back as failed.
+        /// </summary>
+        public static bool ValidateDownloads(List<DownloadJob> files, FileSystem fileSystem, Logger logger, out List<DownloadJob> failedFiles)
+        {
+            failedFiles = new List<DownloadJob>();
+            foreach (DownloadJob file in files)
+            {
+                if (!File.Exists(file.Path) || new FileInfo(file.Path).Length != file.Entry.Size || (file.Entry.Hash != null && Hashing.GetFileHash(file.Path, fileSystem) != file.Entry.Hash))
+                {
+                    logger.Warning("Downloaded file " + file.Path + " does not match its entry.");
+                    failedFiles.Add(file);
+                }
+            }
+
+            return failedFiles.Count == 0;
+        }
     }
 }

@@ -1,0 +1,6 @@
+/// <summary>
+/// Watches a background download.
+/// </summary>
+public interface IDownloadObserver
+{
+}
