@@ -35,4 +35,16 @@ public class DownloadChunk
     {
         get { return End; }
     }
+
+    public DownloadJob Definition
+    {
+        get { return Entry; }
+    }
+
+    public string BaseUrl
+    {
+        get { return Entry.RemoteUrl; }
+    }
+
+    public int Timeout = 30000;
 }

@@ -25,6 +25,8 @@ public class DownloadJob
     /// </summary>
     public readonly string RemoteUrl;
 
+    public readonly string RelativePath;
+
     public readonly string Path;
 
     public readonly BuildDefinitionEntry Entry;
@@ -32,6 +34,7 @@ public class DownloadJob
     public DownloadJob(string remoteUrl, string fallbackUrl, string relativePath, string path, BuildDefinitionEntry entry)
     {
         RemoteUrl = remoteUrl;
+        RelativePath = relativePath;
         Path = path;
         Entry = entry;
     }
@@ -77,6 +80,124 @@ public class DownloadJob
     }
 
     public int GetAttempt()
+    {
+        return attempt;
+    }
+
+    public string WVWVWVWWVWVVVWVWVVVWWWWVWVVVVVVVVVVVWVWWVVWVVVW
+    {
+        get { return System.IO.Path.GetDirectoryName(Path); }
+    }
+
+    public string WVWWVVVVWWWWWWVWWWWVVVWWWVVWWWVWVWWVWVVWWWWWVWW
+    {
+        get { return Path; }
+    }
+
+    public DownloaderCallbacks VWVWWVVVVWWWVWWVWWVWVVWVWWVVWVVWWWVWVWWVVWWWWVV
+    {
+        set { callbacks = value; }
+    }
+
+    public DownloadQueue VWVWWWWVWVWWWVVVWVWVWVWWWVWVWWWVWWVVVVWWVVVVVVW
+    {
+        set { chunks = value; }
+    }
+
+    public int WVWVVVVWVVVVVWWWWVWWVWWVVWVVVWVVVVVWWVWVWWVVVVW
+    {
+        set { attempt = value; }
+    }
+
+    public void WVWWWVWVWWVWVWWVWWWVWVVWVWWVWVVWVVVVVVVWWWVWVWV(DownloaderCallbacks value)
+    {
+        SetCallbacks(value);
+    }
+
+    public void VVWWVVWVWVVWVVVVWVWVWVVWWWWWWVWWWWWVVWVVWVWVVVW(int value)
+    {
+        SetAttempt(value);
+    }
+
+    /// <summary>
+    /// A batch is complete when no file is left in its queue.
+    /// </summary>
+    public bool IsCompleted()
+    {
+        return chunks.IsCompleted;
+    }
+
+    public DownloadJob GetCheckState()
+    {
+        return this;
+    }
+
+    public DownloadJob GetDownloadState()
+    {
+        return this;
+    }
+
+    public DownloadQueue GetCheckQueue()
+    {
+        return chunks;
+    }
+
+    public DownloadQueue GetDownloadQueue()
+    {
+        return chunks;
+    }
+
+    public DownloadQueue GetDownloadList()
+    {
+        return chunks;
+    }
+
+    public DownloadQueue GetFailedDownloads()
+    {
+        return chunks.GetFailures();
+    }
+
+    public DownloadQueue GetFailedList()
+    {
+        return GetFailedDownloads();
+    }
+
+    public DownloaderCallbacks GetCheckStartedEvents()
+    {
+        return callbacks;
+    }
+
+    public DownloaderCallbacks GetCheckCompletedEvents()
+    {
+        return callbacks;
+    }
+
+    public DownloaderCallbacks GetDownloadStartedEvents()
+    {
+        return callbacks;
+    }
+
+    public DownloaderCallbacks GetDownloadCompletedEvents()
+    {
+        return callbacks;
+    }
+
+    public DownloaderCallbacks GetProgressEvents()
+    {
+        return callbacks;
+    }
+
+    public int GetCheckStartedSource()
+    {
+        return attempt;
+    }
+
+    public int GetCheckCompletedSource()
+    {
+        return attempt;
+    }
+
+    public int GetDownloadSource()
     {
         return attempt;
     }

@@ -37,7 +37,7 @@ public class DownloadQueue
 
     public int GetCount()
     {
-        return entries.Count;
+        return entries.Count + chunks.Count;
     }
 
     /// <summary>
@@ -66,7 +66,7 @@ public class DownloadQueue
             for (long start = 0; start < file.Entry.Size; start += settings.ChunkSize)
             {
                 long end = System.Math.Min(start + settings.ChunkSize, file.Entry.Size) - 1;
-                queue.chunks.Enqueue(new Entry { Job = new DownloadChunk(file, start, end), NotifyStart = start == 0, NotifyCompletion = end == file.Entry.Size - 1 });
+                queue.chunks.Enqueue(new Item { Job = new DownloadChunk(file, start, end), NotifyStart = start == 0, NotifyCompletion = end == file.Entry.Size - 1 });
             }
         }
 
@@ -88,6 +88,77 @@ public class DownloadQueue
     /// </summary>
     public void Requeue(DownloadChunk job)
     {
-        chunks.Enqueue(new Entry { Job = job });
+        Add(job);
+    }
+
+    /// <summary>
+    /// A queued file or chunk as the whole-file workers read it.
+    /// </summary>
+    public class Item : Entry
+    {
+        public DownloadChunk Entry
+        {
+            get { return Job; }
+        }
+
+        public bool NotifyEnd
+        {
+            get { return NotifyCompletion; }
+        }
+    }
+
+    /// <summary>
+    /// One item a file, so that each file is downloaded whole by one worker.
+    /// </summary>
+    public static DownloadQueue VVVWVWVWWWWWVWWVVWVWVWVVWVVVVVWWVVWVWVVWVVVVWWW(List<DownloadJob> files, DownloadSettings settings)
+    {
+        DownloadQueue queue = new DownloadQueue();
+        foreach (DownloadJob file in files)
+        {
+            if (file.Entry.Size > 0L)
+            {
+                queue.chunks.Enqueue(new Item { Job = new DownloadChunk(file, 0, file.Entry.Size - 1), NotifyStart = true, NotifyCompletion = true });
+            }
+        }
+
+        return queue;
+    }
+
+    public static DownloadQueue VWVWVWWVVWVWWVWVVWVVWWWVVVWWWVWWVWWVWVVWWVWVVWV(List<DownloadJob> files, DownloadSettings settings)
+    {
+        return VVVWVWVWWWWWVWWVVWVWVWVVWVVVVVWWVVWVWVVWVVVVWWW(files, settings);
+    }
+
+    public bool TryTake(out Item item)
+    {
+        Entry entry;
+        bool taken = chunks.TryDequeue(out entry);
+        item = entry as Item;
+        return taken;
+    }
+
+    public bool TryDequeue(out Item item)
+    {
+        return TryTake(out item);
+    }
+
+    public void Add(DownloadChunk chunk)
+    {
+        chunks.Enqueue(new Item { Job = chunk });
+    }
+
+    private DownloadQueue failures;
+
+    /// <summary>
+    /// The chunks that could not be downloaded.
+    /// </summary>
+    public DownloadQueue GetFailures()
+    {
+        return System.Threading.LazyInitializer.EnsureInitialized(ref failures);
+    }
+
+    public void MarkFailed(DownloadChunk chunk)
+    {
+        GetFailures().Add(chunk);
     }
 }

@@ -107,4 +107,42 @@ public class DownloadSettings
     {
         return MaxThreads;
     }
+
+    public int WVVWWWVWVVVVWWVVVWVWWVVWVWVWVWVVWVWVVVWWVVWWVWV
+    {
+        get { return MaxThreads; }
+    }
+
+    public int MaxDownloadThreads
+    {
+        get { return MaxThreads; }
+    }
+
+    /// <summary>
+    /// A whole file is read into one buffer of this size.
+    /// </summary>
+    public int BufferSize
+    {
+        get { return ChunkSize; }
+    }
+
+    public int MaximumDownloadAttempts
+    {
+        get { return MaxRetries; }
+    }
+
+    public int MaximumDownloadRetries
+    {
+        get { return MaxRetries; }
+    }
+
+    public int DownloadPollWaitTime
+    {
+        get { return RetryDelay; }
+    }
+
+    public int DownloadWaitTime
+    {
+        get { return RetryDelay; }
+    }
 }

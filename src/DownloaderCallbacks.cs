@@ -27,4 +27,19 @@ public class DownloaderCallbacks
     {
         get { return OnEntryCompleted; }
     }
+
+    public Action<DownloadJob, int> FileStarted
+    {
+        get { return OnEntryStarted; }
+    }
+
+    public Action<DownloadJob, int> FileCompleted
+    {
+        get { return OnEntryCompleted; }
+    }
+
+    public Action<long> DownloadProgressChanged
+    {
+        get { return OnProgress; }
+    }
 }

@@ -80,6 +80,14 @@ public class FilePath
     public static FilePath Wrap(string path) { return Create(path); }
 
 
+    public static FilePath VVWVWWWWVVWVWWWWWWVVVVVWVVWVVVWVVWVWWVWWVWVWWWV(string path) { return Create(path); }
+
+    public static FilePath VWWWWVVVWWVVVVWVWWVWVVVWVWVVWVVVVWWVWVWWVWVWWVW(string path) { return Create(path); }
+
+    public static FilePath WWVWWWVVWWVWWVWWWVWVWVVVVVWVVVVVVWVVVWWVVWWVVWW(string path) { return Create(path); }
+
+    public static FilePath WWWVWWWWVVWWVVWWVWWWWWVWVVWWVVWWWWWWWWWWVVWVWWW(string path) { return Create(path); }
+
     public static FilePath VVVWVVVWWVWWVVWVWWVWWVWWVVVVWWVWVVWWWVWWWWWWWVV(string path) { return Create(path); }
 
     public static FilePath VVWVWWVWVWVVWVWWVWVVVWWWWWWWWWWVVWWVVWWWWWVWWVW(string path) { return Create(path); }

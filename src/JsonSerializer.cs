@@ -11,4 +11,12 @@ public class JsonSerializer : ISerializer
         result.FromJson(JsonNode.Parse(text));
         return result;
     }
+
+    /// <summary>
+    /// Fills a definition already made from JSON text.
+    /// </summary>
+    public void VWWVWWVVWWWVVWWVWWWVVVVVWVVVVVVWWWVVVWWVWVWWVWW<T>(T instance, string text) where T : IJsonSerializable
+    {
+        instance.FromJson(JsonNode.Parse(text));
+    }
 }

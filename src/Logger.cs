@@ -291,4 +291,19 @@ public partial class Logger : LoggerBase
     {
         Debug(message, file, line, member);
     }
+
+    public void VVWVWVWVVVVWVWVVWVWWWWVWVWVWWWVWVWWWVVVWVVWVVWW(string message, [CallerFilePath] string file = "", [CallerLineNumber] long line = 0, [CallerMemberName] string member = "")
+    {
+        Warning(message, file, line, member);
+    }
+
+    public void WVVWVVWWWWWWWVVVWWWVWWVVWVVVWWWVVWVWWWVWWVVVVVW(string message, [CallerFilePath] string file = "", [CallerLineNumber] long line = 0, [CallerMemberName] string member = "")
+    {
+        LogDebug(message, file, line, member);
+    }
+
+    public void Log(string message, string file, long line, string member)
+    {
+        Info(message, file, line, member);
+    }
 }

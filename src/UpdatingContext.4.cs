@@ -253,6 +253,11 @@ public partial class UpdatingContext
         return GetLocalizedMessages();
     }
 
+    public JsonSerializer WVVVVVWWWWVVVVVVWVVVWVWWWWWWWVVVVVVWVVWVWWWVWVW
+    {
+        get { return new JsonSerializer(); }
+    }
+
     public void WWWVVWVVVVVWWWWVVWWVWWVWVWVWWWWWVWWVVVVWWVWVWWW(string message)
     {
         ReportProgress(message);

@@ -213,7 +213,7 @@ public partial class WWVWVWVVVWWWWVVWVWVWWWVWVWWWVVWWVVWWWVWVWVVVWWV
         var watch = new Stopwatch();
         watch.Restart();
 
-        for (var i = 1; i < min; i++)
+        for (var i = 0; i < min; i++)
         {
             WVVWVWVWWWWVVWWWWVWVVWWVWVWWWVWWWWVVVWWWWWWVWWV[i] = Task.Factory
                 .StartNew(DownloadRemoteFiles,

@@ -654,4 +654,19 @@ public class LocalFileSystem : FileSystemBase
     {
         return GetFileName(path);
     }
+
+    public string VVWWWWVWWVVVVWWVVWVVWVVWVWVVVWWVWVVVWVWWVWWVWWV(FilePath path)
+    {
+        return GetFileName(path);
+    }
+
+    public bool WWVWVWWVVWVWVVVVWWVWWWWVWVWWVVVVVWWWWVWVWVVVVWV(FilePath path)
+    {
+        return FileExists(path);
+    }
+
+    public Stream WVWVWWVVVVWVWVVVVWWVWVWVWWVVVVWWWWVWWWWVVWWVWWW(FilePath path)
+    {
+        return CreateFile(path);
+    }
 }

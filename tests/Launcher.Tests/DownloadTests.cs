@@ -188,4 +188,30 @@ public sealed class DownloadTests : IDisposable
         Assert.Equal("small", File.ReadAllText(Path.Combine(local, "small.txt")));
         Assert.Equal(big.Length, received);
     }
+
+    [Fact]
+    public void WholeFileDownloaderCopyDownloadsTwoFiles()
+    {
+        WWVWVWVVVWWWWVVWVWVWWWVWVWWWVVWWVVWWWVWVWVVVWWV downloader = new WWVWVWVVVWWWWVVWVWVWWWVWVWWWVVWWVVWWWVWVWVVVWWV(NewContext(), new DownloadSettings());
+        List<DownloadJob> files = new List<DownloadJob>
+        {
+            new DownloadJob(server.Url + "big.bin", null, null, Path.Combine(local, "a", "big.bin"), new BuildDefinitionEntry { Size = big.Length }),
+            new DownloadJob(server.Url + "small.txt", null, null, Path.Combine(local, "small.txt"), new BuildDefinitionEntry { Size = 5 })
+        };
+        long received = 0;
+        downloader.VVVWWVVVVVVVVWVVVWVVVWWWWWWVWWWWWVVVWVWVVVVVVVV(files, null, bytes => System.Threading.Interlocked.Add(ref received, bytes), null, 0);
+
+        Assert.Equal(big, File.ReadAllBytes(files[0].Path));
+        Assert.Equal("small", File.ReadAllText(files[1].Path));
+        Assert.Equal(big.Length + 5, received);
+    }
+
+    [Fact]
+    public void WholeFileDownloaderCopyDownloadsOneUrlIntoAFolder()
+    {
+        WWVWVWVVVWWWWVVWVWVWWWVWVWWWVVWWVVWWWVWVWVVVWWV downloader = new WWVWVWVVVWWWWVVWVWVWWWVWVWWWVVWWVVWWWVWVWVVVWWV(NewContext(), new DownloadSettings());
+        downloader.WVVWWVWWWWVWVVVWVWVWVWWVWWVWWVVVVVWWWWWWVVWWVVV(server.Url + "small.txt", local);
+
+        Assert.Equal("small", File.ReadAllText(Path.Combine(local, "small.txt")));
+    }
 }

@@ -32,5 +32,15 @@ namespace CalviTor.Patch.Core.Utilities
         {
             Assert(condition, message);
         }
-    }
+    
+        public static void IsNotNull(object value, string message)
+        {
+            AssertNotNull(value, message);
+        }
+
+        public static void WWVWVVVVVVWWVVVVWVWWVWWVVWWWVWWVWWVVVWWWWVWVWVW(bool condition, string message)
+        {
+            Assert(condition, message);
+        }
+}
 }

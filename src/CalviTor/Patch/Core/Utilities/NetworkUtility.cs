@@ -100,5 +100,35 @@ namespace CalviTor.Patch.Core.Utilities
 
             return failedFiles.Count == 0;
         }
-    }
+    
+        public static bool WWWVVVWWVWVWVVVVWVVVWWWVWVWWWWWVWWWVVWVVWVVWVVW(object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors)
+        {
+            return ValidateServerCertificate(sender, certificate, chain, sslPolicyErrors);
+        }
+
+        public static HttpWebRequest WVWWWWWWVWWWWVVVVVWWWVWWWVWVVWVWWWVVVVVWVVWVVWW(string url, IWebProxy proxy, NetworkCredential credentials)
+        {
+            return CreateRequest(url, credentials, proxy);
+        }
+
+        public static HttpWebResponse WWWWWVVWVVWVWVVVVVWVWVWVWWVVVVVVWVWVVVVWWVVWWWV(HttpWebRequest request)
+        {
+            return GetResponse(request);
+        }
+
+        public static bool VWVVVVVVWVVWVVVWVWWWVVVVWWWVVVVVVVWVVWVVVWVWWVW(List<DownloadJob> files, FileSystem fileSystem, Logger logger, out List<DownloadJob> failedFiles)
+        {
+            return ValidateDownloads(files, fileSystem, logger, out failedFiles);
+        }
+
+        /// <summary>
+        /// A GET of relativePath under baseUrl, or of baseUrl itself when there is no relative path.
+        /// </summary>
+        public static HttpWebRequest CreateRequest(string relativePath, string baseUrl, int timeout, IWebProxy proxy, NetworkCredential credentials)
+        {
+            HttpWebRequest request = CreateRequest(string.IsNullOrEmpty(relativePath) ? baseUrl : baseUrl.TrimEnd('/') + "/" + relativePath.Replace('\\', '/'), credentials, proxy);
+            request.Timeout = timeout;
+            return request;
+        }
+}
 }

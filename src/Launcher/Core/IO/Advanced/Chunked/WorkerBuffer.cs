@@ -15,6 +15,15 @@ namespace Launcher.Core.IO.Advanced.Chunked
             this.buffer = buffer;
         }
 
+        public WorkerBuffer(DownloadJob job, byte[] buffer) : this(new DownloadWorker(job, 0, buffer), buffer)
+        {
+        }
+
+        public DownloadJob PipelineData
+        {
+            get { return worker.GetJob(); }
+        }
+
         public DownloadWorker GetWorker()
         {
             return worker;
@@ -28,6 +37,16 @@ namespace Launcher.Core.IO.Advanced.Chunked
         public void Release()
         {
             buffer = null;
+        }
+
+        public void FinishChecking()
+        {
+            Release();
+        }
+
+        public void FinishDownloading()
+        {
+            Release();
         }
     }
 }
