@@ -36,6 +36,8 @@ public partial class UpdatingContext
 
     private long currentBytes;
 
+    private long downloadLeft;
+
     private string status;
 
     /// <summary>
@@ -138,6 +140,7 @@ public partial class UpdatingContext
         dirtyData.Clear();
         totalBytes = 0;
         currentBytes = 0;
+        downloadLeft = 0;
         CurrentVersion = new Version(File.ReadAllText(Settings.GetInstalledVersionPath()).Trim());
         Updater downloader = new Updater(this);
         PatchesIndex = downloader.DownloadAndDeserialize<PatchIndex>(new DownloadEntry { RemoteUrl = Settings.GetRemotePatchesIndexUrl() }, new JsonSerializer());
@@ -198,8 +201,20 @@ public partial class UpdatingContext
         ReportProgress(message, 0);
     }
 
+    /// <summary>
+    /// A download's progress: its length first, then each chunk; a failed attempt takes its
+    /// chunks back before the next attempt reports the length again. The length is already in the
+    /// total, so only the chunks count.
+    /// </summary>
     public void ReportProgress(long bytes)
     {
+        if (downloadLeft <= 0 && bytes > 0)
+        {
+            downloadLeft = bytes;
+            return;
+        }
+
+        downloadLeft = bytes > 0 ? downloadLeft - bytes : 0;
         ReportProgress(status, bytes);
     }
 

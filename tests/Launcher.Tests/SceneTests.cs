@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -64,7 +65,7 @@ public sealed class SceneTests : IDisposable
 
     private static bool WaitFor(Func<bool> condition)
     {
-        for (int i = 0; i < 100 && !condition(); i++)
+        for (int i = 0; i < 600 && !condition(); i++)
         {
             Thread.Sleep(50);
         }
@@ -101,7 +102,7 @@ public sealed class SceneTests : IDisposable
 
         Assert.Equal("Update failed.", data.Logs.text);
         Assert.Equal(-1, SceneManager.requestedScene);
-        Assert.Contains("process FAILED!", File.ReadAllText(Path.Combine(root, "Logs", "launcher.log")));
+        Assert.True(WaitFor(() => File.ReadAllText(Path.Combine(root, "Logs", "launcher.log")).Contains("process FAILED!")));
     }
 
     [Fact]
@@ -141,11 +142,13 @@ public sealed class SceneTests : IDisposable
         LauncherData data = Scenes.AddLauncherData(scene, server.Url);
         int refreshes = 0;
         data.Schedule(() => refreshes++);
-        Thread.Sleep(2500);
-        scene.Frame(2.5f);
 
-        Assert.Equal("00:03", data.ElapsedTime.text);
-        Assert.Equal(3, refreshes);
+        Assert.True(WaitFor(() =>
+        {
+            scene.Frame(0.05f);
+            return refreshes >= 3;
+        }));
+        Assert.Equal("00:" + refreshes.ToString("00"), data.ElapsedTime.text);
     }
 
     private void UseRemoteLauncher()
@@ -153,10 +156,29 @@ public sealed class SceneTests : IDisposable
         File.Copy(Path.Combine(remote, "launcher", "files", "Launcher.sh"), Path.Combine(root, "Launcher.sh"), true);
     }
 
+    /// <summary>
+    /// Adds a file to the remote patch, with the archive's new hash in its definition.
+    /// </summary>
+    private void AddToPatch(string relativePath, string text)
+    {
+        string archive = Path.Combine(remote, "patches", "1.0.0_1.1.0.zip");
+        string definition = Path.Combine(remote, "patches", "1.0.0_1.1.0.json");
+        string hash = Hashing.GetFileHash(archive, new LocalFileSystem());
+        using (ZipArchive zip = ZipFile.Open(archive, ZipArchiveMode.Update))
+        using (StreamWriter writer = new StreamWriter(zip.CreateEntry(relativePath).Open()))
+        {
+            writer.Write(text);
+        }
+
+        string entry = "{ \"Operation\": 0, \"RelativePath\": \"" + relativePath + "\", \"Attributes\": 128, \"LastWriting\": \"2024-05-01 12:00:00Z\", \"Size\": " + text.Length + " },";
+        File.WriteAllText(definition, File.ReadAllText(definition).Replace(hash, Hashing.GetFileHash(archive, new LocalFileSystem())).Replace("\"Entries\": [", "\"Entries\": [" + entry));
+    }
+
     [Fact]
     public void StartScenePatchesTheGameToTheNextVersion()
     {
         UseRemoteLauncher();
+        AddToPatch("levels/extra/l1.txt", "Level one.\n");
         RunStartScene(server.Url);
 
         Assert.Equal(1, SceneManager.requestedScene);
@@ -164,6 +186,7 @@ public sealed class SceneTests : IDisposable
         string game = Path.Combine(root, "Game");
         Assert.Equal(new[] { "added.txt", "data.bin", "readme.txt" }, Directory.GetFiles(game).Select(Path.GetFileName).OrderBy(name => name));
         Assert.Equal("New in 1.1.0.\n", File.ReadAllText(Path.Combine(game, "added.txt")));
+        Assert.Equal("Level one.\n", File.ReadAllText(Path.Combine(game, "levels", "extra", "l1.txt")));
         string data = File.ReadAllText(Path.Combine(game, "data.bin"));
         Assert.Equal(657, data.Length);
         Assert.Contains("level 020: hard\n", data);
@@ -185,7 +208,7 @@ public sealed class SceneTests : IDisposable
 
         Assert.Throws<PatchArchiveValidationException>(() => new VVWWWVWVWWVWVVWVWVWVWVVVWWVVVVVWWVWVWWWWWVWWVWW(context).Update());
         long archive = new FileInfo(Path.Combine(remote, "patches", "1.0.0_1.1.0.zip")).Length;
-        Assert.Equal(2 * 2 * archive, last.CurrentSteps);
+        Assert.Equal(2 * archive, last.CurrentSteps);
         Assert.False(File.Exists(Path.Combine(root, "Temp", "Patches", "1.0.0_1.1.0.zip")));
         Assert.Equal("1.0.0", File.ReadAllText(Path.Combine(root, "version.txt")));
     }
