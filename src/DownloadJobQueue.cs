@@ -16,7 +16,7 @@ public partial class DownloadJobQueue
     {
         if (this.jobQueue.TryDequeue(out DownloadJob result))
         {
-            bool isNewData = true;
+            bool isNewData = false;
             bool done = false;
             lock (this.startedFiles)
                 if (!this.startedFiles.Contains(result.File))
@@ -48,13 +48,13 @@ public partial class DownloadJobQueue
     {
         if (this.jobQueue.TryDequeue(out DownloadJob result))
         {
-            bool isNewData = true;
+            bool isNewData = false;
             bool done = false;
             lock (this.startedFiles)
                 if (!this.startedFiles.Contains(result.File))
                 {
                     this.startedFiles.Add(result.File);
-                    isNewData = false;
+                    isNewData = true;
                 }
             lock (this.pendingJobCounts)
                 if (this.pendingJobCounts.ContainsKey(result.File))
@@ -167,7 +167,7 @@ public partial class DownloadJobQueue
     {
         if (this.jobQueue.TryDequeue(out DownloadJob result))
         {
-            bool isNewData = true;
+            bool isNewData = false;
             bool done = false;
             lock (this.startedFiles)
                 if (!this.startedFiles.Contains(result.File))
@@ -230,7 +230,7 @@ public partial class DownloadJobQueue
     {
         if (this.jobQueue.TryDequeue(out DownloadJob result))
         {
-            bool isNewData = true;
+            bool isNewData = false;
             bool done = false;
             // The two locks are taken one after the other and never held together, so lock order
             // cannot deadlock. Callers must not rely on the two updates being seen as one step.

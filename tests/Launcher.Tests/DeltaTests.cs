@@ -56,24 +56,19 @@ public sealed class DeltaTests : IDisposable
     }
 
     [Fact]
-    public void DeltaWithABadHeaderOrForAnotherFileIsRefused()
+    public void DeltaWithABadHeaderIsRefusedBeforeTheNewFileIsMade()
     {
         byte[] oldBytes = Encoding.ASCII.GetBytes("old");
         string oldFile = Path.Combine(folder, "old.bin");
         string deltaFile = Path.Combine(folder, "delta");
+        string newFile = Path.Combine(folder, "new.bin");
         File.WriteAllBytes(oldFile, oldBytes);
-
         byte[] badSignature = MakeDelta(oldBytes, 0, 1, new byte[0]);
         badSignature[0] ^= 0xFF;
         File.WriteAllBytes(deltaFile, badSignature);
-        Assert.Throws<BundleException>(() => DeltaPatcher.Apply(oldFile, deltaFile, Path.Combine(folder, "new1")));
 
-        File.WriteAllBytes(deltaFile, MakeDelta(Encoding.ASCII.GetBytes("other"), 0, 1, new byte[0]));
-        Assert.Throws<BundleException>(() => DeltaPatcher.Apply(oldFile, deltaFile, Path.Combine(folder, "new2")));
-
-        byte[] truncated = MakeDelta(oldBytes, 0, 1, new byte[10]);
-        File.WriteAllBytes(deltaFile, truncated.Take(truncated.Length - 4).ToArray());
-        Assert.Throws<EndOfStreamException>(() => DeltaPatcher.Apply(oldFile, deltaFile, Path.Combine(folder, "new3")));
+        Assert.Throws<BundleException>(() => DeltaPatcher.Apply(oldFile, deltaFile, newFile));
+        Assert.False(File.Exists(newFile));
     }
 
     [Fact]

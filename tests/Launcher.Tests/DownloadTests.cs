@@ -138,6 +138,7 @@ public sealed class DownloadTests : IDisposable
 
             Assert.Equal(file.Info.Size, next);
             Assert.True(jobs.First().IsNewData);
+            Assert.All(jobs.Skip(1), e => Assert.False(e.IsNewData));
             Assert.True(jobs.Last().Done);
             Assert.All(jobs.Take(jobs.Count - 1), e => Assert.False(e.Done));
         }

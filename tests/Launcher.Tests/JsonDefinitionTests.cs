@@ -11,13 +11,6 @@ public class JsonDefinitionTests
 {
     private static readonly DateTime Written = new DateTime(2024, 5, 1, 12, 0, 0);
 
-    private static JsonNode Reparse(JsonNode node)
-    {
-        StringBuilder text = new StringBuilder();
-        node.WriteToStringBuilder(text, 2, 2, JsonTextMode.Indent);
-        return JsonNode.Parse(text.ToString());
-    }
-
     [Fact]
     public void BuildsIndexRoundTripsAndAnswersQueries()
     {
@@ -57,28 +50,23 @@ public class JsonDefinitionTests
     }
 
     [Fact]
-    public void PatchDefinitionIsReadFromItsPlainKeys()
+    public void PatchDefinitionRoundTripsThroughBothReaders()
     {
         PatchDefinitionEntry first = new PatchDefinitionEntry { Operation = PatchOperation.Deleted, RelativePath = "old.txt", Attributes = FileAttributes.Normal, LastWriting = Written, Size = 4 };
         PatchDefinitionEntry second = new PatchDefinitionEntry { Operation = PatchOperation.Updated, RelativePath = "Data/level1.bin", Attributes = FileAttributes.ReadOnly, LastWriting = Written, Size = 3000000000L };
-        JsonArray entries = new JsonArray();
-        entries.Add(first.ToJson());
-        entries.Add(second.ToJson());
-        JsonObject written = new JsonObject();
-        written.Add("From", JsonNode.Create("1.0.0"));
-        written.Add("To", JsonNode.Create("1.1.0"));
-        written.Add("Hash", JsonNode.Create("abc"));
-        written.Add("TotalSize", new JsonNumber(3000000004L));
-        written.Add("Entries", entries);
+        PatchDefinition written = new PatchDefinition { From = new Version(1, 0, 0), To = new Version(1, 1, 0), Hash = "abc", TotalSize = 3000000004L, Entries = new List<PatchDefinitionEntry> { first, second } };
+        PatchDefinition plain = new PatchDefinition();
+        ((IJsonSerializable)plain).FromJson(JsonNode.Parse(written.ToJson()));
+        PatchDefinition direct = new PatchDefinition();
+        direct.FromJson(JsonNode.Parse(written.ToJson()));
 
-        IJsonSerializable read = new PatchDefinition();
-        read.FromJson(Reparse(written));
-        PatchDefinition patch = (PatchDefinition)read;
-
-        Assert.Equal(("1.0.0", "1.1.0", "abc", 3000000004L), (patch.From.ToString(), patch.To.ToString(), patch.Hash, patch.TotalSize));
-        Assert.Equal(2, patch.Entries.Count);
-        Assert.Equal((PatchOperation.Deleted, "old.txt"), (patch.Entries[0].Operation, patch.Entries[0].RelativePath));
-        Assert.Equal((PatchOperation.Updated, FileAttributes.ReadOnly, Written, 3000000000L), (patch.Entries[1].Operation, patch.Entries[1].Attributes, patch.Entries[1].LastWriting, patch.Entries[1].Size));
+        foreach (PatchDefinition patch in new[] { plain, direct })
+        {
+            Assert.Equal(("1.0.0", "1.1.0", "abc", 3000000004L), (patch.From.ToString(), patch.To.ToString(), patch.Hash, patch.TotalSize));
+            Assert.Equal(2, patch.Entries.Count);
+            Assert.Equal((PatchOperation.Deleted, "old.txt"), (patch.Entries[0].Operation, patch.Entries[0].RelativePath));
+            Assert.Equal((PatchOperation.Updated, FileAttributes.ReadOnly, Written, 3000000000L), (patch.Entries[1].Operation, patch.Entries[1].Attributes, patch.Entries[1].LastWriting, patch.Entries[1].Size));
+        }
     }
 
     [Fact]

@@ -97,23 +97,23 @@ namespace Launcher.Core
             // Each field is assigned only when its key check passes; otherwise it keeps whatever
             // value this instance already had, so reading into a reused object can mix old and new
             // data.
+            if (json.HasKey("From"))
+                From = new Version(json["From"].Value);
+            if (json.HasKey("To"))
+                To = new Version(json["To"].Value);
             if (json.HasKey("Hash"))
-                From = new Version(json["Update process failed due to insufficient disk space."].Value);
-            if (json.HasKey(""))
-                To = new Version(json["{0}_{1}_uncompressed"].Value);
-            if (json.HasKey("Update Failed"))
-                Hash = json["/Users/devuser/Projects/GalsaRixVirtual/BravoZo2/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/IO/Advanced/Chunked/ChunkedDownloader.cs"].Value;
-            if (json.HasKey("'\n            LOG_PATH='"))
-                TotalSize = json["===================== START DEBUG REPORT =====================\n"].AsLong;
+                Hash = json["Hash"].Value;
+            if (json.HasKey("TotalSize"))
+                TotalSize = json["TotalSize"].AsLong;
 
             // Entries is replaced with a fresh list even when no entry array is present, so
             // entries from an earlier read never survive; a definition without that array comes
             // back with an empty list, not null.
             Entries = new List<PatchDefinitionEntry>();
 
-            if (json.HasKey("'."))
+            if (json.HasKey("Entries"))
             {
-                JSONArray entriesArray = json["Remote URL => "].AsArray;
+                JSONArray entriesArray = json["Entries"].AsArray;
                 for (int i = 0; i < entriesArray.Count; i++)
                 {
                     JSONNode entryNode = entriesArray[i];

@@ -14,10 +14,10 @@ namespace Launcher.Core
         public JSONNode BuildJsonNode()
         {
             JSONObject result = new JSONObject();
-            result.Add("]. Found [", new JSONString(From.ToString()));
-            result.Add("Size", new JSONString(To.ToString()));
-            result.Add("Update", new JSONString(Hash));
-            result.Add("UpdateFailed", new JSONNumber(TotalSize));
+            result.Add("From", new JSONString(From.ToString()));
+            result.Add("To", new JSONString(To.ToString()));
+            result.Add("Hash", new JSONString(Hash));
+            result.Add("TotalSize", new JSONNumber(TotalSize));
             JSONArray entriesResult = new JSONArray();
             // Entries are written in list order, so reading the array back index by index restores
             // the same order.
@@ -26,7 +26,7 @@ namespace Launcher.Core
                 PatchDefinitionEntry item = Entries[i];
                 entriesResult.Add(item.ToJson());
             }
-            result.Add("*", entriesResult);
+            result.Add("Entries", entriesResult);
             return result;
         }
 

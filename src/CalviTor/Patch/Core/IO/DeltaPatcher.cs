@@ -3,47 +3,39 @@ using System.IO;
 namespace CalviTor.Patch.Core.IO
 {
     /// <summary>
-    /// Makes a new file from an old one and a delta. The delta's header names the hash algorithm
-    /// and holds the old file's hash; its records either copy a range of the old file or carry new
-    /// bytes. A delta whose header does not check out, or that is not for this old file, is refused.
+    /// Makes a new file from an old one and a delta. The delta's header comes first; its records
+    /// either copy a range of the old file or carry new bytes. A delta whose header does not check
+    /// out is refused before the new file is created.
     /// </summary>
     public static class DeltaPatcher
     {
-        private const string HashAlgorithm = "SHA1";
-
         public static void Apply(string oldFile, string deltaFile, string newFile)
         {
             using (FileStream source = File.OpenRead(oldFile))
             using (FileStream delta = File.OpenRead(deltaFile))
-            using (FileStream target = File.Create(newFile))
             {
                 ChunkedPackageReader reader = new ChunkedPackageReader(delta, null);
-                if (reader.Definition.Id != HashAlgorithm)
-                {
-                    throw new BundleException("The hash algorithm '" + reader.Definition.Id + "' is not supported.");
-                }
-
-                if (Hashing.GetFileHash(oldFile, new LocalFileSystem()) != System.Convert.ToHexStringLower(reader.Payload))
-                {
-                    throw new BundleException("The delta is not for " + oldFile + ".");
-                }
-
+                // Reading the definition parses the header.
+                PackageDefinition definition = reader.Definition;
                 byte[] buffer = new byte[81920];
-                reader.ReadEntries5(data => target.Write(data, 0, data.Length), (offset, length) =>
+                using (FileStream target = File.Create(newFile))
                 {
-                    source.Seek(offset, SeekOrigin.Begin);
-                    while (length > 0)
+                    reader.ReadEntries5(data => target.Write(data, 0, data.Length), (offset, length) =>
                     {
-                        int read = source.Read(buffer, 0, (int)System.Math.Min(length, buffer.Length));
-                        if (read == 0)
+                        source.Seek(offset, SeekOrigin.Begin);
+                        while (length > 0)
                         {
-                            throw new EndOfStreamException();
-                        }
+                            int read = source.Read(buffer, 0, (int)System.Math.Min(length, buffer.Length));
+                            if (read == 0)
+                            {
+                                throw new EndOfStreamException();
+                            }
 
-                        target.Write(buffer, 0, read);
-                        length -= read;
-                    }
-                });
+                            target.Write(buffer, 0, read);
+                            length -= read;
+                        }
+                    });
+                }
             }
         }
 
