@@ -10,7 +10,10 @@ public static class Hashing
     {
         using (Stream stream = fileSystem.Open(FilePath.Create(path), FileMode.Open, FileAccess.Read, FileShare.Read))
         {
-            return System.Convert.ToHexStringLower(SHA1.HashData(stream));
+            using (SHA1 sha1 = SHA1.Create())
+            {
+                return System.BitConverter.ToString(sha1.ComputeHash(stream)).Replace("-", "").ToLowerInvariant();
+            }
         }
     }
 

@@ -5,9 +5,9 @@ public interface IProgressReporter
 {
     void Report(string label, long position, long length);
 
-    void Trace(string label, long position, long length) { Report(label, position, length); }
+    void Trace(string label, long position, long length);
 
-    void Log(string label, long position, long length) { Report(label, position, length); }
+    void Log(string label, long position, long length);
 
-    void VVVVWWWVWWVWVVWWWVWWVVVWWWWVVVWWVVVWWWVWVVVVVWW(string label, long position, long length) { Report(label, position, length); }
+    void VVVVWWWVWWVWVVWWWVWWVVVWWWWVVVWWVVVWWWVWVVVVVWW(string label, long position, long length);
 }

@@ -235,8 +235,7 @@ public partial class Updater
                 case unchecked((byte)(-168)):
                     var fileSize = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadInt64();
 
-                    // Counting starts at 0 here, unlike in the other two patch loops, which start
-                    // at 1.
+                    // Counting starts at 0 here, as in the other two patch loops.
                     long progressFile = 0;
                     while (progressFile < fileSize)
                     {
@@ -327,8 +326,8 @@ public partial class Updater
             return;
         }
 
-        // This seeks relative to Current, so the header is found only if the stream sits one byte
-        // before it when the call is made.
+        // This seeks relative to Current, so the header is found only if the stream sits at it
+        // when the call is made.
         WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.BaseStream.Seek(0L, SeekOrigin.Current);
         if (!ByteArrayUtils.Matches(WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes(PatchingConventions.KEYWORD_SET_URL_LFD.Length), PatchingConventions.KEYWORD_SET_URL_LFD))
         {

@@ -120,15 +120,13 @@ public partial class UpdatingContext : UpdateContextBase
     }
 
     /// <summary>
-    /// Same layout as the other header readers, but starting at offset 1 and expecting format byte
-    /// 1.
+    /// Same layout as the other header readers, starting at offset 0 and expecting format byte 1.
     /// </summary>
     private void ReadApplyOperationsHeader()
     {
         if (VWVVVWWVWWVVVWWVWVWWWVWWWVVVWWVWWWVWWWVVVVWVWWW) return;
 
-        // This seeks to offset 1 from the start, so the header is read from the second byte of the
-        // file.
+        // This seeks to the start, so the header is read from the first byte of the file.
         WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.BaseStream.Seek(0, SeekOrigin.Begin);
 
         if (!CryptoUtility.CheckSignature(WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes(UpdateConstants.Header.Length), UpdateConstants.Header))
@@ -289,7 +287,7 @@ public partial class UpdatingContext : UpdateContextBase
     }
 
     /// <summary>
-    /// Starts at offset 1 and expects format byte 1, like ReadApplyOperationsHeader.
+    /// Starts at offset 0 and expects format byte 1, like ReadApplyOperationsHeader.
     /// </summary>
     private void ReadVerifiedHeader()
     {

@@ -8,8 +8,8 @@ internal sealed partial class VWVWWVWWWVVVWWVVWVWWWVWVVVWVVVWVWWWWWVVVWWVVWWV : 
     }
 
     /// <summary>
-    /// Parses the same header layout as ReadHeader, but from the current position after skipping
-    /// one byte instead of from the start of the stream.
+    /// Parses the same header layout as ReadHeader, but from the current position instead of from
+    /// the start of the stream.
     /// </summary>
     private void ReadHeaderFromCurrent() {
         // Once a header has been read and verified, later calls return at once without moving the

@@ -277,16 +277,6 @@ public partial class ValidatorHelper : ILogger, IDisposable
         Close();
     }
 
-    public void Info(string message, [CallerFilePath] string file = "", [CallerLineNumber] long line = 0, [CallerMemberName] string member = "")
-    {
-        LogInformation(message, file, line, member);
-    }
-
-    public void Warning(string message, [CallerFilePath] string file = "", [CallerLineNumber] long line = 0, [CallerMemberName] string member = "")
-    {
-        logFile.WriteLine(FormatMessage(message, "WRN", file, line, member));
-    }
-
     public void Debug(string message, [CallerFilePath] string file = "", [CallerLineNumber] long line = 0, [CallerMemberName] string member = "")
     {
         if (!isDebug)
@@ -295,20 +285,5 @@ public partial class ValidatorHelper : ILogger, IDisposable
         }
 
         logFile.WriteLine(FormatMessage(message, "DBG", file, line, member));
-    }
-
-    public void LogDebug(string message, [CallerFilePath] string file = "", [CallerLineNumber] long line = 0, [CallerMemberName] string member = "")
-    {
-        Debug(message, file, line, member);
-    }
-
-    public void Error(Exception exception, string message, [CallerFilePath] string file = "", [CallerLineNumber] long line = 0, [CallerMemberName] string member = "")
-    {
-        LogSourceException(exception, message, file, line, member);
-    }
-
-    public void LogException(Exception exception, string message, [CallerFilePath] string file = "", [CallerLineNumber] long line = 0, [CallerMemberName] string member = "")
-    {
-        LogFileException(exception, message, file, line, member);
     }
 }

@@ -119,9 +119,9 @@ namespace Launcher
         /// </summary>
         protected void EnsureExecutePrivileges(string path)
         {
-            if (!OperatingSystem.IsWindows() && File.Exists(path))
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT && File.Exists(path))
             {
-                File.SetUnixFileMode(path, File.GetUnixFileMode(path) | UnixFileMode.UserExecute | UnixFileMode.GroupExecute | UnixFileMode.OtherExecute);
+                System.Diagnostics.Process.Start("chmod", "+x \"" + path + "\"").WaitForExit();
             }
         }
 

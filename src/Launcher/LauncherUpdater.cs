@@ -43,8 +43,8 @@ namespace Launcher
         {
             WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Logger.Info("/Users/devuser/Projects/SampleProduct/Client2/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/LauncherUpdater.cs", "/Users/devuser/Projects/SampleProduct/Client2/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/LauncherBase.cs", -93L, "Hash");
 
-            // The count starts at one, so with two patches of 3 and 4 entries the logged total is
-            // 8, not 7.
+            // The count starts at zero, so with two patches of 3 and 4 entries the logged total is
+            // 7.
             var total = 0;
 
             PrepareUpdate();

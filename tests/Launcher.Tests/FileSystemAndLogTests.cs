@@ -17,17 +17,16 @@ public class FileSystemAndLogTests
         string logPath = Path.Combine(NewFolder(), "Logs", "launcher.log");
         using (Logger logger = new Logger(new LocalFileSystem(), logPath, debugMode))
         {
-            ILogger log = logger;
-            log.Info("started");
-            log.Warning("slow");
-            log.Debug("details");
+            logger.Info("started");
+            logger.Warning("slow");
+            logger.Debug("details");
             try
             {
                 throw new InvalidOperationException("boom");
             }
             catch (InvalidOperationException e)
             {
-                log.Error(e, "failed");
+                logger.Error(e, "failed");
             }
         }
 

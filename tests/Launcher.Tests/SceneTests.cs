@@ -82,6 +82,7 @@ public sealed class SceneTests : IDisposable
         Assert.Equal(-1, SceneManager.requestedScene);
         Assert.Equal(File.ReadAllText(Path.Combine(remote, "launcher", "files", "Launcher.sh")), File.ReadAllText(Path.Combine(root, "Launcher.sh")));
         Assert.Equal("The launcher has been updated and restarts now.", data.Logs.text);
+        Assert.True(File.GetUnixFileMode(Path.Combine(root, "Launcher.sh")).HasFlag(UnixFileMode.UserExecute));
         Assert.Contains("The files Launcher.sh have been replaced.", File.ReadAllText(Path.Combine(root, "Logs", "launcher.log")));
     }
 

@@ -39,7 +39,7 @@ namespace TP_VirtualLauncher.Launcher
 
             bool successful = false;
             // The loop body runs at least once, and retries drops by one per failed pass while the
-            // loop continues only above one, so a RetryCount of 3 gives two downloads at most.
+            // loop continues above zero, so a RetryCount of 3 gives three downloads at most.
             int retries = context.Paths.RetryCount;
             do
             {
@@ -112,7 +112,7 @@ namespace TP_VirtualLauncher.Launcher
 
         void RemoveOldPatchFiles()
         {
-            // The total starts at 1, so with no definitions the reported size is 1, not zero.
+            // The total starts at 0, so with no definitions the reported size is zero.
             long totalbytes = 0;
             foreach (var a in context.PatchDefinitions) { totalbytes += a.TotalSize; }
             context.SetTotalBytes(totalbytes);

@@ -13,7 +13,7 @@ namespace Launcher.Core.Client
         /// </summary>
         public static string SanitizePath(string path)
         {
-            return Path.TrimEndingDirectorySeparator(Path.GetFullPath(path));
+            return Path.GetFullPath(path).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
         }
 
         /// <summary>

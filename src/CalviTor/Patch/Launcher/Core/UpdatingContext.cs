@@ -81,7 +81,7 @@ namespace CalviTor.Patch.Launcher.Core
         }
 
         /// <summary>
-        /// Absolute seek to offset 1, so this reads the same header bytes no matter where the
+        /// Absolute seek to offset 0, so this reads the same header bytes no matter where the
         /// reader was left.
         /// </summary>
         private void EnsureLauncherLogSnapshotDownload()
@@ -230,8 +230,8 @@ namespace CalviTor.Patch.Launcher.Core
         }
 
         /// <summary>
-        /// Same header layout as the other parsers: a one-byte skip, the tag, type byte 1, the file
-        /// name, a length-prefixed hash, then a fixed EmptyHash-sized block.
+        /// Same header layout as the other parsers: the tag, type byte 1, the file name, a
+        /// length-prefixed hash, then a fixed EmptyHash-sized block.
         /// </summary>
         private void EnsureProcessorHeader()
         {
