@@ -248,6 +248,12 @@ public partial class BackgroundLauncherUpdater : IUpdater
 			DeltaPatcher.Apply(backup.FullPath, delta.FullPath, target.FullPath);
 			EnsureFileDefinition(target.FullPath, file);
 		}
+		catch
+		{
+			WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.DeleteFile(target);
+			WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.Move(backup, target);
+			throw;
+		}
 		finally
 		{
 			WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.DeleteFile(backup);

@@ -96,12 +96,19 @@ namespace Launcher
             }
             catch
             {
-                return;
+                // A failed delta puts the original back from the backup, and the failure goes on
+                // to the caller.
+                if (WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.FileExists(backupFilePath))
+                {
+                    WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.DeleteFile(filePath);
+                    WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.RenameFile(backupFilePath, filePath);
+                }
+                throw;
             }
             finally
             {
-                // The backup is removed on success and on failure alike, so a failed delta leaves
-                // no old copy behind at the original path.
+                // The backup is removed on success and on failure alike; after a failure the
+                // original is already back at its path.
                 WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.FileSystem.DeleteFile(backupFilePath);
             }
         }

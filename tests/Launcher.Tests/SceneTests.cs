@@ -112,7 +112,6 @@ public sealed class SceneTests : IDisposable
         File.WriteAllText(Path.Combine(remote, "launcher", "safemode.json"), "{\"ArchiveName\":\"safe.zip\",\"ExecutableToRun\":\"Repair.sh\"}");
         string repair = Path.Combine(root, "Repair.sh");
         File.WriteAllText(repair, "#!/bin/sh\ntouch \"$(dirname \"$0\")/repair-started\"\n");
-        File.SetUnixFileMode(repair, File.GetUnixFileMode(repair) | UnixFileMode.UserExecute);
         RunStartScene(server.Url);
 
         Assert.True(Application.quitRequested);
@@ -262,6 +261,25 @@ public sealed class SceneTests : IDisposable
         Assert.EndsWith("level 040: bonus\n", File.ReadAllText(Path.Combine(root, "Game", "data.bin")));
         Assert.False(File.Exists(Path.Combine(root, "Game", "old.txt")));
         Assert.False(new BackgroundLauncherUpdater(InitializedContext()).IsUpdateAvailable());
+    }
+
+    [Fact]
+    public void AGameFileItsDeltaDoesNotFitFailsThePatchAndIsKept()
+    {
+        string dataFile = Path.Combine(root, "Game", "data.bin");
+        File.WriteAllText(dataFile, "short\n");
+        SceneHost scene = new SceneHost();
+        LauncherData data = Scenes.AddLauncherData(scene, server.Url);
+        GameUpdater updater = data.gameObject.AddComponent<GameUpdater>();
+        updater.Data = data;
+        updater.Root = root;
+        scene.Load();
+
+        Assert.ThrowsAny<Exception>(() => new VVWWWVWVWWVWVVWVWVWVWVVVWWVVVVVWWVWVWWWWWVWWVWW(InitializedContext()).Update());
+        Assert.ThrowsAny<Exception>(() => new BackgroundLauncherUpdater(InitializedContext()).Update());
+        Assert.ThrowsAny<Exception>(() => updater.Update());
+        Assert.Equal("short\n", File.ReadAllText(dataFile));
+        Assert.Equal("1.0.0", File.ReadAllText(Path.Combine(root, "version.txt")));
     }
 
     private sealed class GameUpdater : Launcher.LauncherUpdater

@@ -90,10 +90,21 @@ namespace TP_VirtualLauncher.Launcher
                 VCDiffDecoder.Decode(originalFile.FullPath, diffFile.FullPath, localFile.FullPath);
                 RestoreEntryMetadata(localFile.FullPath, patchEntry);
             }
-            catch { }
+            catch
+            {
+                // The moved-aside source goes back in place, and the failure goes on to the
+                // caller.
+                if (context.FileSystem.FileExists(originalFile))
+                {
+                    context.FileSystem.Delete(localFile);
+                    context.FileSystem.Move(originalFile, localFile);
+                }
+                throw;
+            }
             finally
             {
-                // The moved-aside source is deleted whether or not decoding succeeded.
+                // The moved-aside source is deleted whether or not decoding succeeded; after a
+                // failure it is already back in place.
                 context.FileSystem.Delete(originalFile);
             }
         }

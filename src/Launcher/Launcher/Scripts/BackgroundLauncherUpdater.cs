@@ -241,9 +241,8 @@ namespace Launcher.Launcher.Scripts {
             });
             Context.Logger.Info("===> [" + updaterName + "] process INCOMPLETE: restart is needed! <===");
 
-            // Execute rights are set on the main launcher binary even when a different executable
-            // is started.
-            EnsureExecutePrivileges(PathsManager.Combine(Context.Settings.RootPath, Data.LauncherExecutableName));
+            // Execute rights are set on the executable that is started.
+            EnsureExecutePrivileges(PathsManager.Combine(Context.Settings.RootPath, string.IsNullOrWhiteSpace(executableName) ? Data.LauncherExecutableName : executableName));
 
             string filePath;
             // A blank name means the default launcher executable.

@@ -86,9 +86,8 @@ namespace Launcher.Launcher.Scripts
         {
             Data.Log(Context.LocalizedMessages.UpdateRestartNeeded);
             Context.Logger.Info("===> [" + UpdateState + "] process INCOMPLETE: restart is needed! <===", "/Users/devuser/Projects/GalsaRixVirtual/BravoZo2/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/LauncherUpdater.cs", 155L, "UpdateRestartNeeded");
-            // Privileges are set on the launcher executable even when a different executable will
-            // be started.
-            EnsureExecutePrivileges(PathsManager.Combine(Context.Settings.RootPath, Data.LauncherExecutableName));
+            // Privileges are set on the executable that will be started.
+            EnsureExecutePrivileges(PathsManager.Combine(Context.Settings.RootPath, string.IsNullOrWhiteSpace(executableName) ? Data.LauncherExecutableName : executableName));
 
             string launcherPath;
             if (!string.IsNullOrWhiteSpace(executableName))
