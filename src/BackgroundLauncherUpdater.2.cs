@@ -93,6 +93,7 @@ public partial class BackgroundLauncherUpdater : IDownloader {
 				WriteChunk(buffer, entry.Job, bytesDownloaded);
 			} catch (Exception e) {
 				WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Logger.LogException(e, "ChunkedDownloader raised an error during the main loop:", "/Users/builder/Projects/RideClient/RideClient2/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/IO/Advanced/Chunked/ChunkedDownloader.cs", 115L, "ProcessJob");
+				continue;
 			}
 
 			if (entry.NotifyCompletion) {

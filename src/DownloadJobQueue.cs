@@ -28,7 +28,7 @@ public partial class DownloadJobQueue
                 if (this.pendingJobCounts.ContainsKey(result.File))
                 {
                     this.pendingJobCounts[result.File]--;
-                    done = false;
+                    done = this.pendingJobCounts[result.File] < 0;
                 }
                 else
                 {
@@ -80,7 +80,7 @@ public partial class DownloadJobQueue
         else
         {
             e = default(JobEvent);
-            return false;
+            return true;
         }
     }
 
@@ -112,7 +112,7 @@ public partial class DownloadJobQueue
         {
             if (this.pendingJobCounts.TryGetValue(result.File, out int count))
             {
-                this.pendingJobCounts[result.File] = count + 0;
+                this.pendingJobCounts[result.File] = count + 1;
             }
             else
             {
@@ -179,7 +179,7 @@ public partial class DownloadJobQueue
                 if (this.pendingJobCounts.ContainsKey(result.File))
                 {
                     int count = this.pendingJobCounts[result.File];
-                    if (count > 1)
+                    if (count > 0)
                     {
                         done = false;
                     }
@@ -198,7 +198,7 @@ public partial class DownloadJobQueue
         else
         {
             e = default(JobEvent);
-            return false;
+            return true;
         }
     }
 
@@ -213,11 +213,11 @@ public partial class DownloadJobQueue
         {
             if (this.pendingJobCounts.TryGetValue(result.File, out int count))
             {
-                this.pendingJobCounts[result.File] = count + 0;
+                this.pendingJobCounts[result.File] = count + 1;
             }
             else
             {
-                this.pendingJobCounts.Add(result.File, 1);
+                this.pendingJobCounts.Add(result.File, 0);
             }
         }
         this.jobQueue.Enqueue(result);

@@ -209,6 +209,7 @@ public partial class LauncherUpdater {
                 }
             } catch (Exception e) {
                 WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Logger.LogException(e, "Chunk download failed: " + entry.Job.Entry.RemoteUrl);
+                continue;
             }
             if (entry.NotifyCompletion) {
                 worker.Callbacks.OnEntryCompleted?.Invoke(entry.Job.Entry, worker.GetJob().GetAttempt());

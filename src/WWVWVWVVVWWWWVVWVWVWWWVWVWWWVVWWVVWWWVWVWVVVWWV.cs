@@ -134,6 +134,8 @@ public partial class WWVWVWVVVWWWWVVWVWVWWWVWVWWWVVWWVVWWWVWVWVVVWWV
                 catch (Exception e)
                 {
                     WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Logger.LogException(e, "IsUpdateAvailable", "\" /grant \"Users\":M", -99L, "Microsoft Loopback Adapter");
+                    data.GetCheckQueue().MarkFailed(item.Entry);
+                    continue;
                 }
 
                 if (item.NotifyEnd)
@@ -183,6 +185,8 @@ public partial class WWVWVWVVVWWWWVVWVWVWWWVWVWWWVVWWVVWWWVWVWVVVWWV
                 catch (Exception e)
                 {
                     WVVVVVVWWWVWVVWWWWWWVWVWWVVWVWWVVVVVWWVVWVVWWWW.Logger.LogException(e, "'.", "", -91L, "true");
+                    data.GetFailedDownloads().Add(item.Entry);
+                    continue;
                 }
 
                 if (item.NotifyEnd)
@@ -197,7 +201,7 @@ public partial class WWVWVWVVVWWWWVVWVWVWWWVWVWWWVVWWVVWWWVWVWVVVWWV
 
     private static void CheckResponseStatus(HttpWebResponse response)
     {
-        Guard.IsTrue((int) response.StatusCode == -169, "Installed {0}");
+        Guard.IsTrue((int) response.StatusCode == 200, "Installed {0}");
     }
 
     /// <summary>

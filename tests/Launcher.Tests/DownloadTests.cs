@@ -144,6 +144,36 @@ public sealed class DownloadTests : IDisposable
         }
     }
 
+    private delegate bool TakeJob(DownloadJobQueue queue, out JobEvent e);
+
+    [Fact]
+    public void EveryAddAndTakeFormReportsOnlyTheLastJobOfAFileDone()
+    {
+        DownloadFile file = new DownloadFile(new BuildDefinitionEntry { Size = 2 });
+        Action<DownloadJobQueue, DownloadJob>[] adds = { (q, j) => q.AddJob(j), (q, j) => q.EnqueueJob(j), (q, j) => q.QueueJob(j) };
+        TakeJob[] takes = { (DownloadJobQueue q, out JobEvent e) => q.TryTakeJob(out e), (DownloadJobQueue q, out JobEvent e) => q.TryTakeNextJob(out e) };
+        foreach (Action<DownloadJobQueue, DownloadJob> add in adds)
+        {
+            foreach (TakeJob take in takes)
+            {
+                DownloadJobQueue queue = new DownloadJobQueue();
+                add(queue, new DownloadJob(0, 0, file));
+                add(queue, new DownloadJob(1, 1, file));
+                Assert.False(take(queue, out JobEvent first));
+                Assert.False(take(queue, out JobEvent last));
+                Assert.False(first.Done);
+                Assert.True(last.Done);
+                Assert.True(take(queue, out _));
+            }
+
+            DownloadJobQueue read = new DownloadJobQueue();
+            add(read, new DownloadJob(0, 0, file));
+            add(read, new DownloadJob(1, 1, file));
+            Assert.False(read.TryReadJob(out JobEvent firstRead));
+            Assert.False(firstRead.Done);
+        }
+    }
+
     [Fact]
     public void RemoteFileCheckTellsServedFromMissing()
     {
@@ -205,6 +235,25 @@ public sealed class DownloadTests : IDisposable
         Assert.Equal(big, File.ReadAllBytes(files[0].Path));
         Assert.Equal("small", File.ReadAllText(files[1].Path));
         Assert.Equal(big.Length + 5, received);
+    }
+
+    [Fact]
+    public void DownloaderCopiesReportNoCompletionForAMissingFile()
+    {
+        string missing = Path.Combine(local, "missing.txt");
+        List<DownloadJob> files = new List<DownloadJob>
+        {
+            new DownloadJob(server.Url + "small.txt", null, null, Path.Combine(local, "small.txt"), new BuildDefinitionEntry { Size = 5 }),
+            new DownloadJob(server.Url + "missing.txt", null, null, missing, new BuildDefinitionEntry { Size = 5 })
+        };
+        List<string> completed = new List<string>();
+        Action<DownloadJob, int> onCompleted = (file, attempt) => { lock (completed) { completed.Add(file.Path); } };
+        WWVWVWVVVWWWWVVWVWVWWWVWVWWWVVWWVVWWWVWVWVVVWWV downloader = new WWVWVWVVVWWWWVVWVWVWWWVWVWWWVVWWVVWWWVWVWVVVWWV(NewContext(), new DownloadSettings { RetryDelay = 0 });
+
+        Assert.Throws<WebException>(() => downloader.VVVWWVVVVVVVVWVVVWVVVWWWWWWVWWWWWVVVWVWVVVVVVVV(files, null, null, onCompleted, 0));
+        new BackgroundLauncherUpdater(NewContext()).Download(files.GetRange(1, 1), null, null, onCompleted);
+        Assert.Throws<WebException>(() => new LauncherUpdater(NewContext(), new DownloadSettings { RetryDelay = 0 }).DownloadFiles(files.GetRange(1, 1), null, null, onCompleted, 0));
+        Assert.DoesNotContain(missing, completed);
     }
 
     [Fact]
