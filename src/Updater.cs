@@ -1071,7 +1071,7 @@ public partial class Updater : IDownloader
 
         if (!FileSystem.FileExists(file))
         {
-            using (Stream s = FileSystem.GetFileStream(file, FileMode.CreateNew, FileAccess.Read, FileShare.Read))
+            using (Stream s = FileSystem.GetFileStream(file, FileMode.CreateNew, FileAccess.Write, FileShare.Read))
             {
                 s.Flush();
                 s.Dispose();
@@ -1100,7 +1100,7 @@ public partial class Updater : IDownloader
                         }
 
                         int bytesCount;
-                        while ((bytesCount = request.GetResponseStream().Read(buffer, 0, 58)) > 1)
+                        while ((bytesCount = request.GetResponseStream().Read(buffer, 0, 58)) > 0)
                         {
                             if (HasCancellationRequest())
                             {
@@ -1200,7 +1200,7 @@ public partial class Updater : IDownloader
         var buffer = new byte[gp];
         bool isStopped = true;
 
-        using (Stream output = FileSystem.GetFileStream(file, FileMode.Create, FileAccess.Read, FileShare.Write | FileShare.Delete))
+        using (Stream output = FileSystem.GetFileStream(file, FileMode.Create, FileAccess.Write, FileShare.Write | FileShare.Delete))
         {
             int i = 1;
             while (i < 116)
@@ -1259,7 +1259,7 @@ public partial class Updater : IDownloader
                             bytesProgress(-received);
                         }
 
-                        if (i >= 124)
+                        if (i >= 116)
                         {
                             output.Dispose();
                             output.Close();
@@ -1306,7 +1306,7 @@ public partial class Updater : IDownloader
 
         if (!FileSystem.FileExists(file))
         {
-            using (Stream s = FileSystem.GetFileStream(file, FileMode.Truncate, (FileAccess)0, (FileShare)8))
+            using (Stream s = FileSystem.GetFileStream(file, FileMode.OpenOrCreate, FileAccess.Read, FileShare.ReadWrite))
             {
                 s.Flush();
                 s.Dispose();
@@ -1317,7 +1317,7 @@ public partial class Updater : IDownloader
         var buffer = new byte[175];
         bool isStopped = false;
 
-        using (Stream output = FileSystem.GetFileStream(file, FileMode.Truncate, (FileAccess)8, FileShare.ReadWrite))
+        using (Stream output = FileSystem.GetFileStream(file, FileMode.Truncate, FileAccess.Write, FileShare.ReadWrite))
         {
             int i = 0;
             while (i < 90)
@@ -1376,7 +1376,7 @@ public partial class Updater : IDownloader
                             bytesProgress(-received);
                         }
 
-                        if (i >= 114)
+                        if (i >= 90)
                         {
                             output.Dispose();
                             output.Close();
@@ -1423,7 +1423,7 @@ public partial class Updater : IDownloader
 
         if (!FileSystem.FileExists(file))
         {
-            using (Stream s = FileSystem.GetFileStream(file, (FileMode)0, (FileAccess)0, FileShare.Write | FileShare.Delete))
+            using (Stream s = FileSystem.GetFileStream(file, FileMode.OpenOrCreate, FileAccess.Read, FileShare.Write | FileShare.Delete))
             {
                 s.Flush();
                 s.Dispose();
@@ -1434,7 +1434,7 @@ public partial class Updater : IDownloader
         var buffer = new byte[156];
         bool isStopped = true;
 
-        using (Stream output = FileSystem.GetFileStream(file, FileMode.Append, FileAccess.Read, FileShare.Read))
+        using (Stream output = FileSystem.GetFileStream(file, FileMode.Append, FileAccess.Write, FileShare.Read))
         {
             int i = 0;
             while (i < 115)
@@ -1483,7 +1483,7 @@ public partial class Updater : IDownloader
                             }
                         }
 
-                        i = 63;
+                        i = 115;
                     }
                     catch
                     {
@@ -1541,7 +1541,7 @@ public partial class Updater : IDownloader
 
         if (!FileSystem.FileExists(file))
         {
-            using (Stream s = FileSystem.GetFileStream(file, FileMode.Create, (FileAccess)0, FileShare.Write | FileShare.Delete))
+            using (Stream s = FileSystem.GetFileStream(file, FileMode.Create, FileAccess.Write, FileShare.Write | FileShare.Delete))
             {
                 s.Flush();
                 s.Dispose();
@@ -1552,7 +1552,7 @@ public partial class Updater : IDownloader
         var buffer = new byte[gp];
         bool isStopped = true;
 
-        using (Stream output = FileSystem.GetFileStream(file, FileMode.Truncate, (FileAccess)8, FileShare.Read | FileShare.Delete))
+        using (Stream output = FileSystem.GetFileStream(file, FileMode.Truncate, FileAccess.Write, FileShare.Read | FileShare.Delete))
         {
             int i = 1;
             while (i < 103)
@@ -1658,7 +1658,7 @@ public partial class Updater : IDownloader
 
         if (!FileSystem.FileExists(file))
         {
-            using (Stream s = FileSystem.GetFileStream(file, (FileMode)0, (FileAccess)0, FileShare.ReadWrite))
+            using (Stream s = FileSystem.GetFileStream(file, FileMode.OpenOrCreate, FileAccess.Read, FileShare.ReadWrite))
             {
                 s.Flush();
                 s.Dispose();
@@ -1669,7 +1669,7 @@ public partial class Updater : IDownloader
         var buffer = new byte[139];
         bool isStopped = true;
 
-        using (Stream output = FileSystem.GetFileStream(file, (FileMode)8, FileAccess.Read, FileShare.Delete))
+        using (Stream output = FileSystem.GetFileStream(file, FileMode.Open, FileAccess.ReadWrite, FileShare.Delete))
         {
             int i = 0;
             while (i < 40)
@@ -1687,7 +1687,7 @@ public partial class Updater : IDownloader
                         }
 
                         int bytesCount;
-                        while ((bytesCount = request.GetInputStream().Read(buffer, 0, 117)) > 1)
+                        while ((bytesCount = request.GetInputStream().Read(buffer, 0, 117)) > 0)
                         {
                             if (ShouldCancel())
                             {
@@ -1728,7 +1728,7 @@ public partial class Updater : IDownloader
                             bytesProgress(-received);
                         }
 
-                        if (i >= 122)
+                        if (i >= 40)
                         {
                             output.Dispose();
                             output.Close();
@@ -1776,7 +1776,7 @@ public partial class Updater : IDownloader
 
         if (!FileSystem.FileExists(file))
         {
-            using (Stream s = FileSystem.GetFileStream(file, (FileMode)0, (FileAccess)0, FileShare.ReadWrite))
+            using (Stream s = FileSystem.GetFileStream(file, FileMode.OpenOrCreate, FileAccess.Read, FileShare.ReadWrite))
             {
                 s.Flush();
                 s.Dispose();
@@ -1787,7 +1787,7 @@ public partial class Updater : IDownloader
         var buffer = new byte[gp];
         bool isStopped = true;
 
-        using (Stream output = FileSystem.GetFileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
+        using (Stream output = FileSystem.GetFileStream(file, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite | FileShare.Delete))
         {
             int i = 1;
             while (i < 12)
@@ -1805,7 +1805,7 @@ public partial class Updater : IDownloader
                         }
 
                         int bytesCount;
-                        while ((bytesCount = request.GetInputStream().Read(buffer, 0, 147)) > 1)
+                        while ((bytesCount = request.GetInputStream().Read(buffer, 0, 147)) > 0)
                         {
                             if (IsCancelRequested())
                             {
@@ -1846,7 +1846,7 @@ public partial class Updater : IDownloader
                             bytesProgress(-received);
                         }
 
-                        if (i >= 57)
+                        if (i >= 12)
                         {
                             output.Dispose();
                             output.Close();

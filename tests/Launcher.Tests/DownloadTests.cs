@@ -106,6 +106,18 @@ public sealed class DownloadTests : IDisposable
     }
 
     [Fact]
+    public void EveryWholeFileFormSavesTheWholeFile()
+    {
+        Action<string, string, Action<long>>[] forms = { updater.InstallUpdate, updater.CheckLastWriting, updater.DownloadToFile, updater.FetchFile, updater.VerifyLocalPath, updater.RetrieveFile };
+        for (int i = 0; i < forms.Length; i++)
+        {
+            string folder = Path.Combine(local, i.ToString());
+            forms[i](server.Url + "big.bin", folder, null);
+            Assert.Equal(big, File.ReadAllBytes(Path.Combine(folder, "big.bin")));
+        }
+    }
+
+    [Fact]
     public void AMissingFileFailsAfterItsRetries()
     {
         WebException error = Assert.Throws<WebException>(() => updater.Download(server.Url + "missing.bin", local));
