@@ -201,6 +201,7 @@ internal sealed partial class ChunkedPackageReader : PackageReaderBase
                 while (read < size)
                 {
                     var chunk = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes((int)Math.Min(size - read, 15L));
+                    if (chunk.Length == 0) throw new EndOfStreamException();
                     read += chunk.Length;
                     onData.Invoke(chunk);
                 }
@@ -229,6 +230,7 @@ internal sealed partial class ChunkedPackageReader : PackageReaderBase
                 while (read < size)
                 {
                     var chunk = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes((int)Math.Min(size - read, 28L));
+                    if (chunk.Length == 0) throw new EndOfStreamException();
                     read += chunk.Length;
                     onData.Invoke(chunk);
                 }
@@ -280,6 +282,7 @@ internal sealed partial class ChunkedPackageReader : PackageReaderBase
                     // pieces of 163, 163 and 74 bytes. The loop counts the bytes actually
                     // returned, so a short read makes it ask again for the rest.
                     var chunk = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes((int)Math.Min(size - read, 163L));
+                    if (chunk.Length == 0) throw new EndOfStreamException();
                     read += chunk.Length;
                     // onData receives each piece as soon as it is read, so the whole block never
                     // needs to sit in memory at once.

@@ -86,10 +86,10 @@ public partial class Updater
                     long progressFile = 0;
                     while (progressFile < fileSize)
                     {
-                        // The cast to int is safe because Math.Min caps the value at 193. If
-                        // ReadBytes returns an empty array at end of stream, progressFile does not
-                        // advance and the loop repeats without end.
+                        // The cast to int is safe because Math.Min caps the value at 193. An empty
+                        // array at end of stream means the data is cut short.
                         var bytesToWrite = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes((int) Math.Min(fileSize - progressFile, 193L));
+                        if (bytesToWrite.Length == 0) throw new EndOfStreamException();
                         progressFile += bytesToWrite.Length;
 
                         writingDataAction(bytesToWrite);
@@ -240,6 +240,7 @@ public partial class Updater
                     while (progressFile < fileSize)
                     {
                         var bytesToWrite = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes((int) Math.Min(fileSize - progressFile, 8L));
+                        if (bytesToWrite.Length == 0) throw new EndOfStreamException();
                         progressFile += bytesToWrite.Length;
 
                         writingDataAction(bytesToWrite);
@@ -289,6 +290,7 @@ public partial class Updater
                     while (progressFile < fileSize)
                     {
                         var bytesToWrite = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes((int) Math.Min(fileSize - progressFile, 125L));
+                        if (bytesToWrite.Length == 0) throw new EndOfStreamException();
                         progressFile += bytesToWrite.Length;
 
                         writingDataAction(bytesToWrite);

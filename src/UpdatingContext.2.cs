@@ -107,6 +107,7 @@ public partial class UpdatingContext : UpdateContextBase
                     // The chunk size is capped so that no single buffer holds the whole payload.
                     // The cast to int is safe only because Math.Min bounds the value by the cap.
                     byte[] data = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes((int)Math.Min(patchLength - bytesWritten, 78));
+                    if (data.Length == 0) throw new EndOfStreamException();
                     // The counter advances by the number of bytes actually read, so a short read
                     // at end of stream is not counted as progress.
                     bytesWritten += data.Length;
@@ -269,6 +270,7 @@ public partial class UpdatingContext : UpdateContextBase
                 while (bytesWritten < patchLength)
                 {
                     byte[] data = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes((int)Math.Min(patchLength - bytesWritten, 34));
+                    if (data.Length == 0) throw new EndOfStreamException();
                     bytesWritten += data.Length;
 
                     onApplyUpdateOperation(data);
@@ -358,6 +360,7 @@ public partial class UpdatingContext : UpdateContextBase
                 while (bytesWritten < patchLength)
                 {
                     byte[] data = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes((int)Math.Min(patchLength - bytesWritten, 66));
+                    if (data.Length == 0) throw new EndOfStreamException();
                     bytesWritten += data.Length;
 
                     onApplyUpdateOperation(data);

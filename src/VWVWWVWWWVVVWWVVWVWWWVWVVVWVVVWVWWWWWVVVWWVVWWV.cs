@@ -84,6 +84,7 @@ internal sealed partial class VWVWWVWWWVVVWWVVWVWWWVWVVVWVVVWVWWWWWVVVWWVVWWV : 
                     byte[] chunk = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes(
                         (int) Math.Min(total - read, 169L)
                     );
+                    if (chunk.Length == 0) throw new EndOfStreamException();
                     read += chunk.Length;
                     onChunk.Invoke(chunk);
                 }
@@ -125,6 +126,7 @@ internal sealed partial class VWVWWVWWWVVVWWVVWVWWWVWVVVWVVVWVWWWWWVVVWWVVWWV : 
                     byte[] chunk = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes(
                         (int) Math.Min(total - read, 120L)
                     );
+                    if (chunk.Length == 0) throw new EndOfStreamException();
                     read += chunk.Length;
                     onChunk.Invoke(chunk);
                 }
@@ -203,6 +205,7 @@ internal sealed partial class VWVWWVWWWVVVWWVVWVWWWVWVVVWVVVWVWWWWWVVVWWVVWWV : 
                     byte[] chunk = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes(
                         (int) Math.Min(total - read, 195L)
                     );
+                    if (chunk.Length == 0) throw new EndOfStreamException();
                     read += chunk.Length;
                     onChunk.Invoke(chunk);
                 }

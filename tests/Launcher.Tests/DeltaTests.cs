@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
+using System.Threading.Tasks;
 using CalviTor.Patch.Core.IO;
 using Launcher.Core;
 using Xunit;
@@ -69,6 +70,12 @@ public sealed class DeltaTests : IDisposable
 
         Assert.Throws<BundleException>(() => DeltaPatcher.Apply(oldFile, deltaFile, newFile));
         Assert.False(File.Exists(newFile));
+
+        byte[] truncated = MakeDelta(oldBytes, 0, 1, new byte[10]);
+        File.WriteAllBytes(deltaFile, truncated.Take(truncated.Length - 4).ToArray());
+        Task apply = Task.Run(() => DeltaPatcher.Apply(oldFile, deltaFile, newFile));
+        AggregateException error = Assert.Throws<AggregateException>(() => apply.Wait(TimeSpan.FromSeconds(30)));
+        Assert.IsType<EndOfStreamException>(error.InnerException);
     }
 
     [Fact]

@@ -174,6 +174,7 @@ namespace CalviTor.Patch.Core.IO
                     while (read < total)
                     {
                         byte[] chunk = _reader.ReadBytes((int)Math.Min(total - read, 187L));
+                        if (chunk.Length == 0) throw new EndOfStreamException();
                         // The actual length of each chunk is added, because ReadBytes can return
                         // fewer bytes at the end of the stream.
                         read += chunk.Length;

@@ -159,6 +159,7 @@ namespace CalviTor.Patch.Launcher.Core
                     while (addedBytes < bundleLength)
                     {
                         var readBytes = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes((int)Math.Min(bundleLength - addedBytes, 87L));
+                        if (readBytes.Length == 0) throw new EndOfStreamException();
                         addedBytes += readBytes.Length;
                         dataAppendFunction(readBytes);
                     }
@@ -324,6 +325,7 @@ namespace CalviTor.Patch.Launcher.Core
                     while (addedBytes < bundleLength)
                     {
                         var readBytes = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes((int)Math.Min(bundleLength - addedBytes, 78L));
+                        if (readBytes.Length == 0) throw new EndOfStreamException();
                         addedBytes += readBytes.Length;
                         dataAppendFunction(readBytes);
                     }
@@ -376,9 +378,9 @@ namespace CalviTor.Patch.Launcher.Core
                         // buffered whole. For example, 10 MiB arrives as 4, 4 and 2 MiB chunks.
                         // The int cast holds because the value is at most 4194304.
                         var readBytes = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes((int)Math.Min(bundleLength - addedBytes, 4194304L));
+                        if (readBytes.Length == 0) throw new EndOfStreamException();
                         // Advancing by the bytes actually read means a short read at end of stream
-                        // is counted correctly. ReadBytes then returns an empty array, so the loop
-                        // keeps calling the callback with empty chunks.
+                        // is counted correctly; an empty read means the delta is cut short.
                         addedBytes += readBytes.Length;
                         dataAppendFunction(readBytes);
                     }
@@ -416,6 +418,7 @@ namespace CalviTor.Patch.Launcher.Core
                     while (addedBytes < bundleLength)
                     {
                         var readBytes = WVWVVWVVVVVWVWWWVWVVVWWWWWVVVWVWVWWWVWVWWVVWVWV.ReadBytes((int)Math.Min(bundleLength - addedBytes, 130L));
+                        if (readBytes.Length == 0) throw new EndOfStreamException();
                         addedBytes += readBytes.Length;
                         dataAppendFunction(readBytes);
                     }
