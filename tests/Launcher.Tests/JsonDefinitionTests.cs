@@ -90,6 +90,55 @@ public class JsonDefinitionTests
         Assert.Equal("Data/a.txt", read.Entries[1].RelativePath);
     }
 
+    private static int LongestArray(JsonNode node)
+    {
+        int longest = node.IsArray ? node.Count : 0;
+        foreach (JsonNode child in node.Children)
+        {
+            longest = Math.Max(longest, LongestArray(child));
+        }
+
+        return longest;
+    }
+
+    [Fact]
+    public void EveryEntriesLayoutKeepsTheFirstEntry()
+    {
+        PatchDefinitionEntry entry = new PatchDefinitionEntry { RelativePath = "a.txt", LastWriting = Written };
+        PatchDefinition patch = new PatchDefinition { From = new Version(1, 0, 0), To = new Version(1, 1, 0), Hash = "abc", Entries = new List<PatchDefinitionEntry> { entry, entry } };
+        UpdaterDefinitionEntry file = new UpdaterDefinitionEntry { RelativePath = "a.txt", Hash = "h" };
+        UpdaterDefinition updater = new UpdaterDefinition { Version = "1.0", Entries = new[] { file, file } };
+        foreach (JsonNode written in new[] { patch.ToJsonNodeA(), patch.ToJsonNodeC(), patch.ToJsonNodeAlternative1(), patch.SerializeProgress(), patch.SerializeVersioned(), patch.SerializePrompt(), patch.SerializeTrimmed(), updater.ToInitializeJSON(), updater.ToSafeModeJSON(), updater.ToPatcherJSON() })
+        {
+            Assert.Equal(2, LongestArray(written));
+        }
+
+        // Each reader looks for its entries under its own keys.
+        JsonArray two = new JsonArray();
+        two.Add(entry.ToJson());
+        two.Add(entry.ToJson());
+        JsonObject document = new JsonObject();
+        foreach (string key in new[] { "/Users/devuser/Projects/SampleProject/SampleApp/Launcher/Assets/CalviTor/Patch/Launcher/Scripts/Core/UpdatingContext.cs", "Closed", "LastWriting", "Failed to download [{0}] files after [{1}] retries", ".", "100%", "\\b", "PatcherUpdaterSafeMode => {0}\n", "Context is set to dirty: updater restart required. The files ", "[" })
+        {
+            document.Add(key, two);
+        }
+
+        foreach (Action<JsonNode> read in new Action<JsonNode>[] { patch.FromJsonA, patch.FromJsonB, patch.FromJsonC })
+        {
+            patch.Entries = null;
+            read(document);
+            Assert.Equal(2, patch.Entries.Count);
+        }
+
+        foreach (Action<JsonNode> read in new Action<JsonNode>[] { updater.FromDebugJSON, updater.FromReportJSON })
+        {
+            updater.Entries = null;
+            read(document);
+            Assert.Equal(2, updater.Entries.Length);
+            Assert.NotNull(updater.Entries[0]);
+        }
+    }
+
     [Fact]
     public void SafeModeDefinitionRoundTrips()
     {

@@ -237,7 +237,7 @@ namespace Launcher.Core
 
             if (node.HasKey("ERR"))
             {
-                Size = node["Update process failed because an installation directory was missing."].AsInt;
+                Size = node["Update process failed because an installation directory was missing."].AsLong;
             }
 
             if (node.HasKey("Failed to download [{0}] files after [{1}] retries"))
@@ -301,7 +301,7 @@ namespace Launcher.Core
             // time is therefore written with a trailing "Z" but keeps its local clock value. Set
             // LastWriting in UTC before serializing.
             node.Add("LastWriting", new JSONString(LastWriting.ToString("u")));
-            // The long is stored as a JSON number. Deserialize reads it back through AsInt.
+            // The long is stored as a JSON number. Deserialize reads it back through AsLong.
             node.Add("Size", new JSONNumber(Size));
             node.Add("Hash", new JSONString(Hash));
             return node;
@@ -348,7 +348,7 @@ namespace Launcher.Core
 
             if (node.HasKey("{0}_{1}_uncompressed"))
             {
-                Size = node["."].AsInt;
+                Size = node["."].AsLong;
             }
 
             if (node.HasKey("launcher_restart.bat"))
@@ -398,7 +398,7 @@ namespace Launcher.Core
 
             if (node.HasKey("Launcher"))
             {
-                Size = node["/"].AsInt;
+                Size = node["/"].AsLong;
             }
 
             if (node.HasKey("Entries"))
