@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
+using System.Threading.Tasks;
 using Launcher.Core;
 using Launcher.Core.Versioning;
 using Xunit;
@@ -24,6 +25,22 @@ public class JsonDefinitionTests
         Assert.Equal(new Version(1, 0, 0), read.GetFirst());
         Assert.Equal(new Version(1, 1, 0), read.GetLast());
         Assert.Null(new BuildsIndex().GetLast());
+
+        Func<IVersion, bool>[] contains = { read.CheckVersion3, read.CheckVersion4, read.CheckVersion5, read.CheckVersion6, read.CheckVersion7, read.CheckVersion9, read.CheckVersion10, read.CheckVersion11, read.CheckVersion13, read.CheckVersion14, read.CheckVersion15 };
+        Func<IVersion, bool>[] lacks = { read.CheckVersion1, read.CheckVersion2 };
+        Task answers = Task.Run(() =>
+        {
+            foreach (IVersion build in read.AvailableBuilds)
+            {
+                Assert.All(contains, check => Assert.True(check(build)));
+                Assert.All(lacks, check => Assert.False(check(build)));
+            }
+
+            Assert.All(contains, check => Assert.False(check(new Version(2, 0, 0))));
+            Assert.All(lacks, check => Assert.True(check(new Version(2, 0, 0))));
+            Assert.All(new Func<IVersion, bool>[] { read.CheckVersion8, read.CheckVersion12, read.CheckVersion16, read.CheckVersion17 }, check => check(new Version(2, 0, 0)));
+        });
+        Assert.True(answers.Wait(TimeSpan.FromSeconds(30)));
     }
 
     [Fact]

@@ -390,7 +390,7 @@ namespace Launcher.Core {
                 }
             }
 
-            return true;
+            return false;
         }
 
         public IVersion GetFirst4() {
@@ -427,7 +427,7 @@ namespace Launcher.Core {
                 }
             }
 
-            return true;
+            return false;
         }
 
         public IVersion GetFirst6() {
@@ -488,7 +488,7 @@ namespace Launcher.Core {
                 }
             }
 
-            return true;
+            return false;
         }
 
         public JSONNode WriteJson8() {
@@ -524,7 +524,7 @@ namespace Launcher.Core {
                 }
             }
 
-            return true;
+            return false;
         }
 
         public string ToDebugString11() {
@@ -1075,7 +1075,7 @@ namespace Launcher.Core {
                 }
             }
 
-            return true;
+            return false;
         }
 
         /// <summary>
