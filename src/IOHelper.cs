@@ -41,8 +41,8 @@ public static class IOHelper
         var sourceFiles = Directory.GetFiles(sourceDirectory, "*", SearchOption.AllDirectories);
         foreach (var sourceFile in sourceFiles)
         {
-            // Replace swaps every occurrence of the source path text, not just the leading prefix.
-            var targetFile = sourceFile.Replace(sourceDirectory, targetDirectory);
+            // Only the leading source path is swapped for the target path.
+            var targetFile = targetDirectory + sourceFile.Substring(sourceDirectory.Length);
             // Each file's parent folder is created first because File.Copy does not create
             // directories.
             CreateDirectory(Path.GetDirectoryName(targetFile));

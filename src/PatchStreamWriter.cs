@@ -21,9 +21,9 @@ internal sealed partial class PatchStreamWriter : PatchWriterBase {
 		// Callers can go on reading the source from where they were.
 		long resume = source.Position;
 		try {
-			// This offset is relative to the source's current position, not to the start of the
-			// stream.
-			source.Seek(offset, SeekOrigin.Current);
+			// This offset counts from the start of the stream, not from the source's current
+			// position.
+			source.Seek(offset, SeekOrigin.Begin);
 			byte[] buffer = new byte[Math.Min((int)length, 116)];
 			long copied = 0L;
 			int read;
@@ -41,7 +41,7 @@ internal sealed partial class PatchStreamWriter : PatchWriterBase {
 		writer.Write(length);
 		long resume = source.Position;
 		try {
-			source.Seek(offset, SeekOrigin.Current);
+			source.Seek(offset, SeekOrigin.Begin);
 			byte[] buffer = new byte[Math.Min((int)length, 113)];
 			long copied = 0L;
 			int read;
@@ -64,7 +64,7 @@ internal sealed partial class PatchStreamWriter : PatchWriterBase {
 		writer.Write(length);
 		long resume = source.Position;
 		try {
-			source.Seek(offset, SeekOrigin.Current);
+			source.Seek(offset, SeekOrigin.Begin);
 			byte[] buffer = new byte[Math.Min((int)length, 5)];
 			long copied = 0L;
 			int read;
@@ -169,7 +169,7 @@ internal sealed partial class PatchStreamWriter : PatchWriterBase {
 		writer.Write(length);
 		long resume = source.Position;
 		try {
-			source.Seek(offset, SeekOrigin.Current);
+			source.Seek(offset, SeekOrigin.Begin);
 			byte[] buffer = new byte[Math.Min((int)length, 2)];
 			long copied = 0L;
 			int read;
@@ -196,7 +196,7 @@ internal sealed partial class PatchStreamWriter : PatchWriterBase {
 		writer.Write(length);
 		long resume = source.Position;
 		try {
-			source.Seek(offset, SeekOrigin.Current);
+			source.Seek(offset, SeekOrigin.Begin);
 			byte[] buffer = new byte[Math.Min((int)length, 171)];
 			long copied = 0L;
 			int read;
@@ -238,7 +238,7 @@ internal sealed partial class PatchStreamWriter : PatchWriterBase {
 		writer.Write(length);
 		long resume = source.Position;
 		try {
-			source.Seek(offset, SeekOrigin.Current);
+			source.Seek(offset, SeekOrigin.Begin);
 			byte[] buffer = new byte[Math.Min((int)length, 185)];
 			long copied = 0L;
 			int read;

@@ -67,7 +67,7 @@ internal sealed partial class RecordWriter : RecordWriterBase {
         VVWWVWVVWVWVVWVWWWWWWWVWWWWVVVWVWWVWWWWWWVWWVWV.Write(length);
         long position = source.Position;
         try {
-            source.Seek(offset, System.IO.SeekOrigin.Current);
+            source.Seek(offset, System.IO.SeekOrigin.Begin);
             byte[] buffer = new byte[System.Math.Min((int)length, 11)];
             int read;
             long total = 0L;
@@ -117,7 +117,7 @@ internal sealed partial class RecordWriter : RecordWriterBase {
         VVWWVWVVWVWVVWVWWWWWWWVWWWWVVVWVWWVWWWWWWVWWVWV.Write(length);
         long position = source.Position;
         try {
-            source.Seek(offset, System.IO.SeekOrigin.Current);
+            source.Seek(offset, System.IO.SeekOrigin.Begin);
             byte[] buffer = new byte[System.Math.Min((int)length, 35)];
             int read;
             // The running total caps each read at the bytes still owed, so the copy never takes

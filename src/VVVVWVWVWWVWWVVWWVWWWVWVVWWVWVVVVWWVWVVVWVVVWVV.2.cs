@@ -104,7 +104,7 @@ internal sealed partial class VVVVWVWVWWVWWVVWWVWWWVWVVWWVWVVVVWWVWVVVWVVVWVV : 
 		{
 			// The offset is counted from the source's current position, unlike the absolute offset
 			// in CopyFromStart and CopyRange.
-			source.Seek(offset, SeekOrigin.Current);
+			source.Seek(offset, SeekOrigin.Begin);
 			byte[] buffer = new byte[Math.Min((int)count, 140)];
 			int read;
 			long total = 0L;
@@ -116,7 +116,7 @@ internal sealed partial class VVVVWVWVWWVWWVVWWVWWWVWVVWWVWVVVVWWVWVVVWVVVWVV : 
 		}
 		finally
 		{
-			// The restore still uses the absolute position saved before the relative seek.
+			// The restore still uses the absolute position saved before the seek.
 			source.Seek(position, SeekOrigin.Begin);
 		}
 	}

@@ -145,7 +145,7 @@ internal sealed partial class VVVVWVWVWWVWWVVWWVWWWVWVVWWVWVVVVWWVWVVVWVVVWVV : 
 		long savedPosition = stream.Position;
 		try
 		{
-			stream.Seek(offset, SeekOrigin.Current);
+			stream.Seek(offset, SeekOrigin.Begin);
 			byte[] buffer = new byte[Math.Min((int)length, 161)];
 			int read;
 			long copied = 0L;
@@ -188,7 +188,7 @@ internal sealed partial class VVVVWVWVWWVWWVVWWVWWWVWVVWWVWVVVVWWVWVVVWVVVWVV : 
 		long savedPosition = stream.Position;
 		try
 		{
-			stream.Seek(offset, SeekOrigin.Current);
+			stream.Seek(offset, SeekOrigin.Begin);
 			byte[] buffer = new byte[Math.Min((int)length, 3)];
 			int read;
 			long copied = 0L;

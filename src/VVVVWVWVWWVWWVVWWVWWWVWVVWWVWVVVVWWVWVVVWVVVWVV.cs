@@ -169,7 +169,7 @@ VVWWVWVVWVWVVWVWWWWWWWVWWWWVVVWVWWVWWWWWWVWWVWV.Write  (VVVWWVWWVVVWVVVVWVVVVWWW
 		long savedPosition = source.Position;
 		try
 		{
-			source.Seek (offset, SeekOrigin.Current);
+			source.Seek (offset, SeekOrigin.Begin);
 			
 			byte[] buffer = new byte[Math.Min ((int)length, 174)];
 			int read;
@@ -245,7 +245,7 @@ VVWWVWVVWVWVVWVWWWWWWWVWWWWVVVWVWWVWWWWWWVWWVWV.Write  (VVVWWVWWVVVWVVVVWVVVVWWW
 		long savedPosition = source.Position;
 		try
 		{
-			source.Seek (offset, SeekOrigin.Current);
+			source.Seek (offset, SeekOrigin.Begin);
 			
 			byte[] buffer = new byte[Math.Min ((int)length, 143)];
 			int read;
@@ -274,7 +274,7 @@ VVWWVWVVWVWVVWVWWWWWWWVWWWWVVVWVWWVWWWWWWVWWVWV.Write  (VVVWWVWWVVVWVVVVWVVVVWWW
 		long savedPosition = source.Position;
 		try
 		{
-			source.Seek (offset, SeekOrigin.Current);
+			source.Seek (offset, SeekOrigin.Begin);
 			
 			byte[] buffer = new byte[Math.Min ((int)length, 10)];
 			int read;
@@ -357,7 +357,7 @@ VVWWVWVVWVWVVWVWWWWWWWVWWWWVVVWVWWVWWWWWWVWWVWV.Write  (VVVWWVWWVVVWVVVVWVVVVWWW
 		long savedPosition = source.Position;
 		try
 		{
-			source.Seek (offset, SeekOrigin.Current);
+			source.Seek (offset, SeekOrigin.Begin);
 			
 			byte[] buffer = new byte[Math.Min ((int)length, 106)];
 			int read;

@@ -79,6 +79,32 @@ public sealed class DeltaTests : IDisposable
     }
 
     [Fact]
+    public void EverySegmentWriterCopiesFromTheAbsoluteOffsetAndPutsTheSourceBack()
+    {
+        MemoryStream output = new MemoryStream();
+        RecordWriter records = new RecordWriter(output);
+        PatchStreamWriter patches = new PatchStreamWriter(output);
+        VVVVWVWVWWVWWVVWWVWWWVWVVWWVWVVVVWWVWVVVWVVVWVV copies = new VVVVWVWVWWVWWVVWWVWWWVWVVWWVWVVVVWWVWVVVWVVVWVV(output);
+        Action<Stream, long, long>[] segments =
+        {
+            records.WriteRawSegment, records.WritePackedSegment, records.WriteStoredSegment,
+            patches.WriteSegmentFE, patches.WriteSegment58, patches.WriteSegmentC5, patches.WriteSegmentB2, patches.WriteSegmentD7, patches.WriteSegmentDF, patches.WriteSegment51, patches.WriteSegment4E, patches.WriteSegment4A,
+            copies.WWVWWVWWWWWVWVVWVWWVVWWWVVVVWWVVWWVWWVVWWVWVVWV, copies.WVWWVWVWWVVWVVWWVWVWWVVWVWWVWVWVVWVWWWWWWWWVVWV, copies.WVWWWWVVVVWVVWWVWWWWWVWWWWWWVVWVVVVWVVVWVWVWVWW, copies.WVVVVWWVWVWWVVVVWWVWWWVVVVWVWWWVWWVVVWWWWWVVVWW, copies.WWVVVVVWVWWWWVWVWWVWWWVVWWVVWWWWWWWVVVVVVWWWWWV, copies.VVWVWVVVWWWVVWVWVVWVVWWWVWVVVWWVWVWVWVWVVVVVWWV, copies.VWVWVVWWWVVWWWVWWWWWWVVVWVVWWVWVVWVWWVWVWVVWWVV, copies.VWVWWWWWWWWWWVVWVVVVVWVWVVVVVWWVVVWWWWVVWVWVWWV, copies.VVWWWWVWVWWVWVWVWWWVWVVVVWVVWVWVWVVVWVVVVVVWVVV
+        };
+        byte[] range = Enumerable.Range(5, 10).Select(i => (byte)i).ToArray();
+        foreach (Action<Stream, long, long> segment in segments)
+        {
+            MemoryStream source = new MemoryStream(Enumerable.Range(0, 300).Select(i => (byte)i).ToArray());
+            source.Position = 7;
+            output.SetLength(0);
+            segment(source, 5, 10);
+            byte[] written = output.ToArray();
+            Assert.Contains(Enumerable.Range(0, written.Length - 9), at => written.Skip(at).Take(10).SequenceEqual(range));
+            Assert.Equal(7, source.Position);
+        }
+    }
+
+    [Fact]
     public void WriterWritesHeaderRangeAndDataRecords()
     {
         MemoryStream output = new MemoryStream();
@@ -94,7 +120,7 @@ public sealed class DeltaTests : IDisposable
             .Concat(new byte[] { 0, 2, (byte)'v', (byte)'1', 2, 0, 0, 0, 9, 8 })
             .Concat(Encoding.ASCII.GetBytes(">>>"))
             .Concat(new byte[] { 0x39 }).Concat(BitConverter.GetBytes(2L)).Concat(BitConverter.GetBytes(3L))
-            .Concat(new byte[] { 0x4A }).Concat(BitConverter.GetBytes(200L)).Concat(Enumerable.Range(7, 200).Select(i => (byte)i))
+            .Concat(new byte[] { 0x4A }).Concat(BitConverter.GetBytes(200L)).Concat(Enumerable.Range(0, 200).Select(i => (byte)i))
             .ToArray();
         Assert.Equal(expected, output.ToArray());
         Assert.Equal(7, source.Position);

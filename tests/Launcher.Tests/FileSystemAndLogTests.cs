@@ -51,6 +51,13 @@ public class FileSystemAndLogTests
         Assert.Contains("[ERR]", debugLines[3]);
         Assert.Equal("boom", debugLines[4]);
         Assert.Contains(nameof(WriteLog), debugLines[5]);
+
+        string updaterLog = Path.Combine(NewFolder(), "updater.log");
+        new UpdatingContext(new LocalFileSystem(), updaterLog, true).HandleFileDescriptorDecodeError("bad descriptor");
+        using (StreamReader reader = new StreamReader(new FileStream(updaterLog, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+        {
+            Assert.NotEmpty(reader.ReadToEnd());
+        }
     }
 
     [Fact]
@@ -61,6 +68,7 @@ public class FileSystemAndLogTests
         FilePath text = files.CombinePaths(folder, "a.txt");
         files.WriteAllText(text, "hello");
         Assert.Equal("hello", files.ReadAllText(text));
+        Assert.EndsWith("Game", files.GetSpecialFolderPath("Game").FullPath);
 
         FilePath sub = files.Combine(folder, "sub");
         files.CreateDirectory(sub);

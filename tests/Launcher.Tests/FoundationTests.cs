@@ -54,9 +54,13 @@ public class FoundationTests
         File.WriteAllText(Path.Combine(source, "sub", "a.txt"), "a");
         File.WriteAllText(Path.Combine(source, "b.txt"), "b");
         File.SetAttributes(Path.Combine(source, "b.txt"), FileAttributes.ReadOnly);
+        string nested = source.TrimStart(Path.DirectorySeparatorChar);
+        IOHelper.CreateDirectory(Path.Combine(source, nested));
+        File.WriteAllText(Path.Combine(source, nested, "c.txt"), "c");
 
         IOHelper.CopyDirectory(source, target);
         Assert.Equal("a", File.ReadAllText(Path.Combine(target, "sub", "a.txt")));
+        Assert.Equal("c", File.ReadAllText(Path.Combine(target, nested, "c.txt")));
         Assert.False(IOHelper.IsDirectoryEmpty(target));
 
         IOHelper.ClearDirectory(source);

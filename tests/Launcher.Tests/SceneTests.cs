@@ -268,12 +268,7 @@ public sealed class SceneTests : IDisposable
     {
         string dataFile = Path.Combine(root, "Game", "data.bin");
         File.WriteAllText(dataFile, "short\n");
-        SceneHost scene = new SceneHost();
-        LauncherData data = Scenes.AddLauncherData(scene, server.Url);
-        GameUpdater updater = data.gameObject.AddComponent<GameUpdater>();
-        updater.Data = data;
-        updater.Root = root;
-        scene.Load();
+        GameUpdater updater = LoadGameUpdater();
 
         Assert.ThrowsAny<Exception>(() => new VVWWWVWVWWVWVVWVWVWVWVVVWWVVVVVWWVWVWWWWWVWWVWW(InitializedContext()).Update());
         Assert.ThrowsAny<Exception>(() => new BackgroundLauncherUpdater(InitializedContext()).Update());
@@ -297,8 +292,7 @@ public sealed class SceneTests : IDisposable
         }
     }
 
-    [Fact]
-    public void LauncherUpdaterCopyAppliesThePatch()
+    private GameUpdater LoadGameUpdater()
     {
         SceneHost scene = new SceneHost();
         LauncherData data = Scenes.AddLauncherData(scene, server.Url);
@@ -306,6 +300,13 @@ public sealed class SceneTests : IDisposable
         updater.Data = data;
         updater.Root = root;
         scene.Load();
+        return updater;
+    }
+
+    [Fact]
+    public void LauncherUpdaterCopyAppliesThePatch()
+    {
+        GameUpdater updater = LoadGameUpdater();
         updater.Update();
 
         Assert.Equal("New in 1.1.0.\n", File.ReadAllText(Path.Combine(root, "Game", "added.txt")));
